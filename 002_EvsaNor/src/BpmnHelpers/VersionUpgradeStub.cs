@@ -1,0 +1,8 @@
+using EvsaNor.Upgrade;
+
+namespace BpmnHelpers
+{
+    internal class VersionUpgradeStub : UpgradeToVersionBase
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace EvsaNor.Models {
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public class VisioShapePosition {
+        public double Width { get; set; }
+        public double Height { get; set; }
+        public double X { get; set; }
+        public double Y { get; set; }
+    }
+
+    [System.Runtime.InteropServices.ComVisible(true)]
+    public class CellAddress {
+        public short Section { get; set; }
+        public short Row { get; set; }
+        public short Cell { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ActiveXHosts
+{
+    internal partial class DynamicMasterMapping
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System.Reflection;
+using EvsaNor.API;
+using EvsaNor.BpmnImportExport.Import;
+using EvsaNor.Forms;
+using EvsaNor.Utils;
+using Microsoft.Office.Interop.Visio;
+using Application = Microsoft.Office.Interop.Visio.Application;
+
+namespace BpmnImport {
+
+    internal class JsonPageImporter : AbstractBpmnJsonImport {
+
+        [Obfuscation(Exclude = true)]
+        public void Run(dynamic jsonPage) {
+
+            Document collaboration = VisioMacroUtil.GetCollaboration(VisioGarlatorServiceClient.Instance.VisioApplication);
+
+            var elementCount = BpmnJsonHelper.CountElements(jsonPage);
+            ProgressForm progressBar = new ProgressForm(elementCount, "Import BPMN");
+
+            VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc = 1;
+
+            BeforeImportPerf();
+
+            new BpmnJsonImportPage(VisioGarlatorServiceClient.Instance.VisioApplication.ActivePage, jsonPage, collaboration, true, progressBar, null).Import();
+
+            AfterImportPerf();
+        }
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace EvsaNor.Accelerators
+{
+    internal partial class DropAccelerator
+    {
+    }
+}

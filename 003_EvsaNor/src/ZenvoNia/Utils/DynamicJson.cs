@@ -1,0 +1,172 @@
+using App.Text;
+using Microsoft.CSharp.RuntimeBinder;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Dynamic;
+
+namespace ZenvoNia.Utils
+{
+    /// <summary>
+    /// Helper class to remove, set and get object and nested objects of type JObject
+    /// </summary>
+    [System.Reflection.Obfuscation(Exclude = true)]
+    public static class DynamicJson
+    {
+        public enum PropertyAction
+        { Set, Get, Remove2}
+
+        /// <summary>
+        /// Remove object or nested object inside container using path
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <returns>Value left at path after removal</returns>
+        public static dynamic RemoveProperty(dynamic container, string path)
+        {
+            return GetOrSetProperty(container, path, null, PropertyAction.Remove2);
+        }
+
+        /// <summary>
+        /// Get object or nested object inside container using path
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <returns>Equivalent of container[path]</returns>
+        public static dynamic GetProperty(dynamic container, string path)
+        {
+            return GetOrSetProperty(container, path, null, PropertyAction.Get);
+        }
+
+        /// <summary>
+        /// Set object or nested object inside container using path
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <param name="value"></param>
+        /// <returns>Equivalent of container[path] = value</returns>
+        public static dynamic SetProperty(dynamic container, string path, dynamic value)
+        {
+            return GetOrSetProperty(container, path, value, PropertyAction.Set);
+        }
+
+        /// <summary>
+        /// Generic helper function to get, set or remove the json object or nested object using path 
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <param name="value"></param>
+        /// <param name="action"></param>
+        /// <returns></returns>
+        public static dynamic GetOrSetProperty(dynamic container, string path, dynamic value, PropertyAction action)
+        {
+            if ((container == null || container.ToString() == "") && action == PropertyAction.Get)
+            {
+                return null;
+            }
+            dynamic result = null;
+            string current = "";
+            string next = "";
+            if (path.Contains("."))
+            {
+                current = path.Substring(0, path.IndexOf("."));
+                next = path.Substring(path.IndexOf(".") + 1);
+                if (container[current] == null)
+                {
+                    container[current] = new JObject();
+                }
+
+                result = GetOrSetProperty(container[current], next, value, action);
+            }
+            else
+            {
+                current = path;
+                // Set
+                if (action == PropertyAction.Set)
+                {
+                    if (container == null || container.ToString() == "")
+                    {
+                        container = new JObject();
+                    }
+
+                    container[current] = value;
+                }
+                // Remove
+                else if (action == PropertyAction.Remove2)
+                {
+                    ((JObject)container).Remove(current);
+                }
+
+                result = container[current];
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Handles both dynamic and strongly typed JArray
+        /// </summary>
+        /// <param name="jsonInput"></param>
+        /// <returns></returns>
+        public static JArray GetAsArray(dynamic jsonInput)
+        {
+            // If it's a strongly typed JArray, then return it as is
+            if (jsonInput.GetType() == typeof(JArray))
+            {
+                return jsonInput;
+            }
+
+            JArray items = new JArray();
+            // Otherwise wrap the single item in a JArray
+            items.Add(jsonInput);
+
+            return items;
+        }
+
+        /// <summary>
+        /// Handles both dynamic and strongly typed JArray
+        /// </summary>
+        /// <param name="jsonInput"></param>
+        /// <returns></returns>
+        public static List<dynamic> GetAsList(dynamic jsonInput)
+        {
+            List<dynamic> items = new List<dynamic>();
+            
+            // If it's a strongly typed JArray, then iterate through each item and add it to the list
+            if (jsonInput.GetType() == typeof(JArray))
+            {
+                foreach (dynamic item in jsonInput)
+                {
+                    items.Add(item);
+                }
+
+                return items;
+            }
+
+            // If it's a singular dynamic item, then convert it a List of one item
+            items.Add(jsonInput);
+
+            return items;
+        }
+
+        /// <summary>
+        /// Helper function to create a category and return it
+        /// </summary>
+        /// <param name="refId"></param>
+        /// <param name="text"></param>
+        /// <returns></returns>
+        public static dynamic GetCategory(string refId, string text)
+        {
+            dynamic item1 = new JObject();
+            item1[StringDecoder.DecodedString259()] = StringDecoder.DecodedString264();
+            item1.id = "Category_" + Guid.NewGuid();
+            item1.data = new JObject();
+            item1.data[StringDecoder.DecodedString259()] = "data";
+            item1.data.id = refId;
+            item1.data.text = text;
+
+            return item1;
+        }
+    }
+}
