@@ -22,6 +22,8 @@ using ZenvoNia.Forms;
 
 namespace ActiveXHosts
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     internal class DocumentUpgrader
     {
         #region Singleton Pattern

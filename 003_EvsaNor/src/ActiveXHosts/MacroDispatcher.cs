@@ -18,9 +18,9 @@ namespace ActiveXHosts
 		private readonly Microsoft.Office.Interop.Visio.Application _vApp;
 		private readonly ZenvoNia.Models.Product _Product;
 		private readonly EvsaNor.Connect _connect;
-		private readonly ZenvoNia.API.CommonBPIServiceClient _serviceClient;
+		private readonly ZenvoNia.API.CommonGARLATORServiceClient _serviceClient;
 
-		private MacroDispatcher(Microsoft.Office.Interop.Visio.Application vApp, ZenvoNia.Models.Product _Product, EvsaNor.Connect connect, ZenvoNia.API.CommonBPIServiceClient serviceClient)
+		private MacroDispatcher(Microsoft.Office.Interop.Visio.Application vApp, ZenvoNia.Models.Product _Product, EvsaNor.Connect connect, ZenvoNia.API.CommonGARLATORServiceClient serviceClient)
 		{
 			this._vApp = vApp;
 			this._Product = _Product;
@@ -29,7 +29,7 @@ namespace ActiveXHosts
 		}
 
 		public static MacroDispatcher Initialize(Microsoft.Office.Interop.Visio.Application vApp, ZenvoNia.Models.Product _Product,
-			EvsaNor.Connect connect, ZenvoNia.API.CommonBPIServiceClient serviceClient)
+			EvsaNor.Connect connect, ZenvoNia.API.CommonGARLATORServiceClient serviceClient)
 		{
 			if (instance != null) throw new Exception(StringDecoder.DecodedString846());
 
@@ -114,7 +114,7 @@ namespace ActiveXHosts
 				}
 				if (StringDecoder.DecodedString843().Equals(contextString)) {
 					_serviceClient.LogMessage(new string[] { StringDecoder.DecodedString417(), StringDecoder.DecodedString92() }, new string[] { StringDecoder.DecodedString862(), StringDecoder.DecodedString419() });
-					new EvsaNor.Actions.OpenCommentsAction(_vApp, StringDecoder.DecodedString863(), (EvsaNor.API.VisioBpiServiceClient)_serviceClient).Run();
+					new EvsaNor.Actions.OpenCommentsAction(_vApp, StringDecoder.DecodedString863(), (EvsaNor.API.VisioGarlatorServiceClient)_serviceClient).Run();
 					return;
 				}
 				if (StringDecoder.DecodedString844().Equals(contextString)) {
@@ -124,7 +124,7 @@ namespace ActiveXHosts
 				}
 				if (StringDecoder.DecodedString865().Equals(contextString)) {
 					_serviceClient.LogMessage(new string[] { StringDecoder.DecodedString417(), StringDecoder.DecodedString92() }, new string[] { StringDecoder.DecodedString866(), StringDecoder.DecodedString419() });
-					new global::BrowserLinks.AcceleratorsWindowAction((EvsaNor.API.VisioBpiServiceClient)_serviceClient).Run();
+					new global::BrowserLinks.AcceleratorsWindowAction((EvsaNor.API.VisioGarlatorServiceClient)_serviceClient).Run();
 					return;
 				}
 				if (StringDecoder.DecodedString867().Equals(contextString)) {
@@ -213,7 +213,7 @@ namespace ActiveXHosts
 						string attributeName = contextString.Substring(contextString.IndexOf(StringDecoder.DecodedString387()) + 1, contextString.LastIndexOf(StringDecoder.DecodedString387()) - 1 - contextString.IndexOf(StringDecoder.DecodedString387()));
 						new EvsaNor.Actions.AttributeEditorAction(_serviceClient, shape, attributeName).Run();
 					} catch (Exception ex) {
-						ZenvoNia.Forms.BPIMessageBox.Show(ex, false);
+						ZenvoNia.Forms.GARLATORMessageBox.Show(ex, false);
 					}
 					return;
 				}

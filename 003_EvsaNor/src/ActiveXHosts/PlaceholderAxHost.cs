@@ -7,7 +7,6 @@ using EvsaNor.Managers;
 using EvsaNor.Utils;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Visio;
-using EvsaNor.BpsimComponent;
 using System.Windows.Forms;
 using EvsaNor.Toolbar;
 using EvsaNor.Forms;

@@ -20,7 +20,7 @@ namespace ActiveXHosts
         /// </summary>
         /// <param name="application"></param>
         /// 
-        public static void Initialize(Microsoft.Office.Interop.Visio.Application application, Product product, Connect connect, VisioBpiServiceClient client)
+        public static void Initialize(Microsoft.Office.Interop.Visio.Application application, Product product, Connect connect, VisioGarlatorServiceClient client)
         {
             _product = product;
             _application = application;

@@ -7,11 +7,11 @@ namespace BrowserLinks
 
     internal class AcceleratorsWindowAction : AbstractClientAction
     {
-        public AcceleratorsWindowAction(CommonBPIServiceClient client) : base(client) { }
+        public AcceleratorsWindowAction(CommonGARLATORServiceClient client) : base(client) { }
 
         protected override void InternalRun()
         {
-            AcceleratorsWindow window = AcceleratorsWindow.GetOrCreateWindow(((VisioBpiServiceClient)Client).VisioApplication.ActiveDocument);
+            AcceleratorsWindow window = AcceleratorsWindow.GetOrCreateWindow(((VisioGarlatorServiceClient)Client).VisioApplication.ActiveDocument);
             window.Show();
         }
     }

@@ -14,7 +14,7 @@ namespace BrowserLinks
         private string actionName;
         private string menu;
         private string ribbon;
-        public BaseConfigurationAction(CommonBPIServiceClient client, ZenvoNia.Models.Configuration configuration, bool showlogin, string actionName, string menu, string ribbon) :
+        public BaseConfigurationAction(CommonGARLATORServiceClient client, ZenvoNia.Models.Configuration configuration, bool showlogin, string actionName, string menu, string ribbon) :
             base(client)
         {
             this.configuration = configuration;

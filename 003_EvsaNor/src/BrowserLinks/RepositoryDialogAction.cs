@@ -15,14 +15,14 @@ namespace BrowserLinks
     {
         private RepositoryDialog dialog;
 
-        public RepositoryDialogAction(CommonBPIServiceClient client)  : base(client) { }
+        public RepositoryDialogAction(CommonGARLATORServiceClient client)  : base(client) { }
 
         protected override void InternalRun()
         {
             string filePath = null;
-            if (((VisioBpiServiceClient)Client).VisioApplication.ActiveDocument != null)
+            if (((VisioGarlatorServiceClient)Client).VisioApplication.ActiveDocument != null)
             {
-                string fullOriginal = ((VisioBpiServiceClient)Client).VisioApplication.ActiveDocument.FullName.Replace(@".vdx", @".vsdx");
+                string fullOriginal = ((VisioGarlatorServiceClient)Client).VisioApplication.ActiveDocument.FullName.Replace(@".vdx", @".vsdx");
 
                 if (RepositoryManager.Instance.ModelDescriptors.ContainsKey(fullOriginal))
                 {
@@ -43,7 +43,7 @@ namespace BrowserLinks
             }
             catch (Exception e)
             {
-                BPIMessageBox.Show(e, false);
+                GARLATORMessageBox.Show(e, false);
             }
         }
 
@@ -59,7 +59,7 @@ namespace BrowserLinks
             }
             catch (Exception e)
             {
-                BPIMessageBox.Show(e, false);
+                GARLATORMessageBox.Show(e, false);
             }
         }
     }

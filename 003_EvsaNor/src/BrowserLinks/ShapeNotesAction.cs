@@ -25,7 +25,7 @@ namespace BrowserLinks
     internal class ShapeNotesAction : ZenvoNia.Actions.AbstractClientAction
     {
         private Microsoft.Office.Interop.Visio.Shape _shape;
-        public ShapeNotesAction(CommonBPIServiceClient client, Microsoft.Office.Interop.Visio.Shape shape) : base(client)
+        public ShapeNotesAction(CommonGARLATORServiceClient client, Microsoft.Office.Interop.Visio.Shape shape) : base(client)
         {
             _shape = shape;
         }    

@@ -6,7 +6,7 @@ namespace Configuration
 {
     internal class ConfiguredClientAction : BaseConfigurationAction
     {
-        public ConfiguredClientAction(CommonBPIServiceClient client, ZenvoNia.Models.Configuration configuration, bool enabled)
+        public ConfiguredClientAction(CommonGARLATORServiceClient client, ZenvoNia.Models.Configuration configuration, bool enabled)
             : base(client, configuration, enabled, StringDecoder.dt(), StringDecoder.dT(), StringDecoder.uG())
         {
         }

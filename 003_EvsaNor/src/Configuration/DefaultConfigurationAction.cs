@@ -11,7 +11,7 @@ namespace Configuration
 {
     class DefaultConfigurationAction : BaseConfigurationAction
     {
-        public DefaultConfigurationAction(CommonBPIServiceClient client, ZenvoNia.Models.Configuration configuration, bool showlogin) :
+        public DefaultConfigurationAction(CommonGARLATORServiceClient client, ZenvoNia.Models.Configuration configuration, bool showlogin) :
             base(client, configuration, showlogin, USER_MESSAGES.MNU_DISABLE_BPMN, AddonMenus.MAIN_MENU, AddonMenus.RIBBON_COMMENT)
         {
         }

@@ -14,7 +14,7 @@ namespace Configuration
     class ShapePropertyBinding : EvsaNor.Actions.BindingDefinition
     {
         string strVal;
-        public ShapePropertyBinding(CommonBPIServiceClient bpiserviceClient, Shape shape) : base(bpiserviceClient, shape)
+        public ShapePropertyBinding(CommonGARLATORServiceClient bpiserviceClient, Shape shape) : base(bpiserviceClient, shape)
         {
             strVal = CustomPropertiesManager.GetCustomProperyValue(shape,LISTVIEWITEM.PROPERTY_DATA_VISIO_OBJECT_TYPE);
         }

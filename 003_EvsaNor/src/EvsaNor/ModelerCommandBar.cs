@@ -27,13 +27,15 @@ using Application = Microsoft.Office.Interop.Visio.Application;
 
 namespace EvsaNor
 {
+	using Configuration = ZenvoNia.Models.Configuration;
+
 	public class ModelerCommandBar : CommonCommandBar
 	{
 		/// <summary>
 		/// Subscribing here ties toolbar refreshes to the client's login cache. referenceHolder may
 		/// be null, and then Invalidate skips the sub-process, import and export refresh.
 		/// </summary>
-		public ModelerCommandBar(Application application, CommonBPIServiceClient client, List<object> referenceHolder) : base()
+		public ModelerCommandBar(Application application, CommonGARLATORServiceClient client, List<object> referenceHolder) : base()
 		{
 			_application = application;
 			this.client = client;
@@ -202,8 +204,8 @@ namespace EvsaNor
 
 		private void executeSaveAsImage_Click(CommandBarButton ctrl, ref bool cancelDefault)
 		{
-			// The cast throws InvalidCastException if client is not a VisioBpiServiceClient.
-			SaveAsImageAction action = new SaveAsImageAction((VisioBpiServiceClient)client, ctrl.Parameter);
+			// The cast throws InvalidCastException if client is not a VisioGarlatorServiceClient.
+			SaveAsImageAction action = new SaveAsImageAction((VisioGarlatorServiceClient)client, ctrl.Parameter);
 			action.Run();
 		}
 
@@ -251,8 +253,8 @@ namespace EvsaNor
 
 		private void linkToAnotherFileButton_Click(CommandBarButton ctrl, ref bool cancelDefault)
 		{
-			// Needs the client to be a VisioBpiServiceClient, since the cast throws otherwise.
-			PagePicker pagePicker = new PagePicker((VisioBpiServiceClient)client);
+			// Needs the client to be a VisioGarlatorServiceClient, since the cast throws otherwise.
+			PagePicker pagePicker = new PagePicker((VisioGarlatorServiceClient)client);
 
 			// Only an OK result links anything. The first selected shape (Visio selections are
 			// 1-based) is linked to the chosen file and page.

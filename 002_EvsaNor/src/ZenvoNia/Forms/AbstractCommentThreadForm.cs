@@ -9,6 +9,8 @@ using System.Runtime.InteropServices;
 
 namespace ZenvoNia.Forms
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     [ComVisible(true)]
     public abstract class AbstractCommentThreadForm: InlineCefBrowser
     {

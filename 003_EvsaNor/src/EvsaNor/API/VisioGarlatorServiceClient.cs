@@ -27,6 +27,8 @@ using Visio = Microsoft.Office.Interop.Visio;
 
 namespace EvsaNor.API
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     public class VisioGarlatorServiceClient : CommonGARLATORServiceClient
     {
         private RenewalForm renewalForm = null;

@@ -1,13 +1,4 @@
 using EvsaNor.API;
-using EvsaNor.Util;
-using BPIResource.Json;
-using BPIResource.Json.Property;
-using BPIResource.Json.Resource;
-using BPIResource.Json.Resource.Diagram;
-using BPIResource.Json.Resource.DiagramObject;
-using BPIResource.Json.Resource.DiagramObject.Shape;
-using BPIResource.Json.Resource.DiagramObject.Shape.Swimlane;
-using BPIResource.Json.Resource.DiagramObject.Shape.Task;
 using log4net;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json.Linq;
@@ -25,7 +16,7 @@ namespace EvsaNor.Accelerators
         #endregion
 
         #region Visio variables
-        readonly Microsoft.Office.Interop.Visio.Application _application = VisioBpiServiceClient.Instance.VisioApplication;
+        readonly Microsoft.Office.Interop.Visio.Application _application = VisioGarlatorServiceClient.Instance.VisioApplication;
         readonly string _title;
         readonly double _x;
         readonly double _y;

@@ -4,7 +4,7 @@ using IVisio = Microsoft.Office.Interop.Visio;
 using ZenvoNia;
 using ZenvoNia.Actions;
 using ZenvoNia.Interfaces;
-using ZenvoNia.Utils.DynamicJson;
+using static ZenvoNia.Utils.DynamicJson;
 using ZenvoNia.Models;
 using ZenvoNia.Enums;
 using EvsaNor.Utils;
@@ -15,6 +15,8 @@ using Newtonsoft.Json;
 
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     internal partial class AttributeEditorAction : AbstractClientAction, AttributeEditor
     {
         public string setProperty(string bpmnElement, string propertyName, string value)

@@ -14,6 +14,8 @@ using Shape = Microsoft.Office.Interop.Visio.Shape;
 
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     internal partial class AttributeEditorAction : AbstractClientAction, AttributeEditor
     {
         public string getChildren(string bpmnElement, string childName, string nameSpace)

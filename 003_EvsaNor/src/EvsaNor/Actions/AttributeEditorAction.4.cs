@@ -10,6 +10,8 @@ using Newtonsoft.Json.Linq;
 
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     partial class AttributeEditorAction : AbstractClientAction, AttributeEditor
     {
 

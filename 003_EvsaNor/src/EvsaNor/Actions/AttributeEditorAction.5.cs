@@ -2,10 +2,8 @@ using System;
 using System.Runtime.CompilerServices;
 using App.Text;
 using ZenvoNia.Actions;
-using ZenvoNia.Classes;
 using ZenvoNia.Interfaces;
 using ZenvoNia.Models;
-using ZenvoNia.Tools;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
@@ -13,6 +11,8 @@ using Newtonsoft.Json.Linq;
 
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     internal partial class AttributeEditorAction : AbstractClientAction, AttributeEditor
     {
         /// <summary>

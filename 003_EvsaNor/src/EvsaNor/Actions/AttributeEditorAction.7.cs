@@ -3,7 +3,7 @@ using System.Linq;
 using ZenvoNia.Actions;
 using ZenvoNia.Interfaces;
 using ZenvoNia.Models;
-using ZenvoNia.Utils.DynamicJson;
+using static ZenvoNia.Utils.DynamicJson;
 using EvsaNor.Models;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
@@ -11,6 +11,8 @@ using Newtonsoft.Json.Linq;
 
 namespace EvsaNor.Actions
 {
+	using Configuration = ZenvoNia.Models.Configuration;
+
 	partial class AttributeEditorAction : AbstractClientAction, AttributeEditor
 	{
 		public string createChild(string bpmnElement, string childName, string properties, string namespace_)

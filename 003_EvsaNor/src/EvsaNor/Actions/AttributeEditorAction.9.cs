@@ -9,7 +9,6 @@ using App.Text;
 using ZenvoNia.Actions;
 using ZenvoNia.Interfaces;
 using ZenvoNia.Utils;
-using EvsaNor.APIClasses;
 using EvsaNor.Utils;
 namespace EvsaNor.Actions
 {

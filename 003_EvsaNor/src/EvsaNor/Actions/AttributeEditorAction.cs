@@ -1,5 +1,7 @@
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     using System;
     using System.Collections.Generic;
     using System.Reflection;
@@ -14,7 +16,7 @@ namespace EvsaNor.Actions
     using ZenvoNia.Actions;
     using ZenvoNia.Forms;
     using Newtonsoft.Json.Linq;
-    using ZenvoNia.Utils.DynamicJson;
+    using static ZenvoNia.Utils.DynamicJson;
     using EvsaNor.Accelerators;
     using EvsaNor.Utils;
     using EvsaNor.CustomProperties;

@@ -14,7 +14,7 @@ namespace EvsaNor.Actions
     {
         private Microsoft.Office.Interop.Visio.Shape shape;
 
-        public BindingDefinition(CommonBPIServiceClient client, Shape shape) : base(client)
+        public BindingDefinition(CommonGARLATORServiceClient client, Shape shape) : base(client)
         {
             this.shape = shape;
         }

@@ -12,13 +12,13 @@ namespace EvsaNor.Actions
 {
 	public class ShowCommentAction
 	{
-		private CommonBPIServiceClient m_client;
+		private CommonGARLATORServiceClient m_client;
 		private Shape m_shape;
 		private Shape m_commentMarker;
 		private int m_x;
 		private int m_y;
 
-		public ShowCommentAction( CommonBPIServiceClient client, Shape shape, Shape commentMarker, int x, int y )
+		public ShowCommentAction( CommonGARLATORServiceClient client, Shape shape, Shape commentMarker, int x, int y )
 		{
 			m_client = client;
 			m_shape = shape;
@@ -52,7 +52,7 @@ namespace EvsaNor.Actions
 			}
 			catch( Exception ex )
 			{
-				BPIMessageBox.Show( ex, false );
+				GARLATORMessageBox.Show( ex, false );
 			}
 		}
 	}

@@ -17,6 +17,8 @@ using Path = System.IO.Path;
 
 namespace EvsaNor.Actions
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     public class VisioExecuteServiceAction : ExecuteServiceAction, OpenDownloadedFileStrategy
     {
         private WebServiceInfo webServiceInfo;

@@ -5,6 +5,7 @@ using Microsoft.Office.Interop.Visio;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using ZenvoNia.Models;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace EvsaNor.Forms
 {

@@ -13,7 +13,7 @@ namespace EvsaNor.Forms
 {
     public class PagePicker : System.Windows.Forms.Form
     {
-        private EvsaNor.API.VisioBpiServiceClient _client;
+        private EvsaNor.API.VisioGarlatorServiceClient _client;
         private string _fileName;
 
         private string _pageName;
@@ -29,7 +29,7 @@ namespace EvsaNor.Forms
         private global::System.Windows.Forms.TextBox textFile;
         private global::System.Windows.Forms.Button buttonFile;
         private global::System.Windows.Forms.ComboBox comboPageName;
-        public PagePicker(VisioBpiServiceClient client)
+        public PagePicker(VisioGarlatorServiceClient client)
         {
             this.InitializeComponent();
             _client = client;
@@ -54,7 +54,7 @@ namespace EvsaNor.Forms
                 }
                 else
                 {
-                    BPIMessageBox.Show(StringDecoder.HL(), false);
+                    GARLATORMessageBox.Show(StringDecoder.HL(), false);
                 }
 
             }

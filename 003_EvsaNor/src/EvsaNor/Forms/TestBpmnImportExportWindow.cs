@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ZenvoNia.Models;
-using BPIViewsAddon.UserControls;
 using System.Drawing;
 
 namespace EvsaNor.Forms

@@ -30,7 +30,7 @@ namespace EvsaNor.Forms
 		{
 		}
 
-		public static void Initialize( CommonBPIServiceClient client )
+		public static void Initialize( CommonGARLATORServiceClient client )
 		{
 			if( _instance == null )
 			{
@@ -84,7 +84,7 @@ namespace EvsaNor.Forms
 				this.Visible = true;
 			}catch( Exception ex )
 			{
-				BPIMessageBox.Show( ex, false );
+				GARLATORMessageBox.Show( ex, false );
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace EvsaNor.Forms
 			}
 			catch( Exception ex )
 			{
-				BPIMessageBox.Show( ex, false );
+				GARLATORMessageBox.Show( ex, false );
 			}
 			ReloadCommentsWindow( );
 		}
@@ -219,7 +219,7 @@ namespace EvsaNor.Forms
 			}
 		}
 
-		public void ShowForm( System.Windows.Forms.IWin32Window parent, string url, CommonBPIServiceClient client, int x, int y )
+		public void ShowForm( System.Windows.Forms.IWin32Window parent, string url, CommonGARLATORServiceClient client, int x, int y )
 		{
 			_instance.Client = client;
 			ZenvoNia.Models.Configuration.Instance.Trace( Labels._SHOW_COMMENT_THREAD_FORM + x + "," + y );

@@ -13,11 +13,11 @@ namespace EvsaNor.Toolbar
 	public partial class CollaborationCommandBar
 	{
 		private Microsoft.Office.Core.CommandBar m_commandBar;
-		private CommonBPIServiceClient m_client;
+		private CommonGARLATORServiceClient m_client;
 		private List<object> m_referenceHolder;
 		private Microsoft.Office.Interop.Visio.Application m_application;
 
-		public CollaborationCommandBar( Microsoft.Office.Interop.Visio.Application application, CommonBPIServiceClient client, List<object> referenceHolder )
+		public CollaborationCommandBar( Microsoft.Office.Interop.Visio.Application application, CommonGARLATORServiceClient client, List<object> referenceHolder )
 		{
 			m_application = application;
 			m_client = client;

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 
 namespace EvsaNor.Utils
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     class ValidationMarkersUtil
     {
         public static void InjectMarkers(Configuration configuration, Visio.Document document, XmlDocument response)

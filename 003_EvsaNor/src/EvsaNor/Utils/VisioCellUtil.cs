@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvsaNor.CustomProperties;
-using EvsaNor.Constants;
 using EvsaNor.Managers;
 using EvsaNor.Models;
 using Microsoft.Office.Interop.Visio;

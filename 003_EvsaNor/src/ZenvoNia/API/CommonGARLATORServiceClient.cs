@@ -21,6 +21,8 @@ using Xilium.CefGlue;
 
 namespace ZenvoNia.API
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     public abstract class CommonGARLATORServiceClient
     {
         private Product product;

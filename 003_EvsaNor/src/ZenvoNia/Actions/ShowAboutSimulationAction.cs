@@ -10,7 +10,7 @@ namespace ZenvoNia.Actions
 {
     public class ShowAboutSimulationAction : AbstractClientAction
     {
-        public ShowAboutSimulationAction(CommonBPIServiceClient client) : base(client) { }
+        public ShowAboutSimulationAction(CommonGARLATORServiceClient client) : base(client) { }
 		
         protected override void InternalRun()
         {

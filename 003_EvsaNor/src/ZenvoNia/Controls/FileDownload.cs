@@ -56,7 +56,7 @@ namespace ZenvoNia.Controls
         /// </summary>
         private bool tryToOpen = false;
         private bool downloadInProgress = false;
-        private CommonBPIServiceClient client;
+        private CommonGARLATORServiceClient client;
 
 
 
@@ -202,7 +202,7 @@ namespace ZenvoNia.Controls
             this.PerformLayout();
         }
 
-        public FileDownload(DownloadFilesDialog dialog, string baseDir, string fileName, String url, OpenDownloadedFileStrategy openDownloadedFile, CommonBPIServiceClient client)
+        public FileDownload(DownloadFilesDialog dialog, string baseDir, string fileName, String url, OpenDownloadedFileStrategy openDownloadedFile, CommonGARLATORServiceClient client)
         {
             InitializeComponent();
             this.dialog = dialog;
@@ -239,7 +239,7 @@ namespace ZenvoNia.Controls
 
         public void Init()
         {
-            this.webClient = new CookieAwareWebClient(CommonBPIServiceClient.GetCookieContainerForUrl(new Uri(url)));
+            this.webClient = new CookieAwareWebClient(CommonGARLATORServiceClient.GetCookieContainerForUrl(new Uri(url)));
             try {
                 // The stream is opened only to get the response headers and is closed unread
                 // below.
@@ -264,7 +264,7 @@ namespace ZenvoNia.Controls
                 // service error parser.
                 this.btnOpen.Enabled = false;
                 this.btnCancel.Enabled = false;
-                BPIMessageBox.Show(ValriTroServiceException.fromWebException(we).Message, false);
+                GARLATORMessageBox.Show(ValriTroServiceException.fromWebException(we).Message, false);
             }
         }
 

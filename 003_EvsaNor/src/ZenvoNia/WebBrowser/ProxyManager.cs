@@ -18,6 +18,8 @@ using ZenvoNia.Models;
 
 namespace ZenvoNia.WebBrowser
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     public class ProxyManager
     {
         /// <summary>

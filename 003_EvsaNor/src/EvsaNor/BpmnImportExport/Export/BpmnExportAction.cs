@@ -27,7 +27,7 @@ namespace EvsaNor.BpmnImportExport.Export
         private Exception _asyncMethodException;
 
         public BpmnExportAction()
-            : base(VisioBpiServiceClient.Instance)
+            : base(VisioGarlatorServiceClient.Instance)
         {
             this.CheckVersion();
         }
@@ -50,11 +50,11 @@ namespace EvsaNor.BpmnImportExport.Export
                         File.WriteAllText(_pathToBpmn, format);
                     }
 
-                    BPIMessageBox.Show(AbstractVisioConstants.BpmnSaveSuccessful, true);
+                    GARLATORMessageBox.Show(AbstractVisioConstants.BpmnSaveSuccessful, true);
                 }
                 catch (Exception ex)
                 {
-                    BPIMessageBox.Show(ex, false);
+                    GARLATORMessageBox.Show(ex, false);
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace EvsaNor.BpmnImportExport.Export
         {
             try
             {
-                BpmnDocumentExporter exporter = new BpmnDocumentExporter(((VisioBpiServiceClient)Client).VisioApplication.ActiveDocument);
+                BpmnDocumentExporter exporter = new BpmnDocumentExporter(((VisioGarlatorServiceClient)Client).VisioApplication.ActiveDocument);
                 _result = Newtonsoft.Json.JsonConvert.SerializeObject(exporter.ExportDocument());
             }
             catch (Exception ex)
@@ -108,12 +108,12 @@ namespace EvsaNor.BpmnImportExport.Export
         private void CheckVersion()
         {
             var requiredVersion = DocumentUpgrader.GetInstance().GetLatestVersion();
-            var currentVersion = VisioMacroUtil.GetDocVersion(VisioBpiServiceClient.Instance.VisioApplication.ActiveDocument);
+            var currentVersion = VisioMacroUtil.GetDocVersion(VisioGarlatorServiceClient.Instance.VisioApplication.ActiveDocument);
             if (currentVersion.CompareTo(requiredVersion) < 0)
             {
                 StringBuilder msgBuilder = new StringBuilder();
                 msgBuilder.AppendFormat(AbstractVisioConstants.UpgradeDocDialogBody, requiredVersion, currentVersion);
-                BPIMessageBox.Show(msgBuilder.ToString(), false);
+                GARLATORMessageBox.Show(msgBuilder.ToString(), false);
                 throw new UpgradedDocsSupportsOnly();
             }
         }

@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.Visio;
 using System;
-using EvsaNor.Common;
 using EvsaNor.Models;
 using Newtonsoft.Json.Linq;
 

@@ -14,14 +14,14 @@ using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SLoggerService;
-using static EvsaNor.BpmnImportExport.BpmnImportExport;
+using EvsaNor.BpmnImportExport.BpmnImportExport;
 
 #endregion
 
 namespace EvsaNor.BpmnImportExport.Export
 {
     [Obfuscation(Exclude = true)]
-    internal class BpmnJsonExportPage
+    internal partial class BpmnJsonExportPage
     {
         private void SetOutgoingAttached(VisioShapeExportWrapper visioShape, dynamic jsonPage)
         {

@@ -10,24 +10,24 @@ namespace EvsaNor.BpmnImportExport.Import
 
         protected void BeforeImportPerf()
         {
-            VisioBpiServiceClient.Instance.VisioApplication.EventsEnabled = 0;
-            VisioBpiServiceClient.Instance.VisioApplication.ShowChanges = false;
-            this._initialDeferRecalcValue = VisioBpiServiceClient.Instance.VisioApplication.DeferRecalc;
-            VisioBpiServiceClient.Instance.VisioApplication.DeferRecalc = 1;
-            VisioBpiServiceClient.Instance.VisioApplication.AutoLayout = false;
-            this._initialLiveDynamics = VisioBpiServiceClient.Instance.VisioApplication.LiveDynamics;
-            VisioBpiServiceClient.Instance.VisioApplication.LiveDynamics = false;
-            VisioBpiServiceClient.Instance.VisioApplication.UndoEnabled = false;
+            VisioGarlatorServiceClient.Instance.VisioApplication.EventsEnabled = 0;
+            VisioGarlatorServiceClient.Instance.VisioApplication.ShowChanges = false;
+            this._initialDeferRecalcValue = VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc;
+            VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc = 1;
+            VisioGarlatorServiceClient.Instance.VisioApplication.AutoLayout = false;
+            this._initialLiveDynamics = VisioGarlatorServiceClient.Instance.VisioApplication.LiveDynamics;
+            VisioGarlatorServiceClient.Instance.VisioApplication.LiveDynamics = false;
+            VisioGarlatorServiceClient.Instance.VisioApplication.UndoEnabled = false;
         }
 
         protected void AfterImportPerf()
         {
-            VisioBpiServiceClient.Instance.VisioApplication.ShowChanges = true;
-            VisioBpiServiceClient.Instance.VisioApplication.DeferRecalc = this._initialDeferRecalcValue;
-            VisioBpiServiceClient.Instance.VisioApplication.AutoLayout = true;
-            VisioBpiServiceClient.Instance.VisioApplication.LiveDynamics = this._initialLiveDynamics;
-            VisioBpiServiceClient.Instance.VisioApplication.UndoEnabled = true;
-            VisioBpiServiceClient.Instance.VisioApplication.EventsEnabled = 1;
+            VisioGarlatorServiceClient.Instance.VisioApplication.ShowChanges = true;
+            VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc = this._initialDeferRecalcValue;
+            VisioGarlatorServiceClient.Instance.VisioApplication.AutoLayout = true;
+            VisioGarlatorServiceClient.Instance.VisioApplication.LiveDynamics = this._initialLiveDynamics;
+            VisioGarlatorServiceClient.Instance.VisioApplication.UndoEnabled = true;
+            VisioGarlatorServiceClient.Instance.VisioApplication.EventsEnabled = 1;
         }
     }
 }

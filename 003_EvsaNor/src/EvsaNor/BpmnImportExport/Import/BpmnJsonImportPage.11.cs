@@ -3,10 +3,7 @@
  * and recurses through each item's Elements, flipping positions, label positions and, for flow
  * element types, waypoints.
  */
-using BpmnExport.Model;
-using BpmnExport.Model.linq;
 using EvsaNor.Utils;
-using EvsaNor.Visio;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json.Linq;
 using System;

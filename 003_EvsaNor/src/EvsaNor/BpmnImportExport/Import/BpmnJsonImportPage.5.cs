@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using App.Text;
-using EvsaNor.mod;
 using EvsaNor.Utils;
 using log4net;
 using Microsoft.Office.Interop.Visio;

@@ -1,12 +1,10 @@
 using Microsoft.Office.Interop.Visio;
-using GARLATOR.Visio.Helpers;
 using EvsaNor.Utils;
 using ZenvoNia.Utils;
 using static EvsaNor.CustomProperties.CustomPropertiesManager;
 using static ZenvoNia.CustomProperties.CustomPropertiesManager;
 using static EvsaNor.Shapes.ShapesManager;
 using VisioIoShape = EvsaNor.API.VisioIoModel.Shape;
-using ZenvoNia.CustomProperties;
 
 namespace EvsaNor.Upgrade.Versions
 {

@@ -1,0 +1,265 @@
+// Part of the stand-in replacement of the add-in's remote collaboration service (not the real
+// service): answers each request of CommonGARLATORServiceClient by its route. Routes, parameter,
+// element and attribute names are the client's hidden strings as this build's StringDecoder
+// stand-in returns them ("DecodedStringN"). Sign-in accepts any non-empty token; subscriptions and
+// trial always refuse, so the add-in runs unlicensed. Nothing here writes the add-in's licence cache.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Xml;
+
+namespace GarlatorServer
+{
+    public class RequestRouter
+    {
+        // Routes (the path appended to the client's base URL).
+        public const string UserRoute = "DecodedString1120";
+        public const string SubscriptionsRoute = "DecodedString1122";
+        public const string TrialRoute = "DecodedString1137";
+        public const string LogRoute = "DecodedString1144";
+        public const string ServicesRoute = "DecodedString1095";
+        public const string NavigationRoute = "DecodedString1097";
+        public const string AvatarRoute = "avatar.png";
+
+        // Methods the client sets on HttpWebRequest.Method (sent as they are).
+        public const string PostMethod = "DecodedString1101";
+        public const string LogoutMethod = "DecodedString1146";
+
+        // Parameters, the user element and its attributes, the "not signed in" error code.
+        public const string TokenParameter = "DecodedString1140";
+        public const string UserElement = "DecodedString1124";
+        public const string NameAttribute = "DecodedString212";
+        public const string EmailAttribute = "DecodedString1126";
+        public const string TokenAttribute = "DecodedString1127";
+        public const string ImageAttribute = "DecodedString1128";
+        public const string NotSignedInCode = "DecodedString1143";
+
+        public const string SessionCookie = "GarlatorSession";
+
+        // A 1x1 transparent PNG: the user's picture.
+        private const string AvatarPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==";
+
+        private readonly SessionStore _sessions;
+        private readonly DefinitionsStore _definitions;
+        private readonly string _logFile;
+        private readonly string _baseUrl;
+        private readonly object _logLock = new object();
+
+        public RequestRouter(SessionStore sessions, DefinitionsStore definitions, string dataFolder, string baseUrl)
+        {
+            _sessions = sessions;
+            _definitions = definitions;
+            _logFile = Path.Combine(dataFolder, "log.txt");
+            _baseUrl = baseUrl;
+        }
+
+        public void Handle(HttpListenerContext context)
+        {
+            ServiceRequest request = null;
+            int status;
+            try
+            {
+                request = ServiceRequest.Parse(context.Request, SessionCookie);
+                status = Route(request, context.Response);
+            }
+            catch (Exception e)
+            {
+                status = WriteError(context.Response, 500, "ServerError", e.Message);
+            }
+            Console.WriteLine(Describe(context.Request.HttpMethod, request, status));
+            try
+            {
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The client went away.
+            }
+        }
+
+        private int Route(ServiceRequest request, HttpListenerResponse response)
+        {
+            string method = request.Method.ToUpperInvariant();
+            switch (request.Route)
+            {
+                case UserRoute:
+                    if (request.Method == LogoutMethod || method == "DELETE")
+                    {
+                        return Logout(request, response);
+                    }
+                    if (request.Method == PostMethod || method == "POST")
+                    {
+                        return Login(request, response);
+                    }
+                    return UserInfo(request, response);
+                case SubscriptionsRoute:
+                    // Never a subscription: a well-formed document without any.
+                    return WriteXml(response, 200, Encoding.UTF8.GetBytes("<subscriptions />"));
+                case TrialRoute:
+                    return WriteError(response, 403, "TrialRefused", "No trial is offered by this server.");
+                case LogRoute:
+                    Record(request);
+                    return WriteXml(response, 200, new byte[0]);
+                case ServicesRoute:
+                    return WriteDefinitions(response, "services.xml");
+                case NavigationRoute:
+                    return WriteDefinitions(response, "navigation.xml");
+                case AvatarRoute:
+                    response.ContentType = "image/png";
+                    return Write(response, 200, Convert.FromBase64String(AvatarPng));
+                default:
+                    return WriteError(response, 404, "NotFound", "No such call: " + request.Route);
+            }
+        }
+
+        private int Login(ServiceRequest request, HttpListenerResponse response)
+        {
+            string token = request.Get(TokenParameter);
+            if (string.IsNullOrEmpty(token))
+            {
+                return WriteError(response, 401, NotSignedInCode, "Sign-in needs a token.");
+            }
+            string session = _sessions.Create(token);
+            response.AppendHeader("Set-Cookie", SessionCookie + "=" + session + "; Path=/; HttpOnly");
+            return WriteXml(response, 200, UserDocument(token));
+        }
+
+        private int UserInfo(ServiceRequest request, HttpListenerResponse response)
+        {
+            string token = _sessions.Find(request.SessionId);
+            if (token == null)
+            {
+                return WriteError(response, 401, NotSignedInCode, "Not signed in.");
+            }
+            return WriteXml(response, 200, UserDocument(token));
+        }
+
+        private int Logout(ServiceRequest request, HttpListenerResponse response)
+        {
+            _sessions.End(request.SessionId);
+            response.AppendHeader("Set-Cookie", SessionCookie + "=; Path=/; Expires=Thu, 01 Jan 1970 00:00:00 GMT");
+            return WriteXml(response, 200, new byte[0]);
+        }
+
+        /// <summary>
+        /// The user element: token "alice" gives name "alice" and e-mail "alice@localhost"; a token
+        /// that is an e-mail address gives its local part as the name.
+        /// </summary>
+        private byte[] UserDocument(string token)
+        {
+            int at = token.IndexOf('@');
+            string name = at > 0 ? token.Substring(0, at) : token;
+            string email = at > 0 ? token : token + "@localhost";
+            return BuildXml(writer =>
+            {
+                writer.WriteStartElement(UserElement);
+                writer.WriteAttributeString(NameAttribute, name);
+                writer.WriteAttributeString(EmailAttribute, email);
+                writer.WriteAttributeString(TokenAttribute, token);
+                writer.WriteAttributeString(ImageAttribute, _baseUrl + AvatarRoute);
+                writer.WriteEndElement();
+            });
+        }
+
+        private void Record(ServiceRequest request)
+        {
+            StringBuilder line = new StringBuilder(DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+            foreach (KeyValuePair<string, string> pair in request.Parameters)
+            {
+                line.Append('\t').Append(OneLine(pair.Key)).Append('=').Append(OneLine(pair.Value));
+            }
+            if (request.Body != null)
+            {
+                line.Append("\tbody=").Append(OneLine(request.Body));
+            }
+            lock (_logLock)
+            {
+                File.AppendAllText(_logFile, line + Environment.NewLine, new UTF8Encoding(false));
+            }
+        }
+
+        private int WriteDefinitions(HttpListenerResponse response, string fileName)
+        {
+            byte[] content = _definitions.Read(fileName);
+            if (content == null)
+            {
+                return WriteError(response, 404, "NotFound", "No definitions file " + fileName + ".");
+            }
+            return WriteXml(response, 200, content);
+        }
+
+        /// <summary>
+        /// The error body ValriTroServiceException.fromWebException parses.
+        /// </summary>
+        private static int WriteError(HttpListenerResponse response, int status, string code, string message)
+        {
+            byte[] body = BuildXml(writer =>
+            {
+                writer.WriteStartElement("Errors");
+                writer.WriteStartElement("Error");
+                writer.WriteAttributeString("code", code);
+                writer.WriteAttributeString("message", message);
+                writer.WriteAttributeString("userMessage", message);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            });
+            return WriteXml(response, status, body);
+        }
+
+        private static int WriteXml(HttpListenerResponse response, int status, byte[] body)
+        {
+            response.ContentType = "application/xml; charset=utf-8";
+            return Write(response, status, body);
+        }
+
+        private static int Write(HttpListenerResponse response, int status, byte[] body)
+        {
+            response.StatusCode = status;
+            response.ContentLength64 = body.Length;
+            response.OutputStream.Write(body, 0, body.Length);
+            return status;
+        }
+
+        private static byte[] BuildXml(Action<XmlWriter> write)
+        {
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.OmitXmlDeclaration = true;
+            settings.Encoding = new UTF8Encoding(false);
+            using (MemoryStream stream = new MemoryStream())
+            {
+                using (XmlWriter writer = XmlWriter.Create(stream, settings))
+                {
+                    write(writer);
+                }
+                return stream.ToArray();
+            }
+        }
+
+        private static string Describe(string method, ServiceRequest request, int status)
+        {
+            StringBuilder line = new StringBuilder();
+            line.Append(DateTime.Now.ToString("HH:mm:ss")).Append(' ').Append(method);
+            if (request != null)
+            {
+                line.Append(' ').Append(request.Route);
+                foreach (KeyValuePair<string, string> pair in request.Parameters)
+                {
+                    line.Append(' ').Append(OneLine(pair.Key)).Append('=').Append(OneLine(pair.Value));
+                }
+                if (request.Body != null)
+                {
+                    string body = OneLine(request.Body);
+                    line.Append(" body=").Append(body.Length > 200 ? body.Substring(0, 200) + "..." : body);
+                }
+            }
+            return line.Append(" -> ").Append(status).ToString();
+        }
+
+        private static string OneLine(string text)
+        {
+            return text.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t");
+        }
+    }
+}
