@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using App.Text;
 
 namespace ActiveXHosts
 {
@@ -46,18 +47,18 @@ namespace ActiveXHosts
             this.jsonDocument = VisioExtensionMethods.Ext_getJsonShape(this.vsoDoc);
             try
             {
-                this.jsonDocument.Data = new JArray();
+                this.jsonDocument[StringDecoder.DecodedString219()] = new JArray();
                 foreach (Page page in this.vsoDoc.Pages)
                 {
                     new BpmnJsonExportPage(page, this.jsonDocument, containerService).Export();
                 }
 
-                this.jsonDocument.Properties.Comments = VisioCommentManager.Instance.GetCommentDataForExport(this.vsoDoc).InnerXml;
+                this.jsonDocument.properties.Comments = VisioCommentManager.Instance.GetCommentDataForExport(this.vsoDoc).InnerXml;
                 var pafData = VisioPafManager.Instance.GetPafDataForExport(this.vsoDoc);
 
                 if (pafData != null)
                 {
-                    this.jsonDocument.Properties.PafExpressions = VisioPafManager.Instance.GetPafDataForExport(this.vsoDoc);
+                    this.jsonDocument.properties.PafExpressions = VisioPafManager.Instance.GetPafDataForExport(this.vsoDoc);
                 }
             }
             finally

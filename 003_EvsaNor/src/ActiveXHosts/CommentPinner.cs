@@ -22,15 +22,19 @@ namespace ActiveXHosts
         }
         public void PinOrOpenComment()
         {
-            var id = _shape.Ext_GetCellValue(StringDecoder.DecodedString171());
-            var threadsIds = VisioCommentManager.Instance.GetThreadIdsByBpmnId(_application.ActiveDocument, id);
-            if (threadsIds != null && threadsIds.Count > 0)
+            // without a shape (a comment of the page) there is no thread of the shape to open
+            if (_shape != null)
             {
-                var markers = VisioCommentManager.Instance.GetCommentMarkersByThreadId(_application.ActiveDocument, threadsIds[0]);
-                if (markers != null && markers.Count > 0)
+                var id = _shape.Ext_GetCellValue(StringDecoder.DecodedString171());
+                var threadsIds = VisioCommentManager.Instance.GetThreadIdsByBpmnId(_application.ActiveDocument, id);
+                if (threadsIds != null && threadsIds.Count > 0)
                 {
-                    VisioCommentManager.Instance.OpenCommentBubble(markers[0]);
-                    return;
+                    var markers = VisioCommentManager.Instance.GetCommentMarkersByThreadId(_application.ActiveDocument, threadsIds[0]);
+                    if (markers != null && markers.Count > 0)
+                    {
+                        VisioCommentManager.Instance.OpenCommentBubble(markers[0]);
+                        return;
+                    }
                 }
             }
 

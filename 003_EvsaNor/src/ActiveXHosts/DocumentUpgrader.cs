@@ -12,7 +12,6 @@ using EvsaNor.Forms;
 using EvsaNor.Utils;
 using System.Collections.Generic;
 using EvsaNor.ActiveXControls.Editor;
-using EvsaNor.Resources;
 using ZenvoNia.Utils;
 using ZenvoNia.API;
 using ZenvoNia.Forms;

@@ -28,7 +28,7 @@ namespace ActiveXHosts
         {
             bpmnShape = (JObject)bpmnShape;
             BpmnStencilToVisioMasterMap[] source = (from x in this.GetMaps()
-                where x.telo.Equals((string)bpmnShape["stencilId"])
+                where x.Direction != BpmnStencilToVisioMasterMap.MappingDirection.OneWay && x.BpmnStencilIds.Contains((string)bpmnShape[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()])
                 select x).ToArray<BpmnStencilToVisioMasterMap>();
             if (source.Count<BpmnStencilToVisioMasterMap>() != 1)
             {
@@ -40,9 +40,9 @@ namespace ActiveXHosts
         public BpmnStencilToVisioMasterMap GetMapByShape(ShapeCached shape)
         {
             string masterName = string.IsNullOrWhiteSpace(shape.MasterName) ? VisioMacroUtil.GetMasterNameFromName(shape.NameU) : shape.MasterName;
-            IEnumerable<BpmnStencilToVisioMasterMap> enumerable = from x in this.GetMaps() where x.NameU.ToLowerInvariant().Contains(masterName.ToLowerInvariant()) select x;
+            IEnumerable<BpmnStencilToVisioMasterMap> enumerable = from x in this.GetMaps() where x.VisioMasterIds.Any(id => id.ToLowerInvariant().Contains(masterName.ToLowerInvariant())) select x;
             enumerable = (from x in enumerable.ToList<BpmnStencilToVisioMasterMap>()
-                where x.Text.Equals(shape.Text)
+                where x.IsRelatedTo(shape.OriginalShape)
                 select x).ToList<BpmnStencilToVisioMasterMap>();
             if (enumerable.Any<BpmnStencilToVisioMasterMap>(cachedMapFilter ?? (cachedMapFilter = HasSupplementaryMaster)))
             {
@@ -62,7 +62,7 @@ namespace ActiveXHosts
         public bool IsMappedShape(Shape shape)
         {
             string masterId = shape.Ext_GetMasterName() ?? VisioMacroUtil.GetMasterNameFromName(shape.Name);
-            bool flag = this.GetMaps().Exists(x => x.NameU == masterId);
+            bool flag = this.GetMaps().Exists(x => x.VisioMasterIds.Contains(masterId));
             return (flag || shape.Name.StartsWith(StringDecoder.DecodedString392()));
         }
 
@@ -84,7 +84,7 @@ namespace ActiveXHosts
             if (instance == null)
             {
                 instance = new DynamicMasterMapping();
-                instance.BuildStencilMappings();
+                instance.InitMappingForBPMN20();
             }
             return instance;
         }

@@ -26,6 +26,7 @@ namespace ActiveXHosts
 			this._Product = _Product;
 			this._connect = connect;
 			this._serviceClient = serviceClient;
+			vApp.MarkerEvent += OnMarkerEvent;
 		}
 
 		public static MacroDispatcher Initialize(Microsoft.Office.Interop.Visio.Application vApp, ZenvoNia.Models.Product _Product,

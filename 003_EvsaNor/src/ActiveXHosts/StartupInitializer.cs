@@ -5,6 +5,7 @@ using EvsaNor.Managers;
 using EvsaNor.Monitoring;
 using ZenvoNia.API;
 using EvsaNor.API;
+using Connect = EvsaNor.Connect;
 #pragma warning disable All
 namespace ActiveXHosts
 {
@@ -38,9 +39,38 @@ namespace ActiveXHosts
         /// </summary>
         /// <param name="application"></param>
         /// 
-        static void Shutdown(Microsoft.Office.Interop.Visio.Application application)
+        internal static void Shutdown(Microsoft.Office.Interop.Visio.Application application)
         {
             _unloading = true;
+        }
+
+        // Undo scope of the accelerator drag under way (0: none).
+        static int _dragUndoScope;
+
+        /// <summary>
+        /// Called when the accelerators palette shows its drag window over the drawing (nothing
+        /// dropped yet): what the drop will change is gathered into one undo scope, so that the
+        /// user undoes a dropped accelerator in one step.
+        /// </summary>
+        public static void UpdateDragState(bool dropped)
+        {
+            if (!dropped && _dragUndoScope == 0)
+            {
+                _dragUndoScope = _application.BeginUndoScope("Drop Accelerator");
+            }
+        }
+
+        /// <summary>
+        /// Called when the accelerators palette hides its drag window: the undo scope of the drag
+        /// is kept when the accelerator was dropped and dropped when the drag was cancelled.
+        /// </summary>
+        public static void HideDragWindow(bool dropped)
+        {
+            if (_dragUndoScope != 0)
+            {
+                _application.EndUndoScope(_dragUndoScope, dropped);
+                _dragUndoScope = 0;
+            }
         }
     }
 }

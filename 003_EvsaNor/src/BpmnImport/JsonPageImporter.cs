@@ -11,11 +11,11 @@ namespace BpmnImport {
     internal class JsonPageImporter : AbstractBpmnJsonImport {
 
         [Obfuscation(Exclude = true)]
-        public void Run(dynamic jsonPage) {
+        public void Import(dynamic jsonPage) {
 
             Document collaboration = VisioMacroUtil.GetCollaboration(VisioGarlatorServiceClient.Instance.VisioApplication);
 
-            var elementCount = BpmnJsonHelper.CountElements(jsonPage);
+            var elementCount = BpmnJsonHelper.PagesShapesCount(jsonPage);
             ProgressForm progressBar = new ProgressForm(elementCount, "Import BPMN");
 
             VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc = 1;

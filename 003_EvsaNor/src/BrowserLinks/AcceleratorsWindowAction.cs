@@ -12,7 +12,7 @@ namespace BrowserLinks
         protected override void InternalRun()
         {
             AcceleratorsWindow window = AcceleratorsWindow.GetOrCreateWindow(((VisioGarlatorServiceClient)Client).VisioApplication.ActiveDocument);
-            window.Show();
+            window.Show(Client);
         }
     }
 }

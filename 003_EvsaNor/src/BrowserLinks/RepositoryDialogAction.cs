@@ -7,9 +7,11 @@ namespace BrowserLinks
 
     using ZenvoNia.API;
     using ZenvoNia.Forms;
-    using ZenvoNia.Managers;
+    using EvsaNor.Managers;
 
     using EvsaNor.API;
+
+    using BpmnImport;
 
     internal class RepositoryDialogAction : ZenvoNia.Actions.AbstractClientAction
     {

@@ -6,14 +6,8 @@ using ZenvoNia.API;
 using ZenvoNia.Forms;
 using ZenvoNia.Utils;
 using EvsaNor.CustomProperties;
-using EvsaNor.TestCase.Forms;
-using EvsaNor.TestCase.Models;
-using EvsaNor.TestCase.TestCaseGeneration;
-using EvsaNor.TestCase.Utils;
 using EvsaNor.Forms;
 using EvsaNor.Managers;
-using EvsaNor.TestCase.ValidationRules;
-using EvsaNor.TraceabilityRules;
 using EvsaNor.Utils;
 using App.Text;
 

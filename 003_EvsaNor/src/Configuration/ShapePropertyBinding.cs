@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvoNia.API;
 using Microsoft.Office.Interop.Visio;
-using BPIViewsAddon.Models;
 using System.Windows.Forms;
 using EvsaNor.CustomProperties;
 using EvsaNor.Helpers;

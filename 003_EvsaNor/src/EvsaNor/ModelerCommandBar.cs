@@ -401,5 +401,80 @@ namespace EvsaNor
 			QueueMarkerEventAction action = new QueueMarkerEventAction(_application, "ActivateModeler");
 			action.Run();
 		}
+
+		/// <summary>
+		/// Adds the modelling controls under the captions that Invalidate looks up, each wired to
+		/// its click handler. Service buttons carry the service key in Parameter.
+		/// </summary>
+		protected override void ContributeCommandBar()
+		{
+			AddButton(bar.Controls, "Create", createNewDiagramButton_Click);
+			AddButton(bar.Controls, "BPMN 2.0 Guide", bpmnGuideButton_Click);
+			AddServiceButton(bar.Controls, "Validate", "web-service-200");
+			AddServiceButton(bar.Controls, "Convert", "OpenFileAndThenCAll_web-service-116");
+			AddButton(bar.Controls, "Accelerators", showAcceleratorsButton_Click);
+
+			CommandBarPopup import = AddPopup(bar.Controls, "Import");
+			AddServiceButton(import.Controls, "XPDL", "web-service-301");
+			AddButton(import.Controls, "BPMN", importBpmnButton_Click);
+			AddServiceButton(import.Controls, "Project", "web-service-45");
+			AddServiceButton(import.Controls, "Visio", "OpenFileAndThenCAll_web-service-116");
+			AddServiceButton(import.Controls, "Disco", "web-service-303");
+
+			CommandBarPopup export = AddPopup(bar.Controls, "Export");
+			AddButton(export.Controls, "Image", executeSaveAsImage_Click).Parameter = "png";
+			CommandBarPopup xpdl = AddPopup(export.Controls, "XPDL");
+			AddServiceButton(xpdl.Controls, "XPDL 2.1", "web-service-27");
+			AddServiceButton(xpdl.Controls, "XPDL 2.2", "web-service-26");
+			AddServiceButton(xpdl.Controls, "XPDL 3.0", "web-service-101");
+			AddButton(export.Controls, "BPMN", executeExportToBPMN_Click);
+			AddServiceButton(export.Controls, "BPEL", "web-service-190");
+			AddServiceButton(export.Controls, "SharePoint Workflow", "web-service-287");
+
+			CommandBarPopup subProcess = AddPopup(bar.Controls, "Sub-Process");
+			AddButton(subProcess.Controls, "Create Content in a Blank Page", createNewSubProcessButton_Click);
+			AddPopup(subProcess.Controls, "Link to Existing Page");
+			AddButton(subProcess.Controls, "Link to Another File", linkToAnotherFileButton_Click);
+			AddButton(subProcess.Controls, "Unlink Page", unlinkButton_Click);
+			AddButton(subProcess.Controls, "Create From Selection", createSubProcessFromSelectionButton_Click);
+		}
+
+		private void AddServiceButton(CommandBarControls controls, string caption, string serviceKey)
+		{
+			AddButton(controls, caption, executeService_Click).Parameter = serviceKey;
+		}
+
+		/// <summary>
+		/// For the one selected shape: a linked shape can be unlinked, an unlinked one gets new
+		/// content or a link to one of the document's other foreground pages, listed in the popup.
+		/// </summary>
+		private void RefreshSubProcessSubButtons(Application application, List<object> referenceHolder, CommandBarButton createContent, CommandBarPopup linkToExisting, CommandBarButton unlinkButton)
+		{
+			Shape shape = application.ActiveWindow.Selection[1];
+			string target = CustomProperties.CustomPropertiesManager.GetCustomProperyValue(shape, App.Text.StringDecoder.DecodedString898());
+			bool linked = !App.Text.StringDecoder.DecodedString110().Equals(target);
+
+			while (linkToExisting.Controls.Count > 0)
+			{
+				linkToExisting.Controls[1].Delete(true);
+			}
+			foreach (Page page in application.ActiveDocument.Pages)
+			{
+				if (VisioMacroUtil.IsLinkableSubProcessPage(page) && page.ID != application.ActivePage.ID)
+				{
+					AddButton(linkToExisting.Controls, page.Name, button_Click);
+				}
+			}
+
+			createContent.Enabled = !linked;
+			linkToExisting.Enabled = !linked && linkToExisting.Controls.Count > 0;
+			unlinkButton.Enabled = linked;
+		}
+
+		private void importBpmnButton_Click(CommandBarButton ctrl, ref bool cancelDefault)
+		{
+			QueueMarkerEventAction action = new QueueMarkerEventAction(_application, "DownloadFromCloudRespository");
+			action.Run();
+		}
 	}
 }

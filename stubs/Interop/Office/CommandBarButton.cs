@@ -3,7 +3,7 @@ namespace Microsoft.Office.Core
 {
     public interface CommandBarButton : CommandBarControl
     {
-        string Parameter { get; }
+        string Parameter { get; set; }
 
         MsoButtonState State { get; set; }
 

@@ -49,6 +49,10 @@ namespace Microsoft.Office.Interop.Visio
 
         event EApplication_BeforeDocumentCloseEventHandler BeforeDocumentClose;
 
+        event EApplication_BeforeQuitEventHandler BeforeQuit;
+
+        event EApplication_MouseUpEventHandler MouseUp;
+
         event EApplication_BeforePageDeleteEventHandler BeforePageDelete;
 
         event EApplication_BeforeShapeDeleteEventHandler BeforeShapeDelete;

@@ -8,4 +8,6 @@ namespace Microsoft.Office.Interop.Visio
     public delegate void EApplication_WindowActivatedEventHandler(Window Window);
 
     public delegate void EApplication_WindowOpenedEventHandler(Window Window);
+
+    public delegate void EApplication_MouseUpEventHandler(int Button, int KeyButtonState, double x, double y, ref bool CancelDefault);
 }

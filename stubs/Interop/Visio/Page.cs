@@ -11,7 +11,7 @@ namespace Microsoft.Office.Interop.Visio
 
         int ID { get; }
 
-        string Name { get; }
+        string Name { get; set; }
 
         string NameU { get; }
 
@@ -22,6 +22,8 @@ namespace Microsoft.Office.Interop.Visio
         Selection CreateSelection(VisSelectionTypes SelType, VisSelectMode IterationMode, object Data);
 
         Shape Drop(object ObjectToDrop, double xPos, double yPos);
+
+        Shape DrawRectangle(double x1, double y1, double x2, double y2);
 
         void Export(string FileName);
     }

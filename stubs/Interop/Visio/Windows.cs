@@ -8,5 +8,7 @@ namespace Microsoft.Office.Interop.Visio
         Window this[short Index] { get; }
 
         Window get_ItemFromID(int nID);
+
+        Window Add(object bstrCaption, object nFlags, object nType, object nLeft, object nTop, object nWidth, object nHeight, object bstrMergeID, object bstrMergeClass, object nMergePosition);
     }
 }

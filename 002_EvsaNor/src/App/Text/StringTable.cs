@@ -25,9 +25,7 @@ namespace App.Text
         public static string GetString307() { return "GetString307"; }
         public static string GetString308() { return "GetString308"; }
         public static string GetString309() { return "GetString309"; }
-        public static string GetString330() { return "GetString330"; }
         public static string GetString348() { return "GetString348"; }
-        public static string GetString383() { return "GetString383"; }
         public static string ButtonPanelName() { return "ButtonPanelName"; }
         public static string CloseButtonName() { return "CloseButtonName"; }
         public static string DescriptionLabelText() { return "DescriptionLabelText"; }

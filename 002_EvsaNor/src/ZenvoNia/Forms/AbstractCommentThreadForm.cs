@@ -70,7 +70,7 @@ namespace ZenvoNia.Forms
         {
             Application.DoEvents();
 
-            Rectangle r = browser.DisplayRectangle;
+            System.Drawing.Rectangle r = browser.DisplayRectangle;
 
             Height = r.Height + 35 + 30;            
             Location = new Point(x, y - Height);

@@ -93,7 +93,7 @@ namespace ZenvoNia.Forms
                 string message = "From LordeTor Version: " + this._Client.Product.Version + "\r\n";
                 message += StringTable.GetString208() + this._Client.Product.OfficeProductVersion + "\r\n";
                 message += "Operating System: " + System.Environment.OSVersion.VersionString + "\r\n";
-                message += "Connected to: " + Configuration.Instance.GetConnectedURL() + "\r\n";
+                message += "Connected to: " + ZenvoNia.Models.Configuration.Instance.GetConnectedURL() + "\r\n";
                 message += "Message: " + txtMessage.Text;
                 if (this._HiddenMessage != null)
                 {

@@ -14,7 +14,6 @@ using ZenvoNia.WebBrowser;
 using System.IO;
 using System.Text;
 using System.IO.Compression;
-using DnDns;
 using System.Windows.Forms;
 using EvsaNor.Utils;
 using System.Collections.Generic;

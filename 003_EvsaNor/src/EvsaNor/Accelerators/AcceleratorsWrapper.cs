@@ -74,6 +74,8 @@ namespace EvsaNor.Accelerators {
 
       DragWindow = new EvsaNor.Comments.NewDragWindow(new IntPtr(_visioApp.ActiveWindow.WindowHandle32), ImageResources.Image25(), ImageResources.Image26());
       ConfigProxy();
+      _visioApp.MouseUp += visioMouseUp;
+      _visioApp.SelectionChanged += selectionChanged;
       Closing += Close;
     }
 
@@ -190,6 +192,8 @@ namespace EvsaNor.Accelerators {
 
     // Closes the dragwindow
     private void Close(object sendr, CancelEventArgs e) {
+      _visioApp.MouseUp -= visioMouseUp;
+      _visioApp.SelectionChanged -= selectionChanged;
       CloseAccelerator();
       highlightOff();
     }

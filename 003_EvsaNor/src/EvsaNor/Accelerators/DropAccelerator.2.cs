@@ -108,14 +108,14 @@ namespace EvsaNor.Accelerators
 
                 foreach (dynamic shape in diagramBody.SHAPES)
                 {
-                    PrepareShape(shape, true);
+                    AddShapeProps(shape, true);
                 }
 
                 if (_receivedJson.CHILDREN != null)
                 {
                     foreach (dynamic child in _receivedJson.CHILDREN)
                     {
-                        diagramBody.SHAPES.Add(CreateShape(child));
+                        diagramBody.SHAPES.Add(GetProperLinkJson(child));
                     }
                 }
 

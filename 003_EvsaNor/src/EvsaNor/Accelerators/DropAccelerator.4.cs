@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using System.Reflection;
-using EvsaNor.Helpers;
 using App.Text;
 
 namespace EvsaNor.Accelerators
@@ -32,7 +31,7 @@ namespace EvsaNor.Accelerators
 
             if (jsonShape.Name != null)
             {
-                jsonShape.ID = CreateShapeId(jsonShape.Name.Value);
+                jsonShape.ID = GetMappedId(jsonShape.Name.Value);
             }
             else
             {
@@ -60,7 +59,7 @@ namespace EvsaNor.Accelerators
             {
                 foreach (var child in jsonShape.Children)
                 {
-                    jsonShape.Container.Add(CreateShape(child));
+                    jsonShape.Container.Add(GetProperLinkJson(child));
                 }
             }
 

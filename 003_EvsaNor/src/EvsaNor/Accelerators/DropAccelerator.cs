@@ -12,7 +12,7 @@ namespace EvsaNor.Accelerators
     {
         #region Variables
         #region Json data
-        readonly object _receivedJson;
+        readonly dynamic _receivedJson;
         #endregion
 
         #region Visio variables

@@ -35,7 +35,7 @@ namespace EvsaNor.Actions
             }
 
             BpmnElement element = JsonConvert.DeserializeObject<BpmnElement>(bpmnElement);
-            setProperty(_usedObjects[element.Id], propertyName, value, PropertyAction.Set);
+            GetOrSetProperty(_usedObjects[element.Id], propertyName, value, PropertyAction.Set);
             Configuration.Instance.Trace("bpmnElement::" + bpmnElement + ":propertyName::" + propertyName + ":value::" +
                                          value);
             switch (propertyName)
@@ -74,7 +74,7 @@ namespace EvsaNor.Actions
             UpdateShapeProperties();
             UpdateDocumentProperties();
 
-            return _usedObjects[element.Id].id();
+            return _usedObjects[element.Id].id;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace EvsaNor.Actions
                 if (childRoute.ToString().Contains("parentAttribute"))
                 {
                     JToken attributeItems =
-                        GetAttributeValue(_usedObjects[element.Id], "visio.data." + eb(-1275750117) + ".");
+                        GetOrSetProperty(_usedObjects[element.Id], "visio.data." + eb(-1275750117) + ".");
                     foreach (JObject jObject in attributeItems)
                     {
                         if (((dynamic)jObject).Path == childRoute.ToString())
@@ -55,7 +55,7 @@ namespace EvsaNor.Actions
                         ? childRoute.ToString().Substring(childRoute.ToString().IndexOf('.') + 1,
                             childRoute.ToString().Length - childRoute.ToString().IndexOf('.') - 1)
                         : null;
-                    dynamic parent = GetAttributeValue(_usedObjects[element.Id], parentName);
+                    dynamic parent = GetOrSetProperty(_usedObjects[element.Id], parentName);
                     if (parent != null)
                     {
                         if (parent.GetType() == typeof(JObject))

@@ -77,24 +77,24 @@ namespace EvsaNor.Actions
                         jsonArray.Add(jshape);
                         
                     }
-                    else if (paths.ToList().Any(s => shape.Ext_GetJsonShape().typeAttributeEditor == s) && (type == ModelTypes.AttributeEditors.GroupLink && shape.Ext_GetJsonShape().ToJSON().Contains("linestyle")))
+                    else if (paths.ToList().Any(s => shape.Ext_GetJsonShape().typeAttributeEditor == s) && (type == ModelTypes.AttributeEditors.GroupLink && shape.Ext_GetJsonShape().ToString().Contains("linestyle")))
                     {
-                        dynamic jshape = shape.Ext_GetJsonShape().ToJSON();
+                        dynamic jshape = shape.Ext_GetJsonShape().ToString();
                         jsonArray.Add(jshape);
                     }
-                    else if (shape.Ext_GetJsonShape().ToJSON().Contains("data-object") && paths.ToList().Contains(ModelTypes.AttributeEditors.ToElement) && shape.Ext_GetJsonShape().ToObject<JObject>().ContainsKey("parentContainer") && shape.Ext_GetJsonShape().parentContainer.ToObject<JObject>().ContainsKey("data-object"))
+                    else if (shape.Ext_GetJsonShape().ToString().Contains("data-object") && paths.ToList().Contains(ModelTypes.AttributeEditors.ToElement) && shape.Ext_GetJsonShape().ToObject<JObject>().ContainsKey("parentContainer") && shape.Ext_GetJsonShape().parentContainer.ToObject<JObject>().ContainsKey("data-object"))
                     {
                         dynamic jshape = shape.Ext_GetJsonShape();
                         jsonArray.Add(jshape);
                     }
                     else
                     {
-                        if (shape.Ext_GetJsonShape().children().Type == Newtonsoft.Json.Linq.JTokenType.Array)
+                        if (shape.Ext_GetJsonShape().children is JArray)
                         {
-                            foreach (var jshape in shape.Ext_GetJsonShape().children())
+                            foreach (var jshape in shape.Ext_GetJsonShape().children)
                             {
                                 
-                                if (GetOrSetProperty(jshape, ModelTypes.AttributeEditors.ChildrenOf_typeCSA_CIM_GARLATOR).ToString() == id || GetOrSetProperty(jshape, ModelTypes.AttributeEditors.ChildrenOf_typeGARLATOR).ToString() == id)
+                                if ((string)GetOrSetProperty(jshape, ModelTypes.AttributeEditors.ChildrenOf_typeCSA_CIM_GARLATOR) == id || (string)GetOrSetProperty(jshape, ModelTypes.AttributeEditors.ChildrenOf_typeGARLATOR) == id)
                                     jsonArray.Add(jshape);
                             }
                         }

@@ -32,15 +32,15 @@ namespace EvsaNor.Actions
 			}
 
 			UpdateUsedObjects(newChild);
-			_usedObjects[newChild.Attributes.Id] = newChild;
+			_usedObjects[(string)newChild.Attributes.Id] = newChild;
 
 			BpmnElement parent = JsonConvert.DeserializeObject<BpmnElement>(bpmnElement);
-			dynamic pChild = GetExistingOrCreateNewChild(_usedObjects[parent.Id], childClassName);
+			dynamic pChild = GetOrSetProperty(_usedObjects[parent.Id], childClassName);
 			if (pChild == null || pChild.ToString() == "")
 			{
 				JObject newObject = new JObject();
 				newObject = newChild;
-				GetExistingOrCreateNewChild(_usedObjects[parent.Id], childClassName, newObject, PropertyAction.Set);
+				GetOrSetProperty(_usedObjects[parent.Id], childClassName, newObject, PropertyAction.Set);
 			}
 			else
 			{
@@ -48,9 +48,9 @@ namespace EvsaNor.Actions
 				{
 					JArray arr = new JArray();
 					arr.Add(pChild);
-					_usedObjects[pChild.Attributes.Id] = arr[0];
+					_usedObjects[(string)pChild.Attributes.Id] = arr[0];
 					arr.Add(newChild);
-					GetExistingOrCreateNewChild(_usedObjects[parent.Id], childClassName, arr, PropertyAction.Set);
+					GetOrSetProperty(_usedObjects[parent.Id], childClassName, arr, PropertyAction.Set);
 				}
 				else
 				{

@@ -2,7 +2,6 @@ using ZenvoNia;
 using ZenvoNia.Interfaces;
 using ZenvoNia.Utils;
 using EvsaNor.Utils;
-using BPMNInterpreter.Transformers;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

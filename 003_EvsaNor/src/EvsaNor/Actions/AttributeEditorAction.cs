@@ -32,7 +32,7 @@ namespace EvsaNor.Actions
         private dynamic _documentProperties;
         private string _frameworks;
 
-        private readonly Dictionary<string, object> _usedObjects = new Dictionary<string, object>();
+        private readonly Dictionary<string, dynamic> _usedObjects = new Dictionary<string, dynamic>();
 
         private dynamic ShapeProperties
         {
@@ -121,7 +121,7 @@ namespace EvsaNor.Actions
             dynamic props = JObject.Parse(bpmnElement);
             if (props[StringDecoder.DecodedString209()] == null)
             {
-                string res = ((string)MashupGetProperty(props, propertyName, null, PropertyAction.Get)).ToSafeString();
+                string res = ((string)GetOrSetProperty(props, propertyName, null, PropertyAction.Get)).ToSafeString();
 
                 if (res == "Yes" || res == "No")
                     res = "Boolean";
@@ -131,7 +131,7 @@ namespace EvsaNor.Actions
             }
             else
             {
-                string res = ((string)MashupGetProperty(_usedObjects[props[StringDecoder.DecodedString209()][StringDecoder.DecodedString226()]],
+                string res = ((string)GetOrSetProperty(_usedObjects[(string)props[StringDecoder.DecodedString209()][StringDecoder.DecodedString226()]],
                     propertyName, null, PropertyAction.Get)).ToSafeString();
 
                 if (res == "Yes" || res == "No")

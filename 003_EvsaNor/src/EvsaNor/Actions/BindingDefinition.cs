@@ -9,9 +9,15 @@ namespace EvsaNor.Actions
     using EvsaNor.Forms;
     using System;
     using System.Collections;
+    using App.Text;
 
     public abstract class BindingDefinition : AbstractClientAction
     {
+        /// <summary>
+        /// Prefix of the name of a shape data cell: the one CustomPropertiesManager reads with.
+        /// </summary>
+        private static readonly string EXT_SHAPE_RESULT_COL = StringDecoder.DecodedString279();
+
         private Microsoft.Office.Interop.Visio.Shape shape;
 
         public BindingDefinition(CommonGARLATORServiceClient client, Shape shape) : base(client)

@@ -11,8 +11,12 @@ namespace EvsaNor.Actions
             this.application = application;
         }
 
+        /// <summary>
+        /// Closes the comments pane of the active document.
+        /// </summary>
         public void Run()
         {
+            EvsaNor.Forms.CommentsWindow.CloseCommentsWindow(application.ActiveDocument);
         }
     }
 }

@@ -1,7 +1,7 @@
 using EvsaNor.CustomProperties;
 using Microsoft.Office.Interop.Visio;
 using System.Xml;
-using System.Xml.XPath;
+using EvsaNor.Constants;
 using ActiveXHosts;
 
 namespace EvsaNor.Actions
@@ -28,32 +28,14 @@ namespace EvsaNor.Actions
 
         private void WriteValuesOnPages(Document currentDocument, XmlDocument xmlDoc)
         {
-            XmlNameTable nametable = new NameTable();
-            XmlNamespaceManager namespaceManager = new XmlNamespaceManager(nametable);
-            namespaceManager.AddNamespace("ns", "http://schemas.microsoft.com/visio/2003/core");
-            XmlNodeList xmlNodeCommentx = xmlDoc.SelectNodes("//ns:Text[../Src[contains(., 'PageSheet')]]", namespaceManager);
-            foreach (XmlNode xmlNodeComment in xmlNodeCommentx)
+            XmlNodeList xmlNodeCommentx = xmlDoc.SelectNodes(VisioCommentManager.ThreadPath);
+            foreach (XmlElement xmlNodeComment in xmlNodeCommentx)
             {
 
-                string commentID = xmlNodeComment.SelectSingleNode("SrcParent").Value;
-                string parentID = xmlNodeComment.SelectSingleNode("DestID", namespaceManager).Value;
-                bool foundExistingShape = false;
+                string commentID = xmlNodeComment.GetAttribute(VisioCommentManager.ThreadIdAttribute);
+                string parentID = xmlNodeComment.GetAttribute(VisioCommentManager.ThreadElementAttribute);
+                bool foundExistingShape = VisioCommentManager.Instance.GetCommentMarkersByThreadId(currentDocument, commentID).Count > 0;
                 string shapeId = "";
-                foreach (Page page in currentDocument.Pages)
-                {
-                    foreach (Shape page_shape in page.Shapes)
-                    {
-                        if (VisioCommentManager.Instance.IsCommentMarkerShape(page_shape))
-                        {
-                            shapeId = CustomPropertiesManager.GetCustomProperyValue(page_shape, "ShapePropertyValue_0");
-                            if (commentID.Equals(shapeId))
-                            {
-                                foundExistingShape = true;
-                                break;
-                            }
-                        }
-                    }
-                }
 
                 if (!foundExistingShape)
                 {
@@ -61,7 +43,7 @@ namespace EvsaNor.Actions
                     {
                         foreach (Shape page_shape in page.Shapes)
                         {
-                            shapeId = CustomPropertiesManager.GetCustomProperyValue(page_shape, "ShapePropertyValue_16");
+                            shapeId = CustomPropertiesManager.GetCustomProperyValue(page_shape, VisioProperties.ElementPropKey);
                             if (parentID.Equals(shapeId))
                             {
                                 foundExistingShape = true;

@@ -6,7 +6,6 @@ using EvsaNor.Utils;
 using ZenvoNia.Models;
 using ZenvoNia.API;
 using log4net;
-using ZenvoNia.Exceptions;
 using ZenvoNia.Forms;
 
 namespace EvsaNor.Actions

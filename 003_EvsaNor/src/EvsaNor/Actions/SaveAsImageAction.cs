@@ -1,6 +1,5 @@
 using ZenvoNia.Forms;
 using EvsaNor.API;
-using EvsaNor.Integration;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -85,7 +85,7 @@ namespace EvsaNor.Actions
             }
             else
             {
-                if (webServiceInfo.InputType == ServiceInputType.Visio)
+                if (webServiceInfo.InputType == ServiceInputType.BpmnAsInput)
                 {
                     String bpmn;
                     try

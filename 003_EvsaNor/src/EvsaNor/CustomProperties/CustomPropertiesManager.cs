@@ -52,6 +52,10 @@ namespace EvsaNor.CustomProperties
             this.customPropTables["Technology"] = reader.CreateDataTable(true);
             this.customPropTables["Hardware"] = this.customPropTables["Technology"];
             this.customPropTables["Environments"] = this.customPropTables["Technology"];
+
+            VisioApplication.MarkerEvent += Application_MarkerEvent;
+            VisioApplication.SelectionChanged += Window_SelectionChanged;
+            VisioApplication.DocumentOpened += OpenDocument;
         }
 
         [DllImport("user32.dll")]
@@ -74,11 +78,11 @@ namespace EvsaNor.CustomProperties
             }
         }
 
-        void Window_SelectionChanged(Microsoft.Office.Interop.Visio.Shape shape)
+        void Window_SelectionChanged(Microsoft.Office.Interop.Visio.Window window)
         {
             try
             {
-                this.RunMacro(shape.Document);
+                this.RunMacro(window.Document);
             }
             catch (Exception e)
             {

@@ -19,6 +19,20 @@ namespace EvsaNor.Forms
 
 		private static Dictionary<int, CommentsWindow> openWindows = new Dictionary<int, CommentsWindow>();
 
+		/// <summary>
+		/// Makes the comments pane of the document showing <paramref name="url"/>; it reloads with the
+		/// user's details when the sign-in changes and refreshes the toolbar when a window closes.
+		/// </summary>
+		public CommentsWindow(string url, Application application, Document document)
+			: base(application)
+		{
+			_url = url;
+			_client = VisioGarlatorServiceClient.Instance;
+			comments = new CommentsWindowWrapper(url);
+			_client.OnLoginCacheCleared += Refresh;
+			application.BeforeWindowClosed += WindowClosed;
+		}
+
 		private void Refresh()
 		{
 		    comments.UserInfo = _client.GetUserInfo();
@@ -87,6 +101,8 @@ namespace EvsaNor.Forms
 				// Visio window...
 				openWindows[document.ID].window.Visible = false;
                 CloseWindow(openWindows[document.ID].window.WindowHandle32);
+				openWindows[document.ID]._client.OnLoginCacheCleared -= openWindows[document.ID].Refresh;
+				openWindows[document.ID].application.BeforeWindowClosed -= openWindows[document.ID].WindowClosed;
 				openWindows.Remove(document.ID);
 			}
 		}

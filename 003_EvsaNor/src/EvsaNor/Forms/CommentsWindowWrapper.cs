@@ -61,8 +61,8 @@ namespace EvsaNor.Forms
 
                 window.Page = shape.Parent;
 
-                double x = shape.Ext_GetCell(VisioSectionIndex.visSectionObject, VisioRowIndex.visRowXFormOut, VisioCellIndex.visXFormPinX)[VisUnitCodes.visInches];
-                double y = shape.Ext_GetCell(VisioSectionIndex.visSectionObject, VisioRowIndex.visRowXFormOut, VisioCellIndex.visXFormPinY)[VisUnitCodes.visInches];
+                double x = shape.get_CellsSRC(VisioSectionIndex.visSectionObject, VisioRowIndex.visRowXFormOut, VisioCellIndex.visXFormPinX)[VisUnitCodes.visInches];
+                double y = shape.get_CellsSRC(VisioSectionIndex.visSectionObject, VisioRowIndex.visRowXFormOut, VisioCellIndex.visXFormPinY)[VisUnitCodes.visInches];
 
                 VisioCommentManager.Instance.Application.ActiveWindow.ScrollViewTo(x, y);
                 VisioCommentManager.Instance.Application.ActiveWindow.Select(shape, 2);
@@ -124,7 +124,7 @@ namespace EvsaNor.Forms
             if (shape != null)
             {
                 string quotedThreadId = newThreadId == null ? "" : newThreadId.Replace("\"", "\"\"");
-                shape.Ext_GetCell(VisioSectionIndex.visSectionProp, VisioRowIndex.visRowProp2, VisioCellIndex.visCustPropsValue).FormulaU = "\"" + quotedThreadId + "\"";
+                shape.get_CellsSRC(VisioSectionIndex.visSectionProp, VisioRowIndex.visRowProp2, VisioCellIndex.visCustPropsValue).FormulaU = "\"" + quotedThreadId + "\"";
             }
         }
 
@@ -133,7 +133,7 @@ namespace EvsaNor.Forms
         {
             Document doc = VisioCommentManager.Instance.Application.ActiveDocument;
 
-            string id = doc.ToVisioId(threadId);
+            string[] id = VisioMacroUtil.ToVisioId(doc, threadId);
 
             try
             {

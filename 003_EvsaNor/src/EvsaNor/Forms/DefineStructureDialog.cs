@@ -15,6 +15,27 @@ namespace EvsaNor.Forms
      */
     public class DefineStructureDialog : System.Windows.Forms.Form
     {
+        /// <summary>
+        /// Quote that opens and closes a text in a cell formula.
+        /// </summary>
+        public const string formula_escape = "\"";
+
+        /// <summary>
+        /// A quote inside a text of a cell formula, written twice.
+        /// </summary>
+        public const string http_s_conv = "\"\"";
+
+        /// <summary>
+        /// Separates the structures in the document's list of them.
+        /// </summary>
+        public const string json_jsr_delimiter = ";";
+
+        /// <summary>
+        /// Formula of the Invisible cell of the document's row that lists the structures: the
+        /// list is kept out of the user's sight.
+        /// </summary>
+        public const string JsrListName = "TRUE";
+
         private string actualValue;
         private BindingDefinition definition;
 

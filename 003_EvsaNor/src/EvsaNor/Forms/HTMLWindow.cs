@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using ZenvoNia.API;
 using ZenvoNia.Forms;
 using ZenvoNia.Utils;
 using Microsoft.Office.Interop.Visio;
@@ -29,6 +30,41 @@ namespace EvsaNor.Forms
         public HTMLWindow(Microsoft.Office.Interop.Visio.Application visioApplication)
         {
             application = visioApplication;
+        }
+
+        /// <summary>
+        /// Shows the window's wrapper form in a Visio window of its own, unless it is shown
+        /// already; with a client, the toolbar is then refreshed so that its toggle buttons see
+        /// the window. The wrapper form (GetWrapperForm) must be made before.
+        /// </summary>
+        public virtual void Show(CommonGARLATORServiceClient client = null)
+        {
+            if ((window == null) || (!window.Visible))
+            {
+                CreateAndBindWindow(application);
+            }
+
+            if (client != null)
+            {
+                client.Product.InvalidateToolbar();
+            }
+        }
+
+        /// <summary>
+        /// Adds an add-in anchor window with the title, state and size the window asks for to the
+        /// active Visio window, docks the wrapper form into it and shows the form there.
+        /// </summary>
+        protected void CreateAndBindWindow(Microsoft.Office.Interop.Visio.Application visioApplication)
+        {
+            Rectangle dimensions = GetWindowDimensions();
+            Form wrapperForm = GetWrapperForm();
+
+            window = visioApplication.ActiveWindow.Windows.Add(GetWindowTitle(), (int)GetWindowState(), (int)VisWinTypes.visAnchorBarAddon,
+                dimensions.Left, dimensions.Top, dimensions.Width, dimensions.Height, string.Empty, DataPreviewId, 0);
+            window.Visible = true;
+
+            Ext_DockFormToWindow(window, wrapperForm);
+            wrapperForm.Show();
         }
 
         protected virtual bool keystrokeSink(MSGWrap MSG)

@@ -11,6 +11,11 @@ namespace EvsaNor.Forms
 {
     public class LogWindow : HTMLWindow
     {
+        /// <summary>
+        /// Title of the Visio window that shows the validation log.
+        /// </summary>
+        public static readonly string CAPTION = StringDecoder.HY();
+
         private static Dictionary<Document, LogWindow> logWindows = new Dictionary<Document, LogWindow>();
         private const int MARGIN = -4;
         private string _url;
@@ -26,7 +31,7 @@ namespace EvsaNor.Forms
 
         protected override string GetWindowTitle()
         {
-            return StringDecoder.HY();
+            return CAPTION;
         }
 
         protected override System.Windows.Forms.Form GetWrapperForm()

@@ -11,6 +11,11 @@ namespace EvsaNor.Forms
 {
     public class PafEditorWindow : HTMLWindow
     {
+        /// <summary>
+        /// Name of the document's user row that holds the editor's data.
+        /// </summary>
+        private static readonly string WINDOW_RESOURCE_ELEMENT = Utils.VisioBpmnUtils.UserSectionNameConstant.Substring(Utils.VisioBpmnUtils.UserSectionNameConstant.IndexOf('.') + 1);
+
         Microsoft.Office.Interop.Visio.Document visioDocument;
 
         private static Dictionary<long, PafEditorWindow> dict = new Dictionary<long, PafEditorWindow>();
@@ -26,6 +31,7 @@ namespace EvsaNor.Forms
         {
             this.visioDocument = document;
             this.pafUrl = pafUrl;
+            visioApplication.BeforeWindowClosed += WindowClosed;
         }
 
         protected override string GetWindowTitle()
@@ -48,6 +54,36 @@ namespace EvsaNor.Forms
             return new Rectangle(0, 0, 925, 600);
         }
 
+        /// <summary>
+        /// The process editor window of the document, made (showing the page at
+        /// <paramref name="pafUrl"/>) when the document has none yet.
+        /// </summary>
+        public static PafEditorWindow GetWindow(Microsoft.Office.Interop.Visio.Document document, string pafUrl)
+        {
+            if (!dict.ContainsKey(document.ID))
+            {
+                dict[document.ID] = new PafEditorWindow(document.Application, document, pafUrl);
+            }
+
+            return dict[document.ID];
+        }
+
+        /// <summary>
+        /// Opens the window in Visio with the editor's data kept in the document, unless it is
+        /// open already, and lets the process editor manager keep it in step with the document.
+        /// </summary>
+        public override void Show(ZenvoNia.API.CommonGARLATORServiceClient client = null)
+        {
+            garlatorClient = client;
+            if (window == null || !window.Visible)
+            {
+                wrapper = new PafEditorWindowWrapper(client, pafUrl);
+                wrapper.LoadShapes(Managers.VisioPafManager.Instance.GetPafDataForExport(visioDocument), visioDocument);
+                Managers.VisioPafManager.Instance.AttachEvents();
+            }
+            base.Show(client);
+        }
+
         public static bool HasPafWindow(Microsoft.Office.Interop.Visio.Document document)
         {
             return dict.ContainsKey(document.ID) &&
@@ -62,6 +98,7 @@ namespace EvsaNor.Forms
                 dict[document.ID].window.Visible = false;
                 dict[document.ID].window.Close();
                 CloseWindow(dict[document.ID].window.WindowHandle32);
+                dict[document.ID].application.BeforeWindowClosed -= dict[document.ID].WindowClosed;
                 dict.Remove(document.ID);
             }
         }

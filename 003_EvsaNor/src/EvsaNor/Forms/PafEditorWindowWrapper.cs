@@ -8,12 +8,10 @@ using ZenvoNia.API;
 using ZenvoNia.Forms;
 using EvsaNor.Utils;
 using VisioShape = Microsoft.Office.Interop.Visio.Shape;
-using VisioIoShape = EvsaNor.API.VisioIoModel.Shape;
 using Visio = Microsoft.Office.Interop.Visio;
 using System.Text.RegularExpressions;
 using ZenvoNia.Models;
 using static EvsaNor.CustomProperties.CustomPropertiesManager;
-using ZenvoNia.CustomProperties;
 using App.Text;
 
 namespace EvsaNor.Forms

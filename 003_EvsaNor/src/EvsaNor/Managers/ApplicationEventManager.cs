@@ -34,6 +34,58 @@ namespace EvsaNor.Managers
 			_connect = connect;
 			_autoLoginAction = new AutoLoginAction(product.Client, false);
 
+			_app.BeforePageDelete += Application_BeforePageDeleted;
+			_app.DocumentCreated += Application_DocumentCreated;
+			_app.PageAdded += Application_PageAdded;
+			_app.BeforeDocumentClose += Application_DocumentBeforeClose;
+			_app.WindowOpened += Application_WindowOpened;
+			_app.WindowActivated += Application_WindowActivated;
+			AttachTextChanged();
+		}
+
+		private bool _shapeAddedAttached;
+		private bool _textChangedAttached;
+
+		/// <summary>
+		/// Starts checking dropped shapes against the licence; attaching twice has no further effect.
+		/// </summary>
+		public void AttachShapeAdded()
+		{
+			if (!_shapeAddedAttached)
+			{
+				_app.ShapeAdded += Application_ShapeAdded;
+				_shapeAddedAttached = true;
+			}
+		}
+
+		public void DettachShapeAdded()
+		{
+			if (_shapeAddedAttached)
+			{
+				_app.ShapeAdded -= Application_ShapeAdded;
+				_shapeAddedAttached = false;
+			}
+		}
+
+		/// <summary>
+		/// Starts following text changes of the comment-reference and import-dataset shapes.
+		/// </summary>
+		public void AttachTextChanged()
+		{
+			if (!_textChangedAttached)
+			{
+				_app.ShapeChanged += Application_ShapeChanged;
+				_textChangedAttached = true;
+			}
+		}
+
+		public void DettachTextChanged()
+		{
+			if (_textChangedAttached)
+			{
+				_app.ShapeChanged -= Application_ShapeChanged;
+				_textChangedAttached = false;
+			}
 		}
 
 		public static void Initialize(Microsoft.Office.Interop.Visio.Application application, Product product, Connect connect)

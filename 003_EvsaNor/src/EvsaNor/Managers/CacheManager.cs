@@ -192,12 +192,12 @@ namespace EvsaNor.Managers
                 Convert.ToInt32(top * 1000),
                 Convert.ToInt32(shapeCached.PropWidth * 1000),
                 Convert.ToInt32(shapeCached.PropHeight * 1000));
-            if (string.IsNullOrWhiteSpace(shapeCached.Id.Replace(VisioExtensionMethods.UniqueFormulaIdPrefix, string.Empty))
+            if (string.IsNullOrWhiteSpace(shapeCached.Id.Replace(VisioMacroUtil.SHAPE_UNIQUE_ID_PREFIX, string.Empty))
                 && shape.Ext_IfCellExist("Id"))
             {
-                shapeCached.Id = VisioExtensionMethods.GarlatorFormulaIdPrefix + Guid.NewGuid().ToString();
+                shapeCached.Id = VisioMacroUtil.SHAPE_UNIQUE_ID_PREFIX + Guid.NewGuid().ToString();
                 Cell cell = shape.Ext_GetCell("Id");
-                cell.FormulaU = VisioExtensionMethods.IdFormulaPrefix + shapeCached.Id + VisioExtensionMethods.IdFormulaPrefix;
+                cell.FormulaU = "\"" + shapeCached.Id + "\"";
             }
 
             if (shape.Shapes != null)

@@ -1,8 +1,4 @@
-using EvsaNor.Dialogs;
-using EvsaNor.Enums;
 using EvsaNor.Models;
-using EvsaNor.Models.Dtos;
-using EvsaNor.Services;
 using EvsaNor.Utils;
 using log4net;
 using Microsoft.Office.Interop.Visio;
@@ -19,6 +15,7 @@ namespace EvsaNor.Managers
         static RepositoryManager instance;
         Dictionary<Document, string> repositoryIds = new Dictionary<Document, string>();
         Dictionary<Document, string> repositoryPaths = new Dictionary<Document, string>();
+        Dictionary<string, string> modelDescriptors = new Dictionary<string, string>();
 
         private RepositoryManager(Microsoft.Office.Interop.Visio.Application application)
         {
@@ -60,6 +57,18 @@ namespace EvsaNor.Managers
         {
             repositoryIds[doc] = repositoryId;
             repositoryPaths[doc] = path;
+            modelDescriptors[doc.FullName] = path;
+        }
+
+        /// <summary>
+        /// The repository path of each model opened from a repository, by the full name of its drawing.
+        /// </summary>
+        public Dictionary<string, string> ModelDescriptors
+        {
+            get
+            {
+                return modelDescriptors;
+            }
         }
 
         public string GetRepositoryId(Document doc)

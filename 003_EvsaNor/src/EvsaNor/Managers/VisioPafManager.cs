@@ -51,6 +51,7 @@ namespace EvsaNor.Managers
                 throw new Exception(VisioPafConstants.MULTIPLE_MANAGER_ERROR);
             }
             instance = new VisioPafManager(application, product);
+            instance.AttachEvents();
             return Instance;
         }
         /// <summary>
@@ -68,6 +69,50 @@ namespace EvsaNor.Managers
                 }
                 return instance;
             }
+        }
+        /// <summary>
+        /// Subscribes the manager to the Visio events that keep the process editor windows in
+        /// step with their documents; does nothing while it is subscribed.
+        /// </summary>
+        public void AttachEvents()
+        {
+            if (_eventsAttached)
+            {
+                return;
+            }
+            _application.PageAdded += OnPageAdded;
+            _application.BeforePageDelete += OnPageRemoved;
+            _application.ShapeAdded += OnShapeAdded;
+            _application.BeforeShapeDelete += OnShapeDeleted;
+            _application.ShapeChanged += OnShapeUpdated;
+            _application.SelectionChanged += OnSelectionChanged;
+            _application.WindowActivated += OnDocumentSwitched;
+            _application.QueryCancelDocumentClose += OnBeforeDocumentClose;
+            _application.DocumentSaved += _onInnerDocumentSaved;
+            _application.BeforeWindowClosed += OnBeforeWindowClosed;
+            _eventsAttached = true;
+        }
+
+        /// <summary>
+        /// Unsubscribes what <see cref="AttachEvents"/> subscribed.
+        /// </summary>
+        private void DettachEvents()
+        {
+            if (!_eventsAttached)
+            {
+                return;
+            }
+            _application.PageAdded -= OnPageAdded;
+            _application.BeforePageDelete -= OnPageRemoved;
+            _application.ShapeAdded -= OnShapeAdded;
+            _application.BeforeShapeDelete -= OnShapeDeleted;
+            _application.ShapeChanged -= OnShapeUpdated;
+            _application.SelectionChanged -= OnSelectionChanged;
+            _application.WindowActivated -= OnDocumentSwitched;
+            _application.QueryCancelDocumentClose -= OnBeforeDocumentClose;
+            _application.DocumentSaved -= _onInnerDocumentSaved;
+            _application.BeforeWindowClosed -= OnBeforeWindowClosed;
+            _eventsAttached = false;
         }
         #endregion
         #region Event Loopers

@@ -8,6 +8,8 @@ using Microsoft.Office.Interop.Visio;
 
 namespace EvsaNor.Monitoring
 {
+    using Configuration = ZenvoNia.Models.Configuration;
+
     public class UserMonitoringManager
     {
         private static UserMonitoringManager _instance;
@@ -30,6 +32,11 @@ namespace EvsaNor.Monitoring
             }
 
             _instance = new UserMonitoringManager(application, client);
+            application.DocumentOpened += _instance.LogDocumentOpen;
+            application.DocumentSaved += _instance.LogDocumentSaved;
+            application.BeforeDocumentClose += _instance.LogDocumentClosed;
+            application.BeforeQuit += _instance.LogApplicationClosed;
+            _instance.LogUserInformation();
 
             return Instance;
         }
@@ -49,7 +56,7 @@ namespace EvsaNor.Monitoring
         private void LogUserInformation()
         {
             // Register visio features
-            string visioPlugins = "Visio Plugins: " + Configuration.Instance.GetUserValue("InstalledVisioPlugins", EvsaNor.Constants.TRUE);
+            string visioPlugins = "Visio Plugins: " + Configuration.Instance.GetUserValue("InstalledVisioPlugins", EvsaNor.Constants.Constants.TRUE);
             visioPlugins = "Microsoft Visio Version: " + Configuration.Instance.GetPersistentUserValue("VisioVersion", "Unknown");
             visioPlugins = "Operating System: " + Configuration.Instance.GetPersistentUserValue("OSVersion", "Unknown");
 
@@ -241,7 +248,7 @@ namespace EvsaNor.Monitoring
         public bool FeatureEnabled
         {
             get {
-                return EvsaNor.Constants.TRUE.Equals(client.Configuration.GetUserValue("BIStatisticsCollected", EvsaNor.Constants.TRUE));
+                return EvsaNor.Constants.Constants.TRUE.Equals(client.Configuration.GetUserValue("BIStatisticsCollected", EvsaNor.Constants.Constants.TRUE));
             }
         } 
     }

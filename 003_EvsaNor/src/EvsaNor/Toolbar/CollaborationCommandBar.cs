@@ -58,6 +58,37 @@ namespace EvsaNor.Toolbar
 
 		#region Commands
 
+		/// <summary>
+		/// Adds the comment commands: create a comment, toggle the comments pane, and what the
+		/// user could do with comments.
+		/// </summary>
+		private void AddWhatCouldYouDoCommand( Microsoft.Office.Interop.Visio.Application application, List<object> referenceHolder, Microsoft.Office.Core.CommandBar commandBar )
+		{
+			AddCommand( commandBar, referenceHolder, Labels._CREATE, ExecuteNewComment );
+			AddCommand( commandBar, referenceHolder, Labels._TOGGLE_MODE, ExecuteComments );
+			AddCommand( commandBar, referenceHolder, Labels._WHAT_COULD_YOU_DO, ExecuteWhatCouldYouDo );
+		}
+
+		private void AddLearnMoreCommand( Microsoft.Office.Interop.Visio.Application application, List<object> referenceHolder, Microsoft.Office.Core.CommandBar commandBar )
+		{
+			AddCommand( commandBar, referenceHolder, Labels._LEARN_MORE, ExecuteLearnMore );
+			AddCommand( commandBar, referenceHolder, Labels._EDIT_PROPERTIES, ExecuteEditProperties );
+		}
+
+		private static void AddCommand( Microsoft.Office.Core.CommandBar commandBar, List<object> referenceHolder, string caption, Microsoft.Office.Core._CommandBarButtonEvents_ClickEventHandler handler )
+		{
+			var button = ( Microsoft.Office.Core.CommandBarButton )commandBar.Controls.Add( Microsoft.Office.Core.MsoControlType.msoControlButton, System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value, true );
+			button.Caption = caption;
+			button.Tag = caption;
+			button.Click += handler;
+			referenceHolder.Add( button );
+		}
+
+		void ExecuteEditProperties( Microsoft.Office.Core.CommandBarButton cmb, ref bool cancelDefault )
+		{
+			new QueueMarkerEventAction( m_application, Labels._EDIT_PROPERTIES ).Run( );
+		}
+
 		private void ExecuteWhatCouldYouDo( Microsoft.Office.Core.CommandBarButton cmb, ref bool cancelDefault )
 		{
 			new QueueMarkerEventAction( m_application, Labels._WHAT_COULD_YOU_DO ).Run( );

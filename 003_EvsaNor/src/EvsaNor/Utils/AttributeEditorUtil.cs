@@ -62,6 +62,19 @@ namespace EvsaNor.Utils
             }
         }
 
+        /// <summary>
+        /// Shows the shape as a call activity while the attribute editor has set an element for
+        /// it to call, and as a plain activity when it has none.
+        /// </summary>
+        [Obfuscation(Exclude = true)]
+        public static void UpdateCallActivityManageDesigner(dynamic calledElement, Shape shape)
+        {
+            if (shape.Ext_IfCellExist("Prop.CallActivity_IsCallActivity"))
+            {
+                shape.Ext_GetCell("Prop.CallActivity_IsCallActivity").FormulaU = calledElement != null ? "TRUE" : "FALSE";
+            }
+        }
+
         public static string[] GetDataObjectStateFromText(string text)
         {
             string objectName = "";

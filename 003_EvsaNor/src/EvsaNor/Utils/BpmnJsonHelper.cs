@@ -3,6 +3,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EvsaNor.Models;
+using App.Text;
 
 namespace EvsaNor.Utils
 {
@@ -47,7 +48,7 @@ namespace EvsaNor.Utils
         public static int DocumentShapesCount(dynamic jsonObject)
         {
             int cnt = 0;
-            foreach (var page in jsonObject.pages)
+            foreach (var page in jsonObject[StringDecoder.DecodedString219()])
                 cnt += PagesShapesCount(page);
             return cnt;
         }
@@ -93,6 +94,24 @@ namespace EvsaNor.Utils
                 ((double)bpmnShape.bounds.upperLeft.y - shapeVisioHeightInPixels / 2) / ScaleToInch;
 
             return visioShapePosition;
+        }
+
+        /// <summary>
+        /// The size of a page in inches: its bounds run from one corner to the other.
+        /// </summary>
+        [Obfuscation(Exclude = true)]
+        public static VisioShapePosition BpmnPageCalculations(dynamic bpmnPage)
+        {
+            if (bpmnPage.bounds == null || bpmnPage.bounds.lowerRight.x == null || bpmnPage.bounds.lowerRight.y == null)
+            {
+                throw new PageDoesNotHaveBoundsException();
+            }
+
+            VisioShapePosition pageSize = new VisioShapePosition();
+            pageSize.Width = Math.Abs((double)bpmnPage.bounds.lowerRight.x - (double)bpmnPage.bounds.upperLeft.x) / ScaleToInch;
+            pageSize.Height = Math.Abs((double)bpmnPage.bounds.lowerRight.y - (double)bpmnPage.bounds.upperLeft.y) / ScaleToInch;
+
+            return pageSize;
         }
 
         // search given childShapes of given parent and select first one with given resourceId

@@ -6,10 +6,7 @@
 using ZenvoNia.Forms;
 using ZenvoNia.API;
 using System.Windows.Forms;
-using ZenvoNia.Views;
 using ZenvoNia.Models;
-using ZenvoNia.Stats;
-using S = ZenvoNia.Strings;
 using Newtonsoft.Json;
 using ZenvoNia.Utils;
 using log4net;

@@ -14,8 +14,6 @@ using System.Net;
 using System.IO;
 using ZenvoNia.API;
 using System.ComponentModel;
-using VIEWS = ZenvoNia.Stats.DetailedViewStat;
-using ZenvoNia.Stats;
 using App.Text;
 namespace ZenvoNia.Models
 {

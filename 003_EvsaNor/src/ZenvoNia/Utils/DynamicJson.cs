@@ -105,6 +105,76 @@ namespace ZenvoNia.Utils
         }
 
         /// <summary>
+        /// Set the string value of object or nested object inside container using path
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <param name="value"></param>
+        public static void SetValue(dynamic container, string path, string value)
+        {
+            SetProperty(container, path, value);
+        }
+
+        /// <summary>
+        /// Get the value at path as text without creating the missing objects on the way
+        /// </summary>
+        /// <param name="container"></param>
+        /// <param name="path"></param>
+        /// <returns>The value's text, or an empty string when nothing is at path</returns>
+        public static string GetStringValueFast(object container, string path)
+        {
+            JToken token = container as JToken;
+            foreach (string name in path.Split('.'))
+            {
+                if (!(token is JObject))
+                {
+                    return string.Empty;
+                }
+                token = token[name];
+            }
+            return token == null || token.Type == JTokenType.Null ? string.Empty : token.ToString();
+        }
+
+        /// <summary>
+        /// Json given as text (a string or a string token) is parsed; any other input is returned as it is
+        /// </summary>
+        /// <param name="json"></param>
+        /// <returns></returns>
+        public static dynamic Create(object json)
+        {
+            JValue text = json as JValue;
+            if (text != null && text.Type == JTokenType.String)
+            {
+                json = (string)text;
+            }
+            return json is string ? JToken.Parse((string)json) : json;
+        }
+
+        /// <summary>
+        /// Items of the json, parsed first when given as text (see <see cref="Create"/>)
+        /// </summary>
+        /// <param name="json"></param>
+        /// <returns></returns>
+        public static IEnumerable<dynamic> Parse(object json)
+        {
+            return ToEnumerable(Create(json));
+        }
+
+        /// <summary>
+        /// Items of an array; a single item as one; none for null
+        /// </summary>
+        /// <param name="json"></param>
+        /// <returns></returns>
+        public static IEnumerable<dynamic> ToEnumerable(object json)
+        {
+            if (json == null || (json is JToken && ((JToken)json).Type == JTokenType.Null))
+            {
+                return new List<dynamic>();
+            }
+            return GetAsList(json);
+        }
+
+        /// <summary>
         /// Handles both dynamic and strongly typed JArray
         /// </summary>
         /// <param name="jsonInput"></param>
@@ -148,6 +218,16 @@ namespace ZenvoNia.Utils
             items.Add(jsonInput);
 
             return items;
+        }
+
+        /// <summary>
+        /// The list of categories to which a new category is added
+        /// </summary>
+        /// <param name="categories"></param>
+        /// <returns></returns>
+        public static JArray GetCategory(object categories)
+        {
+            return GetAsArray(categories);
         }
 
         /// <summary>

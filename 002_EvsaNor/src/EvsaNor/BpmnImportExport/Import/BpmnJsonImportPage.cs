@@ -7,7 +7,7 @@ namespace EvsaNor.BpmnImportExport.Import
 {
     internal partial class BpmnJsonImportPage
     {
-        private string BpmnToVisioColor(string bpmnColor)
+        private string ParseColor(string bpmnColor)
         {
             var colorValue = ColorTranslator.FromHtml(bpmnColor);
             return string.Concat("RGB(", colorValue.R, ",", colorValue.G, ",", colorValue.B, ")");

@@ -14,7 +14,7 @@ namespace EvsaNor.BpmnImportExport.Export
             ShapeCached endshape = null;
             if (visioShape.OriginalShape.Connects != null)
             {
-                foreach (Connect con in visioShape.OriginalShape.Connects)
+                foreach (Microsoft.Office.Interop.Visio.Connect con in visioShape.OriginalShape.Connects)
                 {
                     if (con.FromCell != null && con.FromCell.Name == "BeginX")
                     {

@@ -1,5 +1,4 @@
 using ActiveXHosts;
-using EvsaNor.Applications;
 using EvsaNor.BpmnImportExport.BpmnImportExport;
 using EvsaNor.Models;
 using Newtonsoft.Json.Linq;
@@ -8,12 +7,9 @@ using System.Linq;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
 using EvsaNor.Utils;
-using EvsaNor.BpmnImportExport.Selection;
 using EvsaNor.BpmnImportExport.Container;
 using EvsaNor.BpmnImportExport.Mapper;
 using EvsaNor.BpmnImportExport.Import;
-using EvsaNor.AuxForms;
-using static EvsaNor.BpmnImportExport.BpmnImportExport.BpmnImportExport;
 
 namespace EvsaNor.BpmnImportExport.Export
 {
@@ -50,7 +46,7 @@ namespace EvsaNor.BpmnImportExport.Export
 
             if (BpmnJsonHelper.BpmnFlowElements.Contains<string>((string)metadata.stencil.id))
             {
-                AddMetadataInformation(cachedShape, pageName, metadata);
+                SetFlowProperties(cachedShape, pageName, metadata);
             }
             else
             {
@@ -74,12 +70,12 @@ namespace EvsaNor.BpmnImportExport.Export
 			}
 
 			// Mapea las propiedades del shape con las del json
-			elem.PullModelPropertiesToJson(cachedShape.OriginalShape, metadata);
+			elem.SetBpmnShapesProps(cachedShape.OriginalShape, metadata);
 
-            MapMasterProperties(shape.VisioShape, metadata);
-            MapDataProperties(shape.VisioShape, metadata);
-            MapLinkProperties(shape.VisioShape, metadata);
-            MapConnectorProperties(shape.VisioShape, metadata);
+            SetChoreographyProperties(shape.VisioShape, metadata);
+            SetColorProperties(shape.VisioShape, metadata);
+            SetSubProcessProperties(shape.VisioShape, metadata);
+            SetCommentProperties(shape.VisioShape, metadata);
             SetGroupProperties(shape.VisioShape);
 
             childShapes.Add(metadata);

@@ -13,18 +13,18 @@ namespace EvsaNor.BpmnImportExport.Export
         private object GetBounds(ShapeCached visioShape)
         {
             dynamic bound = new JObject();
-            bound.x = new JObject();
-            bound.y = new JObject();
+            bound.upperLeft = new JObject();
+            bound.lowerRight = new JObject();
 
             var x = visioShape.PropPinX - visioShape.PropWidth / 2;
             var y = (_maxHeight.Value - visioShape.PropPinY) - visioShape.PropHeight / 2;
             var x2 = visioShape.PropPinX + visioShape.PropWidth / 2;
             var y2 = (_maxHeight.Value - visioShape.PropPinY) + visioShape.PropHeight / 2;
 
-            bound.x.min = Math.Round(x * 92);
-            bound.x.max = Math.Round(y * 92);
-            bound.y.min = Math.Round(x2 * 92);
-            bound.y.max = Math.Round(y2 * 92);
+            bound.upperLeft.x = Math.Round(x * 92);
+            bound.upperLeft.y = Math.Round(y * 92);
+            bound.lowerRight.x = Math.Round(x2 * 92);
+            bound.lowerRight.y = Math.Round(y2 * 92);
             return bound;
         }
         private string RgbToBpmnColor(string[] rgb)

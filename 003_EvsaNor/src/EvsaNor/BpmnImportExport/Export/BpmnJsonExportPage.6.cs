@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Text;
-using EvsaNor.Enums;
 using EvsaNor.Managers;
 using EvsaNor.Utils;
 using log4net;
@@ -19,7 +18,7 @@ namespace EvsaNor.BpmnImportExport.Export
             if (shape[StringDecoder.DecodedString210()] != null
                 && BpmnJsonHelper.BpmnFlowElements.Contains((string)shape[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()]))
             {
-                var source = BpmnJsonHelper.GetBpmnElement(page, (string)shape[StringDecoder.DecodedString239()][StringDecoder.DecodedString215()]);
+                var source = BpmnJsonHelper.GetShapeByResourceId(page, (string)shape[StringDecoder.DecodedString239()][StringDecoder.DecodedString215()]);
                 if (source != null)
                 {
                     var obj = new JObject();            // outgoing of the source element
@@ -27,7 +26,7 @@ namespace EvsaNor.BpmnImportExport.Export
                     ((JArray)source[StringDecoder.DecodedString225()]).Add(obj);
                 }
 
-                var target = BpmnJsonHelper.GetBpmnElement(page, (string)shape[StringDecoder.DecodedString240()][StringDecoder.DecodedString215()]);
+                var target = BpmnJsonHelper.GetShapeByResourceId(page, (string)shape[StringDecoder.DecodedString240()][StringDecoder.DecodedString215()]);
                 if (target != null)
                 {
                     var obj2 = new JObject();            // incoming of the target element
@@ -54,7 +53,7 @@ namespace EvsaNor.BpmnImportExport.Export
                         var parshape = GetShapeByNameU(bpmnFlow.PageName, endshapeparentname);
                         if (parshape == null) return;
 
-                        var endElemCas = BpmnJsonHelper.GetBpmnElement(page, parshape.Id);
+                        var endElemCas = BpmnJsonHelper.GetShapeByResourceId(page, parshape.Id);
                         if (endElemCas == null) return;
 
                         var obj = new JObject();            // outgoing of the parent element
@@ -73,6 +72,14 @@ namespace EvsaNor.BpmnImportExport.Export
                 List<JToken> tokens = ((JArray)shape[StringDecoder.DecodedString216()]).ToList();
                 tokens.ForEach(token => ApplyToken(page, shape, token));
             }
+        }
+
+        /// <summary>
+        /// Completes the links of one child of shape, and so on down its own children.
+        /// </summary>
+        private void ApplyToken(dynamic page, dynamic shape, JToken token)
+        {
+            CompleteIncomingOutgoing(page, token);
         }
     }
 }

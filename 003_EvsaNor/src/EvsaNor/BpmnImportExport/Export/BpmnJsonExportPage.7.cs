@@ -6,14 +6,11 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using EvsaNor.API;
-using EvsaNor.FormsWorker.BpmnText;
-using EvsaNor.FormsWorker.InteractiveDrawer;
 using EvsaNor.Models;
 using EvsaNor.Utils;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SLoggerService;
 using EvsaNor.BpmnImportExport.BpmnImportExport;
 
 #endregion
@@ -29,7 +26,7 @@ namespace EvsaNor.BpmnImportExport.Export
             {
                 dynamic connection = new JObject();
                 connection.@ref = id;
-                dynamic jsonRelation = BpmnJsonHelper.FindNodeByRef(jsonPage, visioShape.VisioShape.Id);
+                dynamic jsonRelation = BpmnJsonHelper.GetShapeByResourceId(jsonPage, visioShape.VisioShape.Id);
                 jsonRelation.@outgoing.Add(connection);
             }
 

@@ -1,16 +1,12 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using EvsaNor.BpmnObjects;
-using EvsaNor.Messages;
 using EvsaNor.Models;
-using EvsaNor.Serializer;
 using EvsaNor.Utils;
 using log4net;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Connect = EvsaNor.Models.Connect;
 
 namespace EvsaNor.BpmnImportExport.Export
 {

@@ -60,15 +60,15 @@ namespace EvsaNor.BpmnImportExport.Export
             // set zoom level
             jsonPage.zoom = _page.PageSheet.Ext_GetCellValue("VdZoomFactor");
 
-            jsonPage.children = new JArray();
+            jsonPage.childShapes = new JArray();
 
-            _pageWrapper.RootShapes.ForEach(shape => processNode(jsonPage, shape));
+            _pageWrapper.RootShapes.ForEach(shape => AddChildShapes(shape, jsonPage.childShapes, _page.Name));
             typeof(BpmnJsonExportPage)
                 .GetMethod(StringDecoder.DecodedString217(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Invoke(this, new object[] { jsonPage, jsonPage });
-            _pageWrapper.RootShapes.ForEach(shape => processEdge(jsonPage, shape));
+            _pageWrapper.RootShapes.ForEach(shape => SetOutgoingAttached(shape, jsonPage));
             // add to diagram
-            _jsonDiagram.children.Add(jsonPage);
+            _jsonDiagram[StringDecoder.DecodedString219()].Add(jsonPage);
         }
 
         #endregion

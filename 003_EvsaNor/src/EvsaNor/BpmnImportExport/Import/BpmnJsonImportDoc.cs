@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using App.Text;
 using EvsaNor.BpmnImportExport.Import;
-using EvsaNor.Classes;
 using EvsaNor.Forms;
 using EvsaNor.Utils;
 using log4net;
@@ -39,7 +38,7 @@ namespace EvsaNor.BpmnImportExport.Import
             document.Application.ActiveWindow.WindowState = (int)VisWindowStates.visWSMaximized;
             _doc = document;
             _collabDoc = VisioMacroUtil.GetCollaboration(document.Application);
-            var progress = new ProgressForm(BpmnJsonHelper.GetTotalPage(_jsonContent), "Import");
+            var progress = new ProgressForm(BpmnJsonHelper.DocumentShapesCount(_jsonContent), "Import");
             var dictShapeHyperlinks = new Dictionary<Shape, string>();
             BeforeImportPerf();
             try

@@ -37,7 +37,7 @@ namespace EvsaNor.BpmnImportExport.Import
                         // The linked shape is found by handing the link's nested value to
                         // BpmnJsonHelper.GetValue; a null result leaves the first docker
                         // unchanged.
-                        object data = BpmnJsonHelper.GetValue(JsonPage, (dynamic)GetMember(GetMember(GetMember(task, StringDecoder.DecodedString239()), StringDecoder.DecodedString215()), StringDecoder.DecodedString226()));
+                        object data = BpmnJsonHelper.GetShapeByResourceId(JsonPage, (dynamic)GetMember(GetMember(GetMember(task, StringDecoder.DecodedString239()), StringDecoder.DecodedString215()), StringDecoder.DecodedString226()));
                         if ((dynamic)data != null)
                         {
                             // With fewer than two dockers, continue skips the rest of this
@@ -65,7 +65,7 @@ namespace EvsaNor.BpmnImportExport.Import
                     // the last docker instead.
                     if ((dynamic)GetMember(task, StringDecoder.DecodedString240()) != null)
                     {
-                        object assocData = BpmnJsonHelper.GetValue(JsonPage, (dynamic)GetMember(GetMember(GetMember(task, StringDecoder.DecodedString240()), StringDecoder.DecodedString215()), StringDecoder.DecodedString226()));
+                        object assocData = BpmnJsonHelper.GetShapeByResourceId(JsonPage, (dynamic)GetMember(GetMember(GetMember(task, StringDecoder.DecodedString240()), StringDecoder.DecodedString215()), StringDecoder.DecodedString226()));
                         if ((dynamic)assocData != null)
                         {
                             // The last docker sits at count minus one, so with three dockers it is

@@ -11,7 +11,6 @@ using EvsaNor.Models;
 using EvsaNor.Utils;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json.Linq;
-using VisioLineRouteExt = EvsaNor.Models.VisioLineRouteExt;
 
 #endregion
 

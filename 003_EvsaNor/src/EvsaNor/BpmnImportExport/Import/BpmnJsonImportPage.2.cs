@@ -1,4 +1,5 @@
 using System;
+using App.Text;
 using Microsoft.Office.Interop.Visio;
 using EvsaNor.Models;
 using System.Windows.Forms;
@@ -19,16 +20,16 @@ namespace EvsaNor.BpmnImportExport.Import
     {
         void AddShapeToDocument(dynamic bpmnShape, dynamic parentShape = null)
         {
-            _progress.SetValue(1, "Adding: " + bpmnShape.element.type.Value + " - " + bpmnShape.properties.name);
+            _progress.ProgressHappened(1, "Adding: " + bpmnShape[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()] + " - " + bpmnShape.properties.name);
 
-            if (IsBoundaryShape(bpmnShape, parentShape))
+            if (CheckChoreographyParticipant(bpmnShape, parentShape))
             {
                 return;
             }
 
-            var visioShapePosition = (VisioShapePosition) BpmnJsonHelper.GetVisioPosition(bpmnShape);
-            var masterMapping = DynamicMasterMapping.Instance().GetVisioShapeMaster(bpmnShape);
-            string boundariesVisioMasterName = masterMapping.MasterNames[0];
+            var visioShapePosition = (VisioShapePosition) BpmnJsonHelper.GetPositions(bpmnShape);
+            var masterMapping = DynamicMasterMapping.Instance().GetMapByBpmnShape(bpmnShape);
+            string boundariesVisioMasterName = masterMapping.VisioMasterIds[0];
 
             Masters visioMasters;
             Master visioMaster;
@@ -41,7 +42,7 @@ namespace EvsaNor.BpmnImportExport.Import
             }
             catch (Exception)
             {
-                throw new Exception("Couldn't find the visio shape for node " + bpmnShape.element.type);
+                throw new Exception("Couldn't find the visio shape for node " + bpmnShape[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()]);
             }
 
             var shape = VisioPage.Drop(visioMaster, visioShapePosition.X, visioShapePosition.Y);
@@ -52,7 +53,7 @@ namespace EvsaNor.BpmnImportExport.Import
             
             _bpmnToVisioShape.Add(bpmnShape, shape);
 
-            masterMapping.ApplyMapping(shape, bpmnShape);
+            masterMapping.SetVisioShapesProps(shape, bpmnShape);
             //set any properties
             shape.Ext_UpdateJsonShape((JObject) bpmnShape);
 
@@ -61,7 +62,7 @@ namespace EvsaNor.BpmnImportExport.Import
                 // Visio does not respect the stored size when dropping, so set it explicitly
                 if (!String.IsNullOrWhiteSpace((string) bpmnShape.properties.name))
                 {
-                    shape.Text = GetDisplayName(bpmnShape.properties.name);
+                    shape.Text = FixLineFeedForVisio(bpmnShape.properties.name);
                 }
 
                 shape.Ext_GetCell("Width").set_ResultForce(VisUnitCodes.visInches, visioShapePosition.Width);
@@ -73,27 +74,27 @@ namespace EvsaNor.BpmnImportExport.Import
             {
                 if (!String.IsNullOrWhiteSpace((string) bpmnShape.properties.label))
                 {
-                    shape.Text = GetDisplayName(bpmnShape.properties.label);
+                    shape.Text = FixLineFeedForVisio(bpmnShape.properties.label);
                 }
             }
 
             string bpmnId = bpmnShape.id.ToString();
             shape.Ext_GetCell("User.BpmnId").FormulaU = "\"" + bpmnId.Replace("\"", "\"\"") + "\"";
 
-            ApplyShapeOptions(shape, bpmnShape, parentShape);
-            SetShapeText(shape, bpmnShape);
-            SetShapeFill(shape, bpmnShape);
-            SetShapeLine(shape, bpmnShape);
-            SetShapeSize(shape, bpmnShape);
-            SetShapePin(shape, bpmnShape);
-            SetShapeRotation(shape, bpmnShape);
-            SetShapeLabel(shape, bpmnShape);
-            SetShapeStyle(shape, bpmnShape);
+            SetParentChildRelation(shape, bpmnShape, parentShape);
+            SetGroupText(shape, bpmnShape);
+            SetColorProperties(shape, bpmnShape);
+            SetFlowProperties(shape, bpmnShape);
+            SetChoreographyProperties(shape, bpmnShape);
+            SetOnTheLineRelation(shape, bpmnShape);
+            SetSubProcessProperties(shape, bpmnShape);
+            SetCommentProperties(shape, bpmnShape);
+            SetAttachIcon(shape, bpmnShape);
 
             //cool now go through the children and add them
-            if (bpmnShape.children != null && bpmnShape.children.Count > 0)
+            if (bpmnShape.childShapes != null && bpmnShape.childShapes.Count > 0)
             {
-                foreach (var child in bpmnShape.children)
+                foreach (var child in bpmnShape.childShapes)
                 {
                     AddShapeToDocument(child, bpmnShape);
                 }

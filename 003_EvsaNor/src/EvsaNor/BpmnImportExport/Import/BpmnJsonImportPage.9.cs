@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using App.Text;
-using EvsaNor.BpmnImportExport.Entities;
 using EvsaNor.Properties;
 using EvsaNor.Utils;
 using Microsoft.Office.Interop.Visio;
@@ -18,7 +17,7 @@ namespace EvsaNor.BpmnImportExport.Import
             if (documentation == StringDecoder.DecodedString250() && bpmnShape.outgoing != null && ((JArray) bpmnShape.outgoing)[0] != null)
             {
                 dynamic firstOutgoing = ((JArray) bpmnShape.outgoing)[0];
-                var targetShape = BpmnJsonHelper.SetCommentValue(JsonPage, firstOutgoing.value.ToString());
+                var targetShape = BpmnJsonHelper.GetShapeByResourceId(JsonPage, firstOutgoing.value.ToString());
                 if (_bpmnToVisioShape.ContainsKey(targetShape))
                 {
                     VisioCommentManager.Instance.PinCommentToShapePoint(

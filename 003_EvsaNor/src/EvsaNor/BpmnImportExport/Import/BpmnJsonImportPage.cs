@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using App.Text;
 using log4net;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
@@ -140,13 +141,26 @@ namespace EvsaNor.BpmnImportExport.Import
             foreach (dynamic shape in JsonPage.childShapes)
                 try
                 {
-                    ImportNode(shape);
+                    AddShapeToDocument(shape);
                 }
                 catch (Exception e)
                 {
                     throw new Exception("Error importing shape of type " + shape.stencil.id + " with id " +
                                         shape.resourceId + ": " + e.Message, e);
                 }
+        }
+
+        /// <summary>
+        ///     Names the Visio page after the json page, as the export writes it (the name in the
+        ///     page's properties); a page without a name keeps its own.
+        /// </summary>
+        private void SetPageName(Page visioPage, dynamic jsonPage)
+        {
+            dynamic properties = jsonPage[StringDecoder.DecodedString213()];
+            if (properties != null && !String.IsNullOrWhiteSpace((string)properties.name))
+            {
+                visioPage.Name = (string)properties.name;
+            }
         }
     }
 }

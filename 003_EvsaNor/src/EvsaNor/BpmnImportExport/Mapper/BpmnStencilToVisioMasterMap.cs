@@ -105,7 +105,7 @@ namespace EvsaNor.BpmnImportExport.Mapper
         /// <param name="bpmnShape"></param>
         public void SetVisioShapesProps(Shape visioShape, dynamic bpmnShape)
         {
-            PropertyMaps.ForEach(c => c.VisioShape_SetProp(visioShape, bpmnShape));
+            PropertyMaps.ForEach(c => c.SetCellValue(visioShape, bpmnShape));
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace EvsaNor.BpmnImportExport.Mapper
         /// <param name="bpmnShape"></param>
         public void SetBpmnShapesProps(Shape visioShape, dynamic bpmnShape)
         {
-            PropertyMaps.ForEach(c => c.BpmnShape_SetProp(visioShape, bpmnShape));
+            PropertyMaps.ForEach(c => c.SetBpmnShapeProp(visioShape, bpmnShape));
         }
 
     }

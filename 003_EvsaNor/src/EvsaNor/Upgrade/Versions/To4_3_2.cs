@@ -54,7 +54,7 @@ namespace EvsaNor.Upgrade.Versions
 
             shape.Ext_AddUserRow("HasAttachment", "Prop.HasAttachment");
             
-            Shape parent = attachedShape.Parent;
+            Shape parent = (Shape)attachedShape.Parent;
             attachedShape.Ext_GetCell("Width").FormulaForceU = "3MM*" + parent.NameID + "!User.HasAttachment";
             attachedShape.Ext_GetCell("Height").FormulaForceU = "5MM*" + parent.NameID + "!User.HasAttachment";
         }

@@ -2,9 +2,6 @@ using Microsoft.Office.Interop.Visio;
 using EvsaNor.Utils;
 using ZenvoNia.Utils;
 using static EvsaNor.CustomProperties.CustomPropertiesManager;
-using static ZenvoNia.CustomProperties.CustomPropertiesManager;
-using static EvsaNor.Shapes.ShapesManager;
-using VisioIoShape = EvsaNor.API.VisioIoModel.Shape;
 
 namespace EvsaNor.Upgrade.Versions
 {

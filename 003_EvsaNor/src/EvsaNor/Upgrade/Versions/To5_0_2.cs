@@ -1273,7 +1273,7 @@ namespace EvsaNor.Upgrade.Versions
             shape.CellsSRC[(short)IVisio.VisSectionIndices.visSectionProp, seceondTypeRowIndex, (short)IVisio.VisCellIndices.visCustPropsValue].FormulaU = "\"None\"";
             shape.Ext_AddUserRow("SubProcess_SecondType", "LOOKUP(Prop.SubProcess_SecondType,Prop.SubProcess_SecondType.Format)");
 
-            shape.Ext_AddActionRow("SecondTypeNone", "SETF(GetRef(Prop.SubProcess_SecondType),\"\"\"None\"\"\")", "None", invisibleFormula: "OR(User.isSubProcess=0,User.SubProcessType=1)", checkedFormula: "User.SubProcess_SecondType=0");
+            shape.Ext_AddActionRow("SecondTypeNone", "SETF(GetRef(Prop.SubProcess_SecondType),\"\"\"None\"\"\")", "None", null, "OR(User.isSubProcess=0,User.SubProcessType=1)", "User.SubProcess_SecondType=0", null, null, null);
 
 
             shape.Ext_GetCell("Actions.toggleAdhoc.Action").FormulaU = "SETF(GetRef(Prop.SubProcess_SecondType),\"\"\"Adhoc\"\"\")";
@@ -1451,7 +1451,7 @@ namespace EvsaNor.Upgrade.Versions
             shape.Ext_DeleteRow((short)IVisio.VisSectionIndices.visSectionAction, "callSubconversation");
 
             // Isconversation
-            shape.Ext_AddActionRow("isConversation", "SETF(GetRef(Prop.isConversationCall),NOT(User.isConversationCall))", "Call Conversation", null, "FALSE", "User.isConversationCall");
+            shape.Ext_AddActionRow("isConversation", "SETF(GetRef(Prop.isConversationCall),NOT(User.isConversationCall))", "Call Conversation", null, "FALSE", "User.isConversationCall", null, null, null);
         }
 
         public override void ShapeInPageUpGrade(string masterName, IVisio.Shape shape)
