@@ -11,7 +11,9 @@
 // - any other name (such as the add-in's hidden-string names "DecodedString455", which stand for
 //   cell names that are not in the tree) is a cell of its own: a row of that name in the host's
 //   own section NamedCellSection, column 0. Such a cell exists only where a master, a drawing file
-//   or a caller made it.
+//   or a caller made it;
+// - "SRC(section,row,column)" names a cell by its numbers (as drawing files do for cells that have
+//   no name here).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,6 +48,7 @@ namespace VisioStandIn
         public const short MiscRow = (short)VisRowIndices.visRowMisc;
         public const short GroupRow = 22;
 
+        private static readonly Regex SrcPattern = new Regex(@"^SRC\((?<s>-?\d+),\s*(?<r>-?\d+),\s*(?<c>-?\d+)\)$", RegexOptions.CultureInvariant | RegexOptions.IgnoreCase);
         private static readonly Regex NumberedPattern = new Regex(@"^(?<c>[A-Za-z]+?)(?<n>\d+)$", RegexOptions.CultureInvariant);
         private static readonly Regex GeometryPattern = new Regex(@"^Geometry(?<k>\d+)$", RegexOptions.CultureInvariant | RegexOptions.IgnoreCase);
 
@@ -82,20 +85,26 @@ namespace VisioStandIn
         }
 
         /// <summary>
-        /// The Object-section rows that a sheet of each kind has.
+        /// The Object-section rows that a sheet of each kind has: a shape (1-D or 2-D alike, as the
+        /// add-in reads the 1-D endpoint row of every shape) rows 1 to 23, a page its page, ruler
+        /// and layout rows (10, 18, 24, 25), a document its document row (20).
         /// </summary>
         public static short[] FixedRows(SheetKind kind)
         {
             switch (kind)
             {
                 case SheetKind.Shape2D:
-                    return new[] { XFormRow, LineRow, FillRow, EventRow, LockRow, MiscRow, GroupRow };
                 case SheetKind.Shape1D:
-                    return new[] { XFormRow, LineRow, FillRow, XForm1DRow, EventRow, LockRow, MiscRow, GroupRow };
+                    short[] rows = new short[23];
+                    for (short i = 0; i < rows.Length; i++)
+                    {
+                        rows[i] = (short)(i + 1);
+                    }
+                    return rows;
                 case SheetKind.Page:
-                    return new[] { PageRow };
+                    return new short[] { PageRow, 18, 24, 25 };
                 default:
-                    return new short[0];
+                    return new short[] { 20 };
             }
         }
 
@@ -120,6 +129,11 @@ namespace VisioStandIn
                 throw new ArgumentException("A cell name is empty.");
             }
             name = name.Trim();
+            Match src = SrcPattern.Match(name);
+            if (src.Success)
+            {
+                return new CellReference(ParseShort(src.Groups["s"].Value), null, ParseShort(src.Groups["r"].Value), ParseShort(src.Groups["c"].Value));
+            }
             string[] parts = name.Split('.');
             short[] fixedCell;
             if (parts.Length == 1 && FixedCells.TryGetValue(name, out fixedCell))
@@ -161,6 +175,14 @@ namespace VisioStandIn
                 }
             }
             return Free(name);
+        }
+
+        /// <summary>
+        /// The name SRC(section,row,column).
+        /// </summary>
+        public static string SrcName(short section, short row, short column)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "SRC({0},{1},{2})", section, row, column);
         }
 
         /// <summary>

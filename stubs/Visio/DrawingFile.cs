@@ -22,10 +22,8 @@
 // instance of a master lists only its own (local) cells: it inherits the rest from the master when
 // read. Sub-shapes list all their cells. Shape and page IDs, names and the order of rows are kept.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -34,8 +32,6 @@ namespace VisioStandIn
     internal static class DrawingFile
     {
         public const string FormatName = "VisioStandIn drawing";
-
-        private static readonly Regex SrcKey = new Regex(@"^SRC\((?<s>-?\d+),\s*(?<r>-?\d+),\s*(?<c>-?\d+)\)$", RegexOptions.CultureInvariant);
 
         public static JObject Read(string path)
         {
@@ -181,9 +177,9 @@ namespace VisioStandIn
                     continue;
                 }
                 string name = cell.Name;
-                if (name.Length == 0 || shape.Sheet.Find(name, false) != cell || SrcKey.IsMatch(name))
+                if (name.Length == 0 || shape.Sheet.Find(name, false) != cell)
                 {
-                    name = string.Format(CultureInfo.InvariantCulture, "SRC({0},{1},{2})", cell.Section, cell.Row, cell.Column);
+                    name = CellNames.SrcName(cell.Section, cell.Row, cell.Column);
                 }
                 cells[name] = cell.FormulaU;
             }
@@ -242,17 +238,9 @@ namespace VisioStandIn
             }
             foreach (JProperty cell in cells.Properties())
             {
-                Match src = SrcKey.Match(cell.Name);
-                VisioCell target = src.Success
-                    ? sheet.Find(ParseShort(src.Groups["s"].Value), ParseShort(src.Groups["r"].Value), ParseShort(src.Groups["c"].Value), true)
-                    : sheet.Find(cell.Name, true);
+                VisioCell target = sheet.Find(cell.Name, true);
                 target.Load(cell.Value.Type == JTokenType.Null ? null : cell.Value.ToString(), true);
             }
-        }
-
-        private static short ParseShort(string text)
-        {
-            return short.Parse(text, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -61,7 +61,7 @@ namespace VisioStandIn
         {
             foreach (VisioCell cell in shape.Sheet.Cells.Where(c => c.StoredFormula != null))
             {
-                string name = cell.Name.Length > 0 ? cell.Name : "SRC(" + cell.Section + "," + cell.Row + "," + cell.Column + ")";
+                string name = cell.Name.Length > 0 ? cell.Name : CellNames.SrcName(cell.Section, cell.Row, cell.Column);
                 FormulaValue value = FormulaValue.Parse(cell.StoredFormula);
                 string result = value.IsLiteral ? " -> " + value.GetText(null) : string.Empty;
                 yield return indent + name + " = " + cell.StoredFormula + result + (cell.IsLocal ? string.Empty : " (inherited)");

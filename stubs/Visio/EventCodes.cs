@@ -14,6 +14,8 @@ namespace VisioStandIn
         public const short QueryCancelDocumentClose = 9;
         public const short SelectionChanged = 701;
         public const short MarkerEvent = 0x1100;
+        public const short BeforeQuit = 0x4004;
+        public const short MouseUp = 0x0142;
         public const short WindowActivated = 4608;
         public const short ShapeChanged = 0x2040;
         public const short BeforeWindowClosed = 0x4001;
@@ -28,7 +30,7 @@ namespace VisioStandIn
         {
             DocumentOpened, DocumentSaved, DocumentCreated, QueryCancelDocumentClose, SelectionChanged, MarkerEvent,
             WindowActivated, ShapeChanged, BeforeWindowClosed, BeforeDocumentClose, BeforePageDelete, BeforeShapeDelete,
-            WindowOpened, PageAdded, ShapeAdded,
+            WindowOpened, PageAdded, ShapeAdded, BeforeQuit, MouseUp,
         };
     }
 }

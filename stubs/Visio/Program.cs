@@ -52,10 +52,13 @@ namespace VisioStandIn
             }
             else
             {
+                UserCommand answer = commands.LastOrDefault(c => c.Name == "--window-answer");
+                List<string[]> pageCalls = commands.Where(c => c.Name == "--page-call").Select(c => c.Arguments).ToList();
+                new AddInWindows(pageCalls, answer == null ? null : answer.Arguments[0]).Start();
                 addIn.Load();
             }
             session.Idle();
-            foreach (UserCommand command in commands.Where(c => c.Name != "--no-addin" && c.Name != "--visio-version"))
+            foreach (UserCommand command in commands.Where(c => c.Name != "--no-addin" && c.Name != "--visio-version" && c.Name != "--window-answer" && c.Name != "--page-call"))
             {
                 if (command.Name == "--quit")
                 {
@@ -66,9 +69,10 @@ namespace VisioStandIn
             HostOutput.Line("quit");
             application.CloseAll();
             session.Idle();
-            addIn.Unload();
             int failures = session.Failures + HostOutput.AddInErrors;
             HostOutput.Line("done: " + session.Failures + " failed request(s), " + HostOutput.AddInErrors + " add-in error(s)");
+            // The add-in ends the process itself when it is disconnected (CefGlueInitializer.UnLoad).
+            addIn.Unload();
             return failures > 0 ? 1 : 0;
         }
     }

@@ -5,6 +5,8 @@
 //   HKLM\Software\Classes\Visio.Application\CLSID            (default) = {00021A20-0000-0000-C000-000000000046}
 //   HKLM\Software\Classes\CLSID\{that id}\LocalServer32      (default) = <full path of VISIO.exe> /Automation
 // SetVisioConfigFile of 001 reads them to find VISIO.EXE and writes VISIO.exe.config beside it.
+// It also writes what the add-in's installer would: where the add-in lies (beside VISIO.exe),
+//   HKLM\Software\Peldabex                                  LastInstallPath = <folder of VISIO.exe>/
 using Microsoft.Win32;
 
 namespace VisioStandIn
@@ -33,8 +35,14 @@ namespace VisioStandIn
             {
                 key.SetValue(string.Empty, server);
             }
+            string addInFolder = System.IO.Path.GetDirectoryName(exePath) + System.IO.Path.DirectorySeparatorChar;
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Peldabex"))
+            {
+                key.SetValue("LastInstallPath", addInFolder);
+            }
             HostOutput.Line(@"registered HKLM\" + clsidKey + " = " + VisioApplicationClsid);
             HostOutput.Line(@"registered HKLM\" + serverKey + " = " + server);
+            HostOutput.Line(@"registered HKLM\Software\Peldabex LastInstallPath = " + addInFolder);
         }
     }
 }

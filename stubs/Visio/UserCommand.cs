@@ -22,6 +22,7 @@ namespace VisioStandIn
   --text <shape> <text>           type a shape's text
   --cell <shape> <cell> <formula> set a cell (ThePage and TheDoc name the page and document sheets)
   --select <shape>[,<shape>...]   select shapes; --deselect selects none
+  --click <x> <y>                 click the page at x, y (inches): MouseUp, then select what is there
   --delete <shape>                delete a shape
   --dblclick <shape>              double-click a shape (runs its EventDblClick QUEUEMARKEREVENT)
   --action <shape> <row>          choose a shape's right-click item (its Actions row)
@@ -35,6 +36,8 @@ namespace VisioStandIn
   --wait <seconds>                keep the add-in's windows running for a while
   --auto-answer yes|no|ok|cancel  answer the host's own questions (not the add-in's)
   --quit                          quit here (done anyway at the end)
+  --window-answer ok|cancel       close each of the add-in's modal windows with that answer
+  --page-call <method> <argument> call what a browser window's page would (e.g. LoginWithAuthToken)
 Options that apply to the whole run: --no-addin (do not load the add-in), --visio-version <v>
 (Application.Version, 15.0 by default), --register (write the registry entries of Visio's
 installer and exit), --help. /Automation (as COM starts Visio) is ignored. Shapes are named by
@@ -44,9 +47,9 @@ Name, NameU, NameID or ID.";
         {
             { "--new", -1 }, { "--open", 1 }, { "--save", -1 }, { "--close", 0 }, { "--add-page", 0 }, { "--page", 1 },
             { "--delete-page", 1 }, { "--drop", 3 }, { "--glue", 3 }, { "--text", 2 }, { "--cell", 3 }, { "--select", 1 },
-            { "--deselect", 0 }, { "--delete", 1 }, { "--dblclick", 1 }, { "--action", 2 }, { "--marker", 1 }, { "--ribbon", 1 },
+            { "--deselect", 0 }, { "--click", 2 }, { "--delete", 1 }, { "--dblclick", 1 }, { "--action", 2 }, { "--marker", 1 }, { "--ribbon", 1 },
             { "--ribbon-call", 3 }, { "--button", 1 }, { "--bars", 0 }, { "--print", 0 }, { "--export", 1 }, { "--wait", 1 },
-            { "--auto-answer", 1 }, { "--quit", 0 }, { "--no-addin", 0 }, { "--visio-version", 1 }, { "--register", 0 }, { "--help", 0 },
+            { "--auto-answer", 1 }, { "--window-answer", 1 }, { "--page-call", 2 }, { "--quit", 0 }, { "--no-addin", 0 }, { "--visio-version", 1 }, { "--register", 0 }, { "--help", 0 },
         };
 
         private readonly string _name;

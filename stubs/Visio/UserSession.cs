@@ -116,6 +116,9 @@ namespace VisioStandIn
                 case "--deselect":
                     Window.DeselectAll();
                     break;
+                case "--click":
+                    Click(command.Number(0), command.Number(1));
+                    break;
                 case "--delete":
                     Shape(a[0]).Delete();
                     break;
@@ -233,6 +236,22 @@ namespace VisioStandIn
             VisioShape shape = (VisioShape)Window.HostPage.Drop(master, x, y);
             HostOutput.Line("dropped " + master.NameU + " as " + shape.Name + " (ID " + shape.ID + ") at " + x.ToString(CultureInfo.InvariantCulture) + ", " + y.ToString(CultureInfo.InvariantCulture));
             Window.Selection = new VisioSelection(Window, new[] { shape });
+        }
+
+        /// <summary>
+        /// A left click: MouseUp, and unless a handler cancels it, the shape under the point is
+        /// selected (or none).
+        /// </summary>
+        private void Click(double x, double y)
+        {
+            VisioWindow window = Window;
+            if (_application.RaiseMouseUp(1, 0, x, y))
+            {
+                HostOutput.Line("click at " + FormulaValue.FormatNumber(x) + ", " + FormulaValue.FormatNumber(y) + " handled by the add-in");
+                return;
+            }
+            VisioShape shape = window.HostPage.ShapeAt(x, y);
+            window.Selection = new VisioSelection(window, shape == null ? new VisioShape[0] : new[] { shape });
         }
 
         private static void Glue(VisioShape connector, VisioShape from, VisioShape to)

@@ -22,7 +22,7 @@ namespace VisioStandIn
         private const short OpenHidden = (short)VisOpenSaveArgs.visOpenHidden;
 
         private readonly VisioDocuments _documents;
-        private readonly VisioWindows _windows = new VisioWindows();
+        private readonly VisioWindows _windows;
         private readonly VisioWindow _frame;
         private readonly OfficeCommandBars _commandBars = new OfficeCommandBars();
         private readonly VisioEventList _eventList = new VisioEventList(EventCodes.All);
@@ -44,7 +44,8 @@ namespace VisioStandIn
             _stencilPath = stencilPath;
             _documents = new VisioDocuments(this);
             _prompt = new HostPrompt(this);
-            _frame = new VisioWindow(this, _nextWindowId++, null, null);
+            _windows = new VisioWindows(this, null);
+            _frame = new VisioWindow(this, TakeWindowId(), null, null, VisioWindow.ApplicationType, null, null);
             EventsEnabled = -1;
             UndoEnabled = true;
             AutoLayout = true;
@@ -52,6 +53,10 @@ namespace VisioStandIn
         }
 
         public event EApplication_BeforeDocumentCloseEventHandler BeforeDocumentClose;
+
+        public event EApplication_BeforeQuitEventHandler BeforeQuit;
+
+        public event EApplication_MouseUpEventHandler MouseUp;
 
         public event EApplication_BeforePageDeleteEventHandler BeforePageDelete;
 
@@ -311,15 +316,19 @@ namespace VisioStandIn
         }
 
         /// <summary>
-        /// Closes a drawing window; closing a document's last window closes the document.
+        /// Closes a window. Closing a document's last drawing window closes the document.
         /// </summary>
         internal void CloseWindow(VisioWindow window)
         {
-            if (window.HostDocument == null)
+            if (window.Container == null)
             {
                 throw new InvalidOperationException("The stand-in's frame window is closed by quitting.");
             }
-            if (_windows.Items.Count(w => w.HostDocument == window.HostDocument) <= 1)
+            if (window.Container != _windows || window.Type != VisioWindow.DrawingType)
+            {
+                RemoveWindow(window);
+            }
+            else if (_windows.Items.Count(w => w.HostDocument == window.HostDocument && w.Type == VisioWindow.DrawingType) <= 1)
             {
                 CloseDocument(window.HostDocument);
             }
@@ -343,6 +352,7 @@ namespace VisioStandIn
         /// </summary>
         internal void CloseAll()
         {
+            Fire("BeforeQuit", EventCodes.BeforeQuit, BeforeQuit, string.Empty, this);
             foreach (VisioDocument document in _documents.Items.ToList())
             {
                 if (!CloseDocument(document, true))
@@ -388,6 +398,27 @@ namespace VisioStandIn
             }
         }
 
+        internal int TakeWindowId()
+        {
+            return _nextWindowId++;
+        }
+
+        internal void OnWindowAdded(VisioWindow window)
+        {
+            Fire("WindowOpened", EventCodes.WindowOpened, WindowOpened, window.Caption, window);
+        }
+
+        /// <summary>
+        /// The user releases the mouse button at x, y (inches on the active page); returns
+        /// whether a handler cancelled Visio's own handling of the click.
+        /// </summary>
+        internal bool RaiseMouseUp(int button, int keyButtonState, double x, double y)
+        {
+            object[] arguments = { button, keyButtonState, x, y, false };
+            Fire("MouseUp", EventCodes.MouseUp, MouseUp, "(" + FormulaValue.FormatNumber(x) + ", " + FormulaValue.FormatNumber(y) + ")", arguments);
+            return (bool)arguments[4];
+        }
+
         internal void RaiseShapeAdded(VisioShape shape)
         {
             Fire("ShapeAdded", EventCodes.ShapeAdded, ShapeAdded, shape.Name, shape);
@@ -421,7 +452,7 @@ namespace VisioStandIn
 
         private VisioWindow OpenWindow(VisioDocument document)
         {
-            VisioWindow window = new VisioWindow(this, _nextWindowId++, document, document.HostPages.Items.FirstOrDefault());
+            VisioWindow window = new VisioWindow(this, TakeWindowId(), document, document.HostPages.Items.FirstOrDefault(), VisioWindow.DrawingType, null, _windows);
             _windows.Items.Add(window);
             _activeWindow = window;
             return window;
@@ -438,8 +469,12 @@ namespace VisioStandIn
 
         private void RemoveWindow(VisioWindow window)
         {
+            foreach (VisioWindow anchored in window.HostWindows.Items.ToList())
+            {
+                RemoveWindow(anchored);
+            }
             Fire("BeforeWindowClosed", EventCodes.BeforeWindowClosed, BeforeWindowClosed, window.Caption, window);
-            _windows.Items.Remove(window);
+            window.Container.Items.Remove(window);
             window.Dispose();
             if (_activeWindow == window)
             {
@@ -477,12 +512,13 @@ namespace VisioStandIn
         {
             _sequence++;
             int count = handlers == null ? 0 : handlers.GetInvocationList().Length;
+            string what = "event " + name + (detail.Length > 0 ? " " + detail : string.Empty);
             if (EventsEnabled == 0 || !_eventList.IsEnabled(code))
             {
-                HostOutput.Line("event " + name + " " + detail + " (not raised: events are off)");
+                HostOutput.Line(what + " (not raised: events are off)");
                 return new object[0];
             }
-            HostOutput.Line("event " + name + " " + detail + " (" + count + (count == 1 ? " handler)" : " handlers)"));
+            HostOutput.Line(what + " (" + count + (count == 1 ? " handler)" : " handlers)"));
             List<object> results = new List<object>();
             if (handlers == null)
             {

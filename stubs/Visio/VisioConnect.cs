@@ -2,6 +2,7 @@
 //
 // One glue (the Visio Connect interface): the begin or end of a 1-D shape whose BeginX or EndX
 // formula refers to another shape of the page (as "PAR(PNT('Task.2'!PinX,'Task.2'!PinY))").
+// When the shape glued to is deleted, the end keeps that shape's pin as a plain position.
 using Microsoft.Office.Interop.Visio;
 
 namespace VisioStandIn
@@ -45,6 +46,18 @@ namespace VisioStandIn
         public Shape ToSheet
         {
             get { return _toSheet; }
+        }
+
+        /// <summary>
+        /// Replaces the glue by the glued shape's PinX/PinY (as numbers) in the end's X and Y cells.
+        /// </summary>
+        internal void Unglue()
+        {
+            string prefix = _fromPart == BeginPart ? "Begin" : "End";
+            VisioCell pinX = _toSheet.Sheet.Find("PinX", false);
+            VisioCell pinY = _toSheet.Sheet.Find("PinY", false);
+            _fromSheet.Sheet.Get(prefix + "X").FormulaForceU = FormulaValue.FormatNumber(pinX == null ? 0 : pinX.get_ResultIU(null)) + " in";
+            _fromSheet.Sheet.Get(prefix + "Y").FormulaForceU = FormulaValue.FormatNumber(pinY == null ? 0 : pinY.get_ResultIU(null)) + " in";
         }
     }
 }

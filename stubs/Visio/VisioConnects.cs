@@ -26,6 +26,11 @@ namespace VisioStandIn
             get { return _items[Index - 1]; }
         }
 
+        internal IList<VisioConnect> Items
+        {
+            get { return _items; }
+        }
+
         public IEnumerator GetEnumerator()
         {
             return _items.GetEnumerator();

@@ -19,8 +19,8 @@ namespace VisioStandIn
 
         private readonly VisioDocument _document;
         private readonly int _id;
-        private readonly string _name;
-        private readonly string _nameU;
+        private string _name;
+        private string _nameU;
         private readonly VisioShape _pageSheet;
         private readonly VisioShapes _shapes = new VisioShapes();
         private int _nextShapeId = 1;
@@ -56,9 +56,25 @@ namespace VisioStandIn
             get { return _id; }
         }
 
+        /// <summary>
+        /// Renaming a page whose NameU is its Name renames both.
+        /// </summary>
         public string Name
         {
             get { return _name; }
+            set
+            {
+                if (string.IsNullOrWhiteSpace(value))
+                {
+                    throw new ArgumentException("A page name is empty.");
+                }
+                if (_nameU == _name)
+                {
+                    _nameU = value;
+                }
+                _name = value;
+                _document.MarkModified();
+            }
         }
 
         public string NameU
@@ -110,6 +126,24 @@ namespace VisioStandIn
         public Shape Drop(object ObjectToDrop, double xPos, double yPos)
         {
             return DropInto(null, ObjectToDrop, xPos, yPos);
+        }
+
+        /// <summary>
+        /// A new rectangle (no master) between the two corners, in inches; raises ShapeAdded.
+        /// </summary>
+        public Shape DrawRectangle(double x1, double y1, double x2, double y2)
+        {
+            VisioShape shape = new VisioShape(_document, this, null, this, TakeShapeId(0), SheetKind.Shape2D, null);
+            SetLength(shape, "PinX", (x1 + x2) / 2);
+            SetLength(shape, "PinY", (y1 + y2) / 2);
+            SetLength(shape, "Width", Math.Abs(x2 - x1));
+            SetLength(shape, "Height", Math.Abs(y2 - y1));
+            shape.Sheet.Find("LocPinX", true).FormulaForceU = "Width*0.5";
+            shape.Sheet.Find("LocPinY", true).FormulaForceU = "Height*0.5";
+            _shapes.Add(shape);
+            _document.MarkModified();
+            _document.HostApplication.RaiseShapeAdded(shape);
+            return shape;
         }
 
         public void Export(string FileName)
@@ -185,6 +219,14 @@ namespace VisioStandIn
         }
 
         /// <summary>
+        /// The top-most 2-D shape of the page whose box (PinX/PinY, Width x Height) holds the point.
+        /// </summary>
+        internal VisioShape ShapeAt(double x, double y)
+        {
+            return _shapes.Items.Reverse().FirstOrDefault(s => s.Kind == SheetKind.Shape2D && Holds(s, x, y));
+        }
+
+        /// <summary>
         /// A shape of the page by ID (a number or #number), NameU, Name or NameID.
         /// </summary>
         internal VisioShape FindShape(string nameOrId)
@@ -218,6 +260,20 @@ namespace VisioStandIn
                 }
             }
             return null;
+        }
+
+        private static bool Holds(VisioShape shape, double x, double y)
+        {
+            VisioCell pinX = shape.Sheet.Find("PinX", false);
+            VisioCell pinY = shape.Sheet.Find("PinY", false);
+            VisioCell width = shape.Sheet.Find("Width", false);
+            VisioCell height = shape.Sheet.Find("Height", false);
+            if (pinX == null || pinY == null || width == null || height == null)
+            {
+                return false;
+            }
+            return Math.Abs(x - pinX.get_ResultIU(null)) <= width.get_ResultIU(null) / 2
+                && Math.Abs(y - pinY.get_ResultIU(null)) <= height.get_ResultIU(null) / 2;
         }
 
         private static void SetLength(VisioShape shape, string cellName, double inches)

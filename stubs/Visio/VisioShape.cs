@@ -260,6 +260,10 @@ namespace VisioStandIn
                 throw new InvalidOperationException("The shape has been deleted already.");
             }
             HostApplication.RaiseBeforeShapeDelete(this);
+            foreach (VisioConnect glue in ((VisioConnects)FromConnects).Items)
+            {
+                glue.Unglue();
+            }
             ParentShapes.Remove(this);
             _deleted = true;
             HostApplication.OnShapeDeleted(this);

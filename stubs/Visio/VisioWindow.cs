@@ -1,9 +1,10 @@
 // Part of the Visio stand-in host (Visio itself is a host program and is not rebuilt).
 //
-// A window (the Visio Window interface): the application's frame window (Application.Window) or a
-// drawing window showing one page of a document, with its selection. Nothing is drawn; a window
-// gets a real (hidden) WinForms window only when its WindowHandle32 is asked for, so that the
-// add-in can parent its own windows to it.
+// A window (the Visio Window interface): the application's frame window (Application.Window), a
+// drawing window showing one page of a document with its selection, or a window anchored in one
+// (Windows.Add, such as the add-in's panes). Nothing is drawn; a window gets a real (hidden)
+// WinForms window only when its WindowHandle32 is asked for, so that the add-in can parent its own
+// windows to it.
 using System;
 using System.Linq;
 using Microsoft.Office.Interop.Visio;
@@ -21,7 +22,10 @@ namespace VisioStandIn
         private readonly VisioApplication _application;
         private readonly int _id;
         private readonly VisioDocument _document;
-        private readonly VisioWindows _windows = new VisioWindows();
+        private readonly short _type;
+        private readonly string _caption;
+        private readonly VisioWindows _container;
+        private readonly VisioWindows _windows;
         private readonly VisioEventList _eventList = new VisioEventList(new short[0]);
         private VisioSelection _selection;
         private VisioPage _page;
@@ -31,12 +35,20 @@ namespace VisioStandIn
         private bool _visible = true;
         private int[] _rect = { 0, 0, 1024, 768 };
 
-        public VisioWindow(VisioApplication application, int id, VisioDocument document, VisioPage page)
+        /// <summary>
+        /// A window of that type; <paramref name="container"/> is the set it belongs to (null for
+        /// the frame), a null caption shows the document's name.
+        /// </summary>
+        public VisioWindow(VisioApplication application, int id, VisioDocument document, VisioPage page, short type, string caption, VisioWindows container)
         {
             _application = application;
             _id = id;
             _document = document;
             _page = page;
+            _type = type;
+            _caption = caption;
+            _container = container;
+            _windows = new VisioWindows(application, this);
             _selection = new VisioSelection(this, Enumerable.Empty<VisioShape>());
         }
 
@@ -47,7 +59,7 @@ namespace VisioStandIn
 
         public string Caption
         {
-            get { return _document == null ? "Microsoft Visio" : _document.Name; }
+            get { return _caption ?? (_document == null ? "Microsoft Visio" : _document.Name); }
         }
 
         public Document Document
@@ -108,7 +120,7 @@ namespace VisioStandIn
 
         public short Type
         {
-            get { return _document == null ? ApplicationType : DrawingType; }
+            get { return _type; }
         }
 
         public int ViewFit
@@ -164,6 +176,16 @@ namespace VisioStandIn
         internal VisioPage HostPage
         {
             get { return _page; }
+        }
+
+        internal VisioWindows HostWindows
+        {
+            get { return _windows; }
+        }
+
+        internal VisioWindows Container
+        {
+            get { return _container; }
         }
 
         internal VisioSelection HostSelection

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Core
     [ComVisible(true)]
     [Guid("000C0304-0000-0000-C000-000000000046")]
     [ComImport]
-    [TypeIdentifier]
     public interface CommandBar : _IMsoOleAccDispObj, IAccessible
     {
         [DispId(1610874883)]
@@ -28,7 +27,6 @@ namespace Microsoft.Office.Core
     [ComVisible(true)]
     [Guid("000C0396-0000-0000-C000-000000000046")]
     [ComImport]
-    [TypeIdentifier]
     public interface IRibbonExtensibility
     {
         [DispId(1)]
@@ -39,7 +37,6 @@ namespace Microsoft.Office.Core
     [ComVisible(true)]
     [Guid("000C0395-0000-0000-C000-000000000046")]
     [ComImport]
-    [TypeIdentifier]
     public interface IRibbonControl
     {
         [DispId(1)]
@@ -51,7 +48,6 @@ namespace Microsoft.Office.Core
 
     [ComVisible(true)]
     [Guid("000C0308-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport]
     public interface CommandBarControl : _IMsoOleAccDispObj, IAccessible
     {
@@ -77,7 +73,6 @@ namespace Microsoft.Office.Core
     [Guid("000C0306-0000-0000-C000-000000000046")]
     [ComVisible(true)]
     [ComImport]
-    [TypeIdentifier]
     public interface CommandBarControls : _IMsoDispObj, System.Collections.IEnumerable
     {
         [DispId(1610809344)]
@@ -98,7 +93,6 @@ namespace Microsoft.Office.Core
     [ComImport]
     [ComVisible(true)]
     [Guid("000C030A-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     public interface CommandBarPopup : CommandBarControl, _IMsoOleAccDispObj, IAccessible
     {
         [DispId(1610874880)]
@@ -129,13 +123,11 @@ namespace Microsoft.Office.Core
     }
 
     [ComVisible(true)]
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core._CommandBarButtonEvents_ClickEventHandler")]
     public delegate void _CommandBarButtonEvents_ClickEventHandler([In] [MarshalAs(UnmanagedType.Interface)] CommandBarButton Ctrl, [In] [Out] ref bool CancelDefault);
 
     [ComVisible(true)]
     [Guid("000C03A7-0000-0000-C000-000000000046")]
     [ComImport]
-    [TypeIdentifier]
     public interface IRibbonUI
     {
         [DispId(1)]
@@ -146,7 +138,6 @@ namespace Microsoft.Office.Core
     }
 
     [ComVisible(true)]
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoBarPosition")]
     public enum MsoBarPosition
     {
         msoBarLeft = 0,
@@ -159,7 +150,6 @@ namespace Microsoft.Office.Core
     }
 
     [ComVisible(true)]
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoButtonState")]
     public enum MsoButtonState
     {
         msoButtonUp = 0,

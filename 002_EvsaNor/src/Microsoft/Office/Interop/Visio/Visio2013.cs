@@ -4,117 +4,94 @@ namespace Microsoft.Office.Interop.Visio
     using System.Security;
     using Microsoft.Office.Core;
 
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_AppDeactivatedEventHandler")]
     [ComVisible(true)]
     public delegate void EApplication_AppDeactivatedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeDocumentCloseEventHandler")]
     public delegate void EApplication_BeforeDocumentCloseEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeDocumentSaveAsEventHandler")]
     public delegate void EApplication_BeforeDocumentSaveAsEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeDocumentSaveEventHandler")]
     public delegate void EApplication_BeforeDocumentSaveEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeModalEventHandler")]
     public delegate void EApplication_BeforeModalEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforePageDeleteEventHandler")]
     public delegate void EApplication_BeforePageDeleteEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Page Page);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeQuitEventHandler")]
     public delegate void EApplication_BeforeQuitEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeShapeDeleteEventHandler")]
     public delegate void EApplication_BeforeShapeDeleteEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Shape Shape);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_BeforeWindowClosedEventHandler")]
     public delegate void EApplication_BeforeWindowClosedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Window Window);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_DocumentCreatedEventHandler")]
     public delegate void EApplication_DocumentCreatedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_DocumentOpenedEventHandler")]
     public delegate void EApplication_DocumentOpenedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_EnterScopeEventHandler")]
     public delegate void EApplication_EnterScopeEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app, [In] int nScopeID, [In] [MarshalAs(UnmanagedType.BStr)] string bstrDescription);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_KeyUpEventHandler")]
     public delegate void EApplication_KeyUpEventHandler([In] int KeyCode, [In] int KeyButtonState, [In] [Out] ref bool CancelDefault);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_MarkerEventEventHandler")]
     public delegate void EApplication_MarkerEventEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app, [In] int SequenceNum, [In] [MarshalAs(UnmanagedType.BStr)] string ContextString);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_MouseDownEventHandler")]
     public delegate void EApplication_MouseDownEventHandler([In] int Button, [In] int KeyButtonState, [In] double x, [In] double y, [In] [Out] ref bool CancelDefault);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_MouseMoveEventHandler")]
     public delegate void EApplication_MouseMoveEventHandler([In] int Button, [In] int KeyButtonState, [In] double x, [In] double y, [In] [Out] ref bool CancelDefault);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_NoEventsPendingEventHandler")]
     public delegate void EApplication_NoEventsPendingEventHandler([In] [MarshalAs(UnmanagedType.Interface)] VisioApplication2 app);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_PageAddedEventHandler")]
     public delegate void EApplication_PageAddedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Page Page);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_PageChangedEventHandler")]
     public delegate void EApplication_PageChangedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Page Page);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_QueryCancelDocumentCloseEventHandler")]
     public delegate bool EApplication_QueryCancelDocumentCloseEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Document doc);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_SelectionChangedEventHandler")]
     public delegate void EApplication_SelectionChangedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Window Window);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_ShapeAddedEventHandler")]
     public delegate void EApplication_ShapeAddedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Shape Shape);
 
 
     [ComVisible(true)]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.EApplication_ShapeParentChangedEventHandler")]
     public delegate void EApplication_ShapeParentChangedEventHandler([In] [MarshalAs(UnmanagedType.Interface)] Shape Shape);
 }
