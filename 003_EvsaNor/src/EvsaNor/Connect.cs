@@ -117,6 +117,7 @@ namespace EvsaNor
             }
             _modelerCommandBar.Invalidate();
             _collaborationCommandBar.Invalidate();
+            _garlatorCommandBarBuilder.RefreshButtonStates();
         }
     }
 }
