@@ -213,7 +213,8 @@ namespace VisioStandIn
         internal VisioDocument AddDocument(string fileName)
         {
             VisioDocument document;
-            if (string.IsNullOrEmpty(fileName))
+            // a template (.vst) that is not at its path is one of Visio's own: the host's stencil is its BPMN template
+            if (string.IsNullOrEmpty(fileName) || (fileName.EndsWith(".vst", StringComparison.OrdinalIgnoreCase) && !File.Exists(fileName.Replace('\\', Path.DirectorySeparatorChar))))
             {
                 document = new VisioDocument(this, _nextDocumentId++, "Drawing" + _nextDrawingNumber++, false);
                 if (File.Exists(_stencilPath))

@@ -1,7 +1,8 @@
 // Part of the Visio stand-in host (Visio itself is a host program and is not rebuilt).
 //
 // The open documents (the Visio Documents interface). Add("") makes a new drawing with the host's
-// stencil; Add(file) makes a new untitled document from a drawing file used as a template; Open
+// stencil, as does Add of a template (.vst) not found at its path (one of Visio's own: the BPMN
+// template); Add(file) makes a new untitled document from a drawing file used as a template; Open
 // and OpenEx open a drawing file (visOpenHidden: no window, visOpenRO / visOpenCopy honoured).
 using System.Collections;
 using System.Collections.Generic;
