@@ -44,6 +44,8 @@ namespace VisioStandIn
 
         public CellRow RowAt(short index)
         {
+            // visRowLast names the last row (as the add-in's AddRow(visRowLast) + CellsSRC(visRowLast) pairs use it)
+            index = index == (short)VisRowIndices.visRowLast ? (short)(_rows.Count - 1) : index;
             return index >= 0 && index < _rows.Count ? _rows[index] : null;
         }
 
