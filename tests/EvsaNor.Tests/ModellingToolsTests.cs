@@ -112,5 +112,20 @@ namespace EvsaNor.Tests
                 Assert.Contains("DecodedString896 = DecodedString110", output);
             }
         }
+
+        [Fact]
+        public void ContainerFormulasReachTheShapesWithinThePoolOnly()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio("--new --drop DecodedString116 4 4 --drop DecodedString131 4 4 --drop DecodedString131 4 8"
+                    + " --cell 1 DecodedString447 \"\\\"DecodedString115\\\"\" --cell 1 DecodedString170 0 --cell 2 DecodedString170 0 --cell 3 DecodedString170 0"
+                    + " --marker DecodedString876" + Separator + "Page-1" + Separator + "1 --print");
+
+                Assert.Contains("DecodedString170 = DecodedString110Sheet.2DecodedString718", output);
+                Assert.Contains("DecodedString170 = DecodedString714Sheet.1DecodedString707", output);
+                Assert.Contains("DecodedString170 = 0", output);
+            }
+        }
     }
 }
