@@ -12,6 +12,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+
+// The add-in's tests drive this Visio in their own process where a job lies behind a licence gate.
+[assembly: InternalsVisibleTo("EvsaNor.Tests")]
 
 namespace VisioStandIn
 {

@@ -110,7 +110,7 @@ namespace EvsaNor.Forms
         public static bool HasCommentsWindow(Document document)
         {
             return document != null && openWindows.ContainsKey(document.ID) &&
-                openWindows[document.ID].window.Visible;
+                openWindows[document.ID].window != null && openWindows[document.ID].window.Visible;
         }
 
 	}
