@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace GarlatorServer
@@ -21,7 +22,15 @@ namespace GarlatorServer
         public const string LogRoute = "DecodedString1144";
         public const string ServicesRoute = "DecodedString1095";
         public const string NavigationRoute = "DecodedString1097";
+        public const string FeedbackRoute = "DecodedString1086";
+        public const string LoginPageRoute = "DecodedString1133";
+        public const string TrialPageRoute = "DecodedString1134";
         public const string AvatarRoute = "avatar.png";
+        public const string PageSuffix = ".html";
+        public const string RepositoriesRoute = "DecodedString1090";
+        public const string RepositoryContentRoute = "DecodedString1093";
+        public const string RepositorySaveRoute = "repository.save";
+        public const string RepositoryFileRoute = "repository.file";
 
         // Methods the client sets on HttpWebRequest.Method (sent as they are).
         public const string PostMethod = "DecodedString1101";
@@ -36,6 +45,20 @@ namespace GarlatorServer
         public const string ImageAttribute = "DecodedString1128";
         public const string NotSignedInCode = "DecodedString1143";
 
+        // Feedback: the message parameter; UploadFiles starts each part with this mark and a
+        // boundary line, then the (hidden, name-less) disposition and type lines, then the file.
+        public const string MessageParameter = "DecodedString92";
+        public const string PartMark = "DecodedString1113";
+        public const string PartHeaders = "DecodedString1114DecodedString1115";
+
+        // Repository: an element with id and name is a repository, one with a path an entry (a
+        // folder when it has child elements); the repository parameter and the one repository.
+        public const string IdAttribute = "DecodedString209";
+        public const string PathAttribute = "DecodedString1092";
+        public const string RepositoryParameter = "DecodedString1091";
+        public const string RepositoryId = "personal";
+        public const string RepositoryFolder = "Models";
+
         public const string SessionCookie = "GarlatorSession";
 
         // A 1x1 transparent PNG: the user's picture.
@@ -44,6 +67,7 @@ namespace GarlatorServer
         private readonly SessionStore _sessions;
         private readonly DefinitionsStore _definitions;
         private readonly string _logFile;
+        private readonly string _dataFolder;
         private readonly string _baseUrl;
         private readonly object _logLock = new object();
 
@@ -52,6 +76,7 @@ namespace GarlatorServer
             _sessions = sessions;
             _definitions = definitions;
             _logFile = Path.Combine(dataFolder, "log.txt");
+            _dataFolder = dataFolder;
             _baseUrl = baseUrl;
         }
 
@@ -106,10 +131,36 @@ namespace GarlatorServer
                     return WriteDefinitions(response, "services.xml");
                 case NavigationRoute:
                     return WriteDefinitions(response, "navigation.xml");
+                case FeedbackRoute:
+                    return StoreFeedback(request, response);
+                case LoginPageRoute:
+                case TrialPageRoute:
+                    return WritePage(request, response);
+                case RepositoriesRoute:
+                    return WriteXml(response, 200, BuildXml(writer =>
+                    {
+                        writer.WriteStartElement("repositories");
+                        writer.WriteStartElement("repository");
+                        writer.WriteAttributeString(IdAttribute, RepositoryId);
+                        writer.WriteAttributeString(NameAttribute, "Personal");
+                        writer.WriteEndElement();
+                        writer.WriteEndElement();
+                    }));
+                case RepositoryContentRoute:
+                    return WriteRepositoryContent(request, response);
+                case RepositorySaveRoute:
+                    return SaveToRepository(request, response);
+                case RepositoryFileRoute:
+                    string file = Path.Combine(RepositoryPath(), Path.GetFileName(request.Get("name") ?? ""));
+                    return File.Exists(file) ? WriteXml(response, 200, File.ReadAllBytes(file)) : WriteError(response, 404, "NotFound", "No such file.");
                 case AvatarRoute:
                     response.ContentType = "image/png";
                     return Write(response, 200, Convert.FromBase64String(AvatarPng));
                 default:
+                    if (request.Route.EndsWith(PageSuffix, StringComparison.Ordinal))
+                    {
+                        return WritePage(request, response);
+                    }
                     return WriteError(response, 404, "NotFound", "No such call: " + request.Route);
             }
         }
@@ -187,7 +238,117 @@ namespace GarlatorServer
             {
                 return WriteError(response, 404, "NotFound", "No definitions file " + fileName + ".");
             }
-            return WriteXml(response, 200, content);
+            // Links name the server as {base}.
+            string text = Encoding.UTF8.GetString(content).Replace("{base}", _baseUrl);
+            return WriteXml(response, 200, Encoding.UTF8.GetBytes(text));
+        }
+
+        /// <summary>
+        /// Stores a feedback report in the data folder: feedback/N/message.txt and the files in
+        /// the order sent (file1: the screenshot when one is sent, then the current drawing).
+        /// </summary>
+        private int StoreFeedback(ServiceRequest request, HttpListenerResponse response)
+        {
+            string message = request.Get(MessageParameter);
+            if (string.IsNullOrEmpty(message))
+            {
+                return WriteError(response, 400, "NoMessage", "Feedback needs a message.");
+            }
+            string folder = Path.Combine(_dataFolder, "feedback", DateTime.UtcNow.ToString("yyyyMMddHHmmssfff"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "message.txt"), message, new UTF8Encoding(false));
+            int number = 0;
+            foreach (byte[] content in Parts(request))
+            {
+                number++;
+                File.WriteAllBytes(Path.Combine(folder, "file" + number), content);
+            }
+            return WriteXml(response, 200, new byte[0]);
+        }
+
+        /// <summary>
+        /// The files of a multipart POST of UploadFiles, in the order sent.
+        /// </summary>
+        private static List<byte[]> Parts(ServiceRequest request)
+        {
+            // Latin-1 keeps each byte as one character.
+            Encoding bytes = Encoding.GetEncoding(28591);
+            string body = request.BodyBytes == null ? "" : bytes.GetString(request.BodyBytes);
+            body = Regex.Replace(body, Regex.Escape(PartMark) + @"\w+" + Regex.Escape(PartMark) + "$", "");
+            List<byte[]> parts = new List<byte[]>();
+            foreach (string part in Regex.Split(body, Regex.Escape(PartMark) + @"\w+\r?\n"))
+            {
+                if (part.StartsWith(PartHeaders, StringComparison.Ordinal))
+                {
+                    string content = part.Substring(PartHeaders.Length);
+                    parts.Add(bytes.GetBytes(content.Substring(0, content.Length - (content.EndsWith("\r\n") ? 2 : content.EndsWith("\n") ? 1 : 0))));
+                }
+            }
+            return parts;
+        }
+
+        private string RepositoryPath()
+        {
+            return Path.Combine(_dataFolder, "repository", RepositoryId, RepositoryFolder);
+        }
+
+        /// <summary>
+        /// The root holds the one folder, whose path is where the client saves; the folder holds
+        /// the stored files, whose paths download them.
+        /// </summary>
+        private int WriteRepositoryContent(ServiceRequest request, HttpListenerResponse response)
+        {
+            bool root = request.Get(PathAttribute) == null;
+            string[] files = Directory.Exists(RepositoryPath()) ? Directory.GetFiles(RepositoryPath()) : new string[0];
+            return WriteXml(response, 200, BuildXml(writer =>
+            {
+                writer.WriteStartElement("entries");
+                if (root)
+                {
+                    writer.WriteStartElement("entry");
+                    writer.WriteAttributeString(NameAttribute, RepositoryFolder);
+                    writer.WriteAttributeString(PathAttribute, _baseUrl + RepositorySaveRoute);
+                    writer.WriteElementString("folder", "");
+                }
+                foreach (string file in root ? new string[0] : files)
+                {
+                    writer.WriteStartElement("entry");
+                    writer.WriteAttributeString(NameAttribute, Path.GetFileName(file));
+                    writer.WriteAttributeString(PathAttribute, _baseUrl + RepositoryFileRoute + "?name=" + Uri.EscapeDataString(Path.GetFileName(file)));
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndDocument();
+            }));
+        }
+
+        /// <summary>
+        /// Stores each file of a save in the folder. The part names the file under a hidden format
+        /// that drops it, so the file gets a name of its own.
+        /// </summary>
+        private int SaveToRepository(ServiceRequest request, HttpListenerResponse response)
+        {
+            Directory.CreateDirectory(RepositoryPath());
+            int number = 0;
+            foreach (byte[] content in Parts(request))
+            {
+                number++;
+                File.WriteAllBytes(Path.Combine(RepositoryPath(), "model-" + DateTime.UtcNow.ToString("yyyyMMddHHmmssfff") + "-" + number + ".json"), content);
+            }
+            return WriteXml(response, 200, new byte[0]);
+        }
+
+        /// <summary>
+        /// The page a window of the add-in shows: a plain page naming what was asked.
+        /// </summary>
+        private static int WritePage(ServiceRequest request, HttpListenerResponse response)
+        {
+            StringBuilder page = new StringBuilder("<html><body><h1>").Append(WebUtility.HtmlEncode(request.Route)).Append("</h1><ul>");
+            foreach (KeyValuePair<string, string> pair in request.Parameters)
+            {
+                page.Append("<li>").Append(WebUtility.HtmlEncode(pair.Key + "=" + pair.Value)).Append("</li>");
+            }
+            response.ContentType = "text/html; charset=utf-8";
+            return Write(response, 200, Encoding.UTF8.GetBytes(page.Append("</ul></body></html>").ToString()));
         }
 
         /// <summary>

@@ -35,6 +35,9 @@ namespace GarlatorServer
 
         public string Body { get; private set; }
 
+        /// <summary>The body as sent (files of a multipart POST), or null.</summary>
+        public byte[] BodyBytes { get; private set; }
+
         public string SessionId { get; private set; }
 
         public IList<KeyValuePair<string, string>> Parameters
@@ -104,10 +107,12 @@ namespace GarlatorServer
 
             if (request.HasEntityBody)
             {
-                using (StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+                using (MemoryStream body = new MemoryStream())
                 {
-                    result.Body = reader.ReadToEnd();
+                    request.InputStream.CopyTo(body);
+                    result.BodyBytes = body.ToArray();
                 }
+                result.Body = (request.ContentEncoding ?? Encoding.UTF8).GetString(result.BodyBytes);
             }
             result.SessionId = ReadCookie(request.Headers["Cookie"], sessionCookie);
             return result;

@@ -372,7 +372,7 @@ namespace ZenvoNia.API
         public static string RetrieveCefCookiesForUrl(string url)
         {
             CustomCefCookieVisitor visitor = new CustomCefCookieVisitor();
-            CefCookieManager.Global.VisitUrlCookies(url, false, visitor);
+            CefCookieManager.Global.VisitUrlCookies(url, true, visitor);
             int num = 0;
             while (!visitor.CookiesAreReady)
             {

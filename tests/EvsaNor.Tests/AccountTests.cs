@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+using Xunit;
+using ZenvoNia.API;
+using ZenvoNia.Models;
+using ZenvoNia.WebBrowser;
+
+namespace EvsaNor.Tests
+{
+    /// <summary>
+    /// Sign-in, about, help, quick reference, upgrade, feedback and save to cloud as a user runs
+    /// them in Visio (through the marker texts MacroDispatcher answers and the ribbon's callbacks).
+    /// </summary>
+    public class AccountTests
+    {
+        private const string SignedIn = "--page-call LoginWithAuthToken alice --new ";
+
+        private static string Link(string id, string page)
+        {
+            string element = "DecodedString1147" + id + "DecodedString1148";
+            return "<DecodedString1098><" + element + ">{base}" + page + "</" + element + "></DecodedString1098>";
+        }
+
+        [Fact]
+        public void SignInOpensTheLoginPageAndTheRefusedTrialOpensTheTrialPage()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio(SignedIn + "--marker DecodedString851");
+
+                Assert.Contains("LoginWindow 'BPMN Modeler' at " + session.Url + "DecodedString1133DecodedString1060", output);
+                Assert.Contains("You have no subscription to BPMN Modeler.", output);
+                string trialPage = "LoginWindow 'BPMN Modeler' at " + session.Url + "DecodedString1134DecodedString1060";
+                Assert.Equal(2, output.Split(new[] { trialPage }, StringSplitOptions.None).Length - 1);
+                Assert.Contains("DecodedString1135triso-bpmn-2-0-modeler", output);
+            }
+        }
+
+        [Fact]
+        public void AboutBoxShowsTheSignedInUnlicensedUser()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio(SignedIn + "--marker DecodedString853");
+
+                Assert.Contains("AboutBox 'About BPMN Modeler'", output);
+                Assert.Contains("Signed in as: alice (alice@localhost) Licence: Not licensed", output);
+            }
+        }
+
+        [Fact]
+        public void AboutSimulationOpens()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                Assert.Contains("AboutSimulation 'About Process Simulation'", session.RunVisio("--new --marker DecodedString854"));
+            }
+        }
+
+        [Fact]
+        public void QuickReferenceOpensItsLinkWhichTheServerServes()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio(SignedIn + "--marker DecodedString855");
+
+                Assert.Contains("InlineCefBrowser 'Report an Issue - BPMN Modeler' at " + session.Url + "quick-reference.html", output);
+                Assert.Contains("<h1>quick-reference.html</h1>", new WebClient().DownloadString(session.Url + "quick-reference.html"));
+            }
+        }
+
+        [Fact]
+        public void QuickReferenceWithoutItsLinkSaysSo()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("1234", "other.html"));
+
+                string output = session.RunVisio(SignedIn + "--marker DecodedString855");
+
+                Assert.Contains("Unable to find page URL.", output);
+                Assert.DoesNotContain("InlineCefBrowser", output);
+            }
+        }
+
+        [Fact]
+        public void HelpOpensTheProductsHelpLink()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("DecodedString1800triso-bpmn-2-0-modeler", "help.html"));
+
+                string output = session.RunVisio(SignedIn + "--marker DecodedString857");
+
+                Assert.Contains("InlineCefBrowser 'BPMN ModelerDecodedString2116' at " + session.Url + "help.html", output);
+            }
+        }
+
+        [Fact]
+        public void UpgradeMembershipAndBuyOpenTheUpgradeLinkWithTheirSku()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("UPGRADE_MEMBERSHIP_WPP_OB", "upgrade.html"));
+
+                string output = session.RunVisio(SignedIn + "--marker DecodedString823 --ribbon-call BuyBpSimSubscription buy buy");
+
+                Assert.Contains("'Upgrade membership - BPMN Modeler' at " + session.Url + "upgrade.html?sku=triso-bpmn-2-0-modeler", output);
+                Assert.Contains("InlineCefBrowser 'BPMN Modeler' at " + session.Url + "upgrade.html?sku=dt", output);
+            }
+        }
+
+        [Fact]
+        public void FeedbackAndSaveToCloudOpenTheirWindows()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio(SignedIn + "--ribbon-call ShowFeedback feedback feedback --marker DecodedString842 --wait 1");
+
+                Assert.Contains("add-in window: FeedbackForm", output);
+                Assert.Contains("add-in window: RepositoryDialog 'Repository'", output);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The service client's own rules, and the jobs' work behind their windows (the feedback
+    /// form's send, the repository window's save, the preferences' sign-out), in this process.
+    /// </summary>
+    public class AccountClientTests : IClassFixture<AccountClientTests.Client>
+    {
+        private readonly Client _client;
+
+        public AccountClientTests(Client client)
+        {
+            _client = client;
+        }
+
+        [Fact]
+        public void SignedUrlCarriesTheHmacOfThePathAndTheUnescapedParameters()
+        {
+            string url = _client.Sign("a/DecodedString1086", new Dictionary<string, string> { { "m", "b c" } });
+
+            string prefix = _client.Session.Url + "a/DecodedString1086DecodedString1060mDecodedString111b%20cDecodedString1059DecodedString1157DecodedString111key";
+            Assert.StartsWith(prefix, url);
+            string[] rest = url.Substring(prefix.Length).Split(new[] { "DecodedString1160" }, StringSplitOptions.None);
+            string time = Uri.UnescapeDataString(rest[0].Replace("DecodedString1059DecodedString1158DecodedString111", ""));
+            string signed = "DecodedString1151DecodedString150DecodedString1086DecodedString150mDecodedString111b cDecodedString1059"
+                + "DecodedString1157DecodedString111keyDecodedString1059DecodedString1158DecodedString111" + time;
+            byte[] hash = new HMACSHA256(Encoding.UTF8.GetBytes("secret")).ComputeHash(Encoding.UTF8.GetBytes(signed));
+            Assert.Equal(Convert.ToBase64String(hash), Uri.UnescapeDataString(rest[1]));
+        }
+
+        [Fact]
+        public void SignInHandsTheSessionCookieToTheBrowserAndSignOutEndsTheSession()
+        {
+            Assert.True(_client.Login("alice"));
+            Assert.Contains("GarlatorSession=", CommonGARLATORServiceClient.RetrieveCefCookiesForUrl(_client.Session.Url));
+            Assert.Equal("alice@localhost", _client.GetUserInfo(true).Email);
+
+            _client.Logout();
+
+            Assert.Null(_client.GetUserInfo(true));
+        }
+
+        [Fact]
+        public void FeedbackArrivesWithItsMessageAndTheCurrentFile()
+        {
+            _client.SendFeedback("Message: hello", new MemoryStream(Encoding.UTF8.GetBytes("<drawing/>\n")), null, "Drawing1.vsdx");
+
+            string report = Directory.GetDirectories(Path.Combine(_client.Session.DataFolder, "feedback")).Single();
+            Assert.Equal("Message: hello", File.ReadAllText(Path.Combine(report, "message.txt")));
+            Assert.Equal("<drawing/>\n", File.ReadAllText(Path.Combine(report, "file1")));
+        }
+
+        [Fact]
+        public void SaveToCloudStoresTheModelInTheChosenFolder()
+        {
+            string repository = _client.GetRepositories().SelectSingleNode("//*[@DecodedString209]/@DecodedString209").Value;
+            string folder = _client.GetRepositoryContent(repository).SelectSingleNode("//*[@DecodedString1092]/@DecodedString1092").Value;
+
+            _client.UploadFiles(folder, new[] { new UploadFile { Name = "DecodedString1106", Filename = "order.json", Stream = new MemoryStream(Encoding.UTF8.GetBytes("{}")) } }, null);
+
+            XmlNode saved = _client.GetRepositoryContent(repository, folder).SelectSingleNode("//*[@DecodedString1092]");
+            Assert.Equal("{}", new WebClient().DownloadString(saved.Attributes["DecodedString1092"].Value));
+        }
+
+        /// <summary>
+        /// The client of a product of its own, against a service replacement of its own.
+        /// </summary>
+        public sealed class Client : CommonGARLATORServiceClient, IDisposable
+        {
+            public Client() : this(new AddInSession())
+            {
+            }
+
+            private Client(AddInSession session) : base(Configure(session))
+            {
+                Session = session;
+                Product = new TestProduct { Client = this };
+            }
+
+            public AddInSession Session { get; private set; }
+
+            public string Sign(string path, Dictionary<string, string> parameters)
+            {
+                return SignUrl(path, parameters, false);
+            }
+
+            private static string Configure(AddInSession session)
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", session.Profile);
+                ProxyManager.InitializeInstance(ZenvoNia.Models.Configuration.Instance);
+                return session.Url;
+            }
+
+            public void Dispose()
+            {
+                Session.Dispose();
+            }
+        }
+
+        private sealed class TestProduct : Product
+        {
+            public override IntPtr GetHandle() { return IntPtr.Zero; }
+            public override string GetApiKey() { return "key"; }
+            public override string GetPrivateKey() { return "secret"; }
+            public override string GetProductSKU() { return "sku"; }
+            public override string GetAdditionalSubscriptionsSKU() { return null; }
+            public override Dictionary<string, string> GetAdditionalSubscriptions() { return new Dictionary<string, string>(); }
+            public override string getCurrentFileName() { return null; }
+            public override FileStream GetCurrentFileStream() { return null; }
+            public override void SaveActiveDocument() { }
+        }
+    }
+}
