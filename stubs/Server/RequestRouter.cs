@@ -3,6 +3,8 @@
 // element and attribute names are the client's hidden strings as this build's StringDecoder
 // stand-in returns them ("DecodedStringN"). Sign-in accepts any non-empty token; subscriptions and
 // trial always refuse, so the add-in runs unlicensed. Nothing here writes the add-in's licence cache.
+// Feedback reports and repository saves are stored in the data folder; links of the navigation
+// definitions and the sign-in/trial pages are answered with a plain page.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -309,6 +311,7 @@ namespace GarlatorServer
                     writer.WriteAttributeString(NameAttribute, RepositoryFolder);
                     writer.WriteAttributeString(PathAttribute, _baseUrl + RepositorySaveRoute);
                     writer.WriteElementString("folder", "");
+                    writer.WriteEndElement();
                 }
                 foreach (string file in root ? new string[0] : files)
                 {
@@ -317,7 +320,7 @@ namespace GarlatorServer
                     writer.WriteAttributeString(PathAttribute, _baseUrl + RepositoryFileRoute + "?name=" + Uri.EscapeDataString(Path.GetFileName(file)));
                     writer.WriteEndElement();
                 }
-                writer.WriteEndDocument();
+                writer.WriteEndElement();
             }));
         }
 
