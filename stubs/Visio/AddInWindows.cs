@@ -3,7 +3,7 @@
 // The user at the add-in's own windows. Each window the add-in opens is printed: its title, its
 // texts, and for a browser window the address it shows. The browser stand-in runs no page script,
 // so --page-call <method> <argument> does what the page would: it calls that JavaScript-callable
-// method of the first browser window whose page offers it. --window-answer ok|cancel closes each of
+// method of the first browser window whose page offers it. --window-answer ok|cancel|yes|no closes each of
 // the add-in's modal windows with that answer once it has been printed (and its page calls made),
 // as a user would; without it a modal window waits for a real user.
 using System;
@@ -26,7 +26,7 @@ namespace VisioStandIn
             _pageCalls = pageCalls;
             if (answer != null)
             {
-                _answer = "ok".Equals(answer, StringComparison.OrdinalIgnoreCase) ? DialogResult.OK : DialogResult.Cancel;
+                _answer = (DialogResult)Enum.Parse(typeof(DialogResult), answer, true);
             }
             _timer.Interval = 100;
             _timer.Tick += (sender, e) => Look();

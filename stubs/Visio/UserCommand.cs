@@ -36,11 +36,11 @@ namespace VisioStandIn
   --wait <seconds>                keep the add-in's windows running for a while
   --auto-answer yes|no|ok|cancel  answer the host's own questions (not the add-in's)
   --quit                          quit here (done anyway at the end)
-  --window-answer ok|cancel       close each of the add-in's modal windows with that answer
+  --window-answer ok|cancel|yes|no close each of the add-in's modal windows with that answer
   --page-call <method> <argument> call what a browser window's page would (e.g. LoginWithAuthToken)
 Options that apply to the whole run: --no-addin (do not load the add-in), --visio-version <v>
 (Application.Version, 15.0 by default), --register (write the registry entries of Visio's
-installer and exit), --help. /Automation (as COM starts Visio) is ignored. Shapes are named by
+installer and exit), --help. /Automation (as COM starts Visio) and other /words are ignored. Shapes are named by
 Name, NameU, NameID or ID.";
 
         private static readonly Dictionary<string, int> Arities = new Dictionary<string, int>(StringComparer.Ordinal)
@@ -78,7 +78,7 @@ Name, NameU, NameID or ID.";
             while (i < args.Length)
             {
                 string name = args[i++];
-                if (string.Equals(name, "/Automation", StringComparison.OrdinalIgnoreCase) || string.Equals(name, "-Embedding", StringComparison.OrdinalIgnoreCase))
+                if (name.StartsWith("/", StringComparison.Ordinal) || string.Equals(name, "-Embedding", StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
                 }

@@ -15,7 +15,7 @@ namespace EvsaNor.Upgrade
 
         public Version ToVersionId
         {
-            get { return new Version(GetType().Name.Replace("UpgradeToVersion", "").Replace("_", ".")); }
+            get { return new Version(GetType().Name.Replace("To", "").Replace("_", ".")); }
         }
 
         protected List<CellAddress> NeedToTrigger
