@@ -1,5 +1,5 @@
 // Part of the stand-in replacement of the add-in's remote collaboration service (not the real
-// service): the definition documents it answers (services.xml, navigation.xml). A file in the data
+// service): the definition documents it answers (services.xml, navigation.xml, update.xml). A file in the data
 // folder wins over the one the server ships beside its exe, so later features add entries there.
 using System.IO;
 

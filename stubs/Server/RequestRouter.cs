@@ -22,6 +22,7 @@ namespace GarlatorServer
         public const string ServicesRoute = "DecodedString1095";
         public const string NavigationRoute = "DecodedString1097";
         public const string AvatarRoute = "avatar.png";
+        public const string UpdateRoute = "";
 
         // Methods the client sets on HttpWebRequest.Method (sent as they are).
         public const string PostMethod = "DecodedString1101";
@@ -106,6 +107,9 @@ namespace GarlatorServer
                     return WriteDefinitions(response, "services.xml");
                 case NavigationRoute:
                     return WriteDefinitions(response, "navigation.xml");
+                case UpdateRoute:
+                    // OldUpdateManager's update check (the base URL itself): update.xml, no newer version unless the data folder says so.
+                    return WriteDefinitions(response, "update.xml");
                 case AvatarRoute:
                     response.ContentType = "image/png";
                     return Write(response, 200, Convert.FromBase64String(AvatarPng));
