@@ -33,6 +33,7 @@ namespace GarlatorServer
         public const string RepositoryContentRoute = "DecodedString1093";
         public const string RepositorySaveRoute = "repository.save";
         public const string RepositoryFileRoute = "repository.file";
+        public const string UpdateRoute = "";
 
         // Methods the client sets on HttpWebRequest.Method (sent as they are).
         public const string PostMethod = "DecodedString1101";
@@ -155,6 +156,9 @@ namespace GarlatorServer
                 case RepositoryFileRoute:
                     string file = Path.Combine(RepositoryPath(), Path.GetFileName(request.Get("name") ?? ""));
                     return File.Exists(file) ? WriteXml(response, 200, File.ReadAllBytes(file)) : WriteError(response, 404, "NotFound", "No such file.");
+                case UpdateRoute:
+                    // OldUpdateManager's update check (the base URL itself): update.xml, no newer version unless the data folder says so.
+                    return WriteDefinitions(response, "update.xml");
                 case AvatarRoute:
                     response.ContentType = "image/png";
                     return Write(response, 200, Convert.FromBase64String(AvatarPng));
