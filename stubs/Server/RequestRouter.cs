@@ -43,6 +43,7 @@ namespace GarlatorServer
 
         private readonly SessionStore _sessions;
         private readonly DefinitionsStore _definitions;
+        private readonly ServiceRunner _services;
         private readonly string _logFile;
         private readonly string _baseUrl;
         private readonly object _logLock = new object();
@@ -53,6 +54,7 @@ namespace GarlatorServer
             _definitions = definitions;
             _logFile = Path.Combine(dataFolder, "log.txt");
             _baseUrl = baseUrl;
+            _services = new ServiceRunner(definitions, dataFolder, baseUrl);
         }
 
         public void Handle(HttpListenerContext context)
@@ -103,7 +105,15 @@ namespace GarlatorServer
                     Record(request);
                     return WriteXml(response, 200, new byte[0]);
                 case ServicesRoute:
+                    if (request.Get(ServiceRunner.IdParameter) != null)
+                    {
+                        return _services.WritePostUrl(request.Get(ServiceRunner.IdParameter), response);
+                    }
                     return WriteDefinitions(response, "services.xml");
+                case ServiceRunner.PostRoute:
+                    return _services.Run(request, response);
+                case ServiceRunner.DownloadRoute:
+                    return _services.Download(request, response);
                 case NavigationRoute:
                     return WriteDefinitions(response, "navigation.xml");
                 case AvatarRoute:
@@ -193,7 +203,7 @@ namespace GarlatorServer
         /// <summary>
         /// The error body ValriTroServiceException.fromWebException parses.
         /// </summary>
-        private static int WriteError(HttpListenerResponse response, int status, string code, string message)
+        internal static int WriteError(HttpListenerResponse response, int status, string code, string message)
         {
             byte[] body = BuildXml(writer =>
             {
@@ -208,13 +218,13 @@ namespace GarlatorServer
             return WriteXml(response, status, body);
         }
 
-        private static int WriteXml(HttpListenerResponse response, int status, byte[] body)
+        internal static int WriteXml(HttpListenerResponse response, int status, byte[] body)
         {
             response.ContentType = "application/xml; charset=utf-8";
             return Write(response, status, body);
         }
 
-        private static int Write(HttpListenerResponse response, int status, byte[] body)
+        internal static int Write(HttpListenerResponse response, int status, byte[] body)
         {
             response.StatusCode = status;
             response.ContentLength64 = body.Length;
@@ -222,7 +232,7 @@ namespace GarlatorServer
             return status;
         }
 
-        private static byte[] BuildXml(Action<XmlWriter> write)
+        internal static byte[] BuildXml(Action<XmlWriter> write)
         {
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.OmitXmlDeclaration = true;

@@ -35,6 +35,16 @@ namespace GarlatorServer
 
         public string Body { get; private set; }
 
+        /// <summary>
+        /// The body as it came (a posted file may be gzip-compressed).
+        /// </summary>
+        public byte[] BodyBytes { get; private set; }
+
+        /// <summary>
+        /// The request's headers.
+        /// </summary>
+        public System.Collections.Specialized.NameValueCollection Headers { get; private set; }
+
         public string SessionId { get; private set; }
 
         public IList<KeyValuePair<string, string>> Parameters
@@ -104,11 +114,14 @@ namespace GarlatorServer
 
             if (request.HasEntityBody)
             {
-                using (StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+                using (MemoryStream bytes = new MemoryStream())
                 {
-                    result.Body = reader.ReadToEnd();
+                    request.InputStream.CopyTo(bytes);
+                    result.BodyBytes = bytes.ToArray();
                 }
+                result.Body = (request.ContentEncoding ?? Encoding.UTF8).GetString(result.BodyBytes);
             }
+            result.Headers = request.Headers;
             result.SessionId = ReadCookie(request.Headers["Cookie"], sessionCookie);
             return result;
         }

@@ -97,27 +97,27 @@ namespace EvsaNor.Utils
                                 if (shape.get_SectionExists((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisExistsFlags.visExistsAnywhere) == 0) {
                                     shape.AddSection((short)Visio.VisSectionIndices.visSectionConnectionPts);
                                 }
-                                shape.AddRow((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, (short)Visio.VisRowTags.visTagDefault);
-                                shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, (short)Visio.VisCellIndices.visCnnctX).RowNameU = "validation_marker";
+                                short row = shape.AddRow((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, (short)Visio.VisRowTags.visTagDefault);
+                                shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, (short)Visio.VisCellIndices.visCnnctX).RowNameU = "validation_marker";
 
                                 if (shape.OneD == -1)
                                 {
                                     if (shape.get_Section(7).Count > 2)
                                     {
                                         int last = 0;
-                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 0).FormulaU = shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)last, 0).FormulaU;
-                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 1).FormulaU = shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)last, 1).FormulaU;
+                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 0).FormulaU = shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)last, 0).FormulaU;
+                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 1).FormulaU = shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)last, 1).FormulaU;
                                     }
                                     else
                                     {
-                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 0).FormulaU = "Width*0.5";
-                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 1).FormulaU = "Height*0.5";
+                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 0).FormulaU = "Width*0.5";
+                                        shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 1).FormulaU = "Height*0.5";
                                     }
                                 } 
                                 else
                                 {
-                                    shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 0).FormulaU = "Width*1";
-                                    shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, (short)Visio.VisRowIndices.visRowLast, 1).FormulaU = "Height*1";
+                                    shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 0).FormulaU = "Width*1";
+                                    shape.get_CellsSRC((short)Visio.VisSectionIndices.visSectionConnectionPts, row, 1).FormulaU = "Height*1";
                                 }
                             }
 

@@ -281,17 +281,16 @@ namespace ZenvoNia.API
                         content = this.CompressWithGZIP(content);
                     }
                 }
-                request.ProxiedRequest.ContentLength = content.Length + buffer2.Length + (buffer.Length * 2) + 2L;
+                state.boundary = Encoding.ASCII.GetBytes(StringDecoder.DecodedString1104() + boundary + StringDecoder.DecodedString1109());
+                request.ProxiedRequest.ContentLength = content.Length + buffer2.Length + buffer.Length + state.boundary.Length;
                 request.ProxiedRequest.Timeout = 0x7fffffff;
                 requestStream = request.ProxiedRequest.GetRequestStream();
                 requestStream.Write(buffer, 0, buffer.Length);
                 requestStream.Write(buffer2, 0, buffer2.Length);
                 state.request = request.ProxiedRequest;
                 state.fileStream = content;
-                state.boundary = Encoding.ASCII.GetBytes(StringDecoder.DecodedString1104() + boundary + StringDecoder.DecodedString1109());
                 state.progressMonitor = progressMonitor;
                 request.ProxiedRequest.BeginGetRequestStream(new AsyncCallback(this.OnUploadReadCallback), state);
-                content.Close();
 
                 Configuration.Instance.Trace(StringDecoder.DecodedString1110());
                 XmlDocument document = new XmlDocument();
@@ -368,6 +367,7 @@ namespace ZenvoNia.API
             }
             stream.Write(state.boundary, 0, state.boundary.Length);
             stream.Close();
+            fileStream.Close();
         }
         public static string RetrieveCefCookiesForUrl(string url)
         {
