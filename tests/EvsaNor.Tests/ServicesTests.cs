@@ -49,7 +49,7 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
-        public void MarkersAreDeletedOneByOneAndAllAtOnce()
+        public void MarkerAShapeAndAllMarkersAreDeleted()
         {
             using (AddInSession session = new AddInSession())
             {
@@ -59,9 +59,10 @@ namespace EvsaNor.Tests
                     + "\"pages\": [ { \"id\": 0, \"name\": \"Page-1\", \"nameU\": \"Page-1\", \"shapes\": [] } ] }");
 
                 string output = session.RunVisio("--new \"" + template + "\" --drop \"Validation Marker\" 1 1 --drop \"Validation Marker\" 2 1 --drop \"Validation Marker\" 3 1 "
-                    + "--marker DecodedString885DecodedString3871 --print --marker DecodedString887 --print");
+                    + "--marker DecodedString885DecodedString3871 --print --marker DecodedString886DecodedString3872 --print --marker DecodedString887 --print");
 
                 Assert.Contains("page Page-1 (ID 0), 2 shape(s)", output);
+                Assert.Contains("page Page-1 (ID 0), 1 shape(s)", output);
                 Assert.Contains("page Page-1 (ID 0), 0 shape(s)", output);
             }
         }
