@@ -35,8 +35,15 @@ namespace GarlatorServer
 
         public string Body { get; private set; }
 
-        /// <summary>The body as sent (files of a multipart POST), or null.</summary>
+        /// <summary>
+        /// The body as it came (a posted file may be gzip-compressed).
+        /// </summary>
         public byte[] BodyBytes { get; private set; }
+
+        /// <summary>
+        /// The request's headers.
+        /// </summary>
+        public System.Collections.Specialized.NameValueCollection Headers { get; private set; }
 
         public string SessionId { get; private set; }
 
@@ -107,13 +114,14 @@ namespace GarlatorServer
 
             if (request.HasEntityBody)
             {
-                using (MemoryStream body = new MemoryStream())
+                using (MemoryStream bytes = new MemoryStream())
                 {
-                    request.InputStream.CopyTo(body);
-                    result.BodyBytes = body.ToArray();
+                    request.InputStream.CopyTo(bytes);
+                    result.BodyBytes = bytes.ToArray();
                 }
                 result.Body = (request.ContentEncoding ?? Encoding.UTF8).GetString(result.BodyBytes);
             }
+            result.Headers = request.Headers;
             result.SessionId = ReadCookie(request.Headers["Cookie"], sessionCookie);
             return result;
         }
