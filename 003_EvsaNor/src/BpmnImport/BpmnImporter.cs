@@ -34,7 +34,7 @@ namespace BpmnImport
             if (document == null)
             {
                 document = client.VisioApplication.Documents.Add(
-                    ZenvoNia.Models.Configuration.Instance.GetAppValue("DefaultTemplatePath") + @"\BPMN.vst");
+                    Path.Combine(ZenvoNia.Models.Configuration.Instance.GetAppValue("DefaultTemplatePath"), "BPMN.vst"));
                 VisioMacroUtil.OpenStencilWindows20(client.VisioApplication, ZenvoNia.Models.Configuration.Instance);
             }
 

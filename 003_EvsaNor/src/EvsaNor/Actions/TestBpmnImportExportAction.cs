@@ -131,8 +131,7 @@ namespace EvsaNor.Actions
             f.Close();
 
             string templatePath = ZenvoNia.Models.Configuration.Instance.GetAppValue("DefaultTemplatePath");
-            var vDoc = ((VisioGarlatorServiceClient)Client).VisioApplication.Documents.Add(templatePath
-                   + @"\BPMN.vst");
+            var vDoc = ((VisioGarlatorServiceClient)Client).VisioApplication.Documents.Add(Path.Combine(templatePath, "BPMN.vst"));
             
             EvsaNor.Utils.VisioMacroUtil.OpenStencilWindows20(vDoc.Application,
                     ZenvoNia.Models.Configuration.Instance);

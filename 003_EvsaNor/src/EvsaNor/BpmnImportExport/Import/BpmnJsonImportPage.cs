@@ -111,9 +111,9 @@ namespace EvsaNor.BpmnImportExport.Import
             // Mirror of Y coordinate
             MirrorY(null);
 
-            if (!VisioPage.PageSheet.Ext_IfCellExist("User.JsonObjectModel"))
+            if (!VisioPage.PageSheet.Ext_IfCellExist("Prop.JsonObject"))
             {
-                VisioPage.PageSheet.Ext_AddPropRow("User.JsonObjectModel", true);
+                VisioPage.PageSheet.Ext_AddPropRow("Prop.JsonObject", true);
             }
 
             VisioPage.PageSheet.Ext_UpdateJsonShape((JObject)JsonPage);
