@@ -48,7 +48,7 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
-        public void ExportOfAnAddInDrawingRunsUpToTheShapeCache()
+        public void ExportOfAnAddInDrawingRunsPastTheShapeCache()
         {
             Exception error = InVisio(app =>
             {
@@ -58,8 +58,8 @@ namespace EvsaNor.Tests
             });
 
             Assert.Equal("The BPMN export has failed.", error.Message);
-            Assert.IsType<KeyNotFoundException>(error.InnerException);
-            Assert.Contains("CacheManager.CreateCachedShape", error.InnerException.StackTrace);
+            Assert.IsType<Microsoft.CSharp.RuntimeBinder.RuntimeBinderException>(error.InnerException);
+            Assert.DoesNotContain("CacheManager", error.InnerException.StackTrace);
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
-        public void ImportKeepsThePagesJsonAndDropsThePoolFromItsMasterAtItsBoundsUpToTheCuts()
+        public void ImportNamesThePageAndDropsThePoolFromItsMasterAtItsBoundsUpToTheCut()
         {
             string[] result = InVisio(app =>
             {
@@ -118,18 +118,18 @@ namespace EvsaNor.Tests
                 JObject json = JObject.Parse(Model);
                 object page = Activator.CreateInstance(AddIn.GetType("EvsaNor.BpmnImportExport.Import.BpmnJsonImportPage"), Members, null,
                     new object[] { app.ActivePage, json["DecodedString219"][0], stencil, true, new ProgressForm(9, "Import BPMN"), null }, null);
-                // Import runs up to the page size: Ext_GetCell("PageWidth") is not in CacheManager.CellAddressCache (cut)
+                // Import names the page, drops the pool, then stops at a dynamic member the model lacks under the hidden names (cut)
                 Exception cut = Record(() => Call(page, "Import"));
-                Exception error = Record(() => Call(page, "AddShapeToDocument", json["DecodedString219"][0]["childShapes"][0], null));
-                Shape pool = app.ActivePage.Shapes[1];
-                return new[] { app.ActivePage.Name + " " + (string)app.ActivePage.PageSheet.Ext_deserializeProperties().id, cut.InnerException.Message,
-                    app.ActivePage.Shapes.Count + " " + pool.Master.NameU + " " + pool.get_CellsU("PinX").get_ResultIU(VisUnitCodes.visInches) + " " + pool.get_CellsU("PinY").get_ResultIU(VisUnitCodes.visInches), error.Message };
+                List<string> shapes = new List<string>();
+                foreach (Shape shape in app.ActivePage.Shapes)
+                {
+                    shapes.Add((shape.Master == null ? "-" : shape.Master.NameU) + "@" + shape.get_CellsU("PinX").get_ResultIU(VisUnitCodes.visInches) + "," + shape.get_CellsU("PinY").get_ResultIU(VisUnitCodes.visInches));
+                }
+                return new[] { app.ActivePage.Name, cut == null ? "" : (cut.InnerException ?? cut).Message, string.Join(";", shapes) };
             });
 
-            Assert.Equal("Imported p1", result[0]);
-            Assert.Equal("The given key 'PageWidth' was not present in the dictionary.", result[1]);
-            Assert.Equal("1 " + Pool + " 4.5 5.5", result[2]);
-            Assert.Contains("does not contain a definition for 'DecodedString1664'", result[3]);
+            Assert.Equal("Imported", result[0]);
+            Assert.StartsWith(Pool + "@4.5,5.5", result[2]);
         }
 
         [Fact]

@@ -39,6 +39,7 @@ namespace EvsaNor.Managers
             { "Crossfunctional.FormulaU", new CellAddress{ Section = 1, Row = 3, Cell = 1 } },
             { "VisualType.FormulaU", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "PageHeight", new CellAddress{ Section = 1, Row = 10, Cell = 1 } },
+            { "PageWidth", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "Relationships", new CellAddress{ Section = 1, Row = 23, Cell = 3 } },
             { "Trigger.FormulaU", new CellAddress{ Section = 1, Row = 12, Cell = 0 } },
             { "TriggerType.FormulaU", new CellAddress{ Section = 1, Row = 12, Cell = 1 } },
@@ -115,7 +116,7 @@ namespace EvsaNor.Managers
             string masterName = shape.Ext_GetMasterName();
             if (!DynamicMasterMapping.Instance().IsMappedShape(shape))
                 return null;
-            string[] cellNames = { "Relationships", "Id", "BeginTrigger", "EndTrigger", "PinXFormulaU", "PinYFormulaU" };
+            string[] cellNames = { "Relationships", "Prop.Id", "BeginTrigger", "EndTrigger", "PinXFormulaU", "PinYFormulaU" };
             string[,] cellNames_type = { 
                     { "Relationships.FormulaU", ((short)VisUnitCodes.visInches).ToString() },
                     { "RelationshipDirection.FormulaU", ((short)VisUnitCodes.visInches).ToString() },
@@ -142,8 +143,8 @@ namespace EvsaNor.Managers
             string[] retString_formulaU = new string[retArray_formulaU.Length];
             retArray_formulaU.CopyTo(retString_formulaU, 0);
 
-            cell_addresses = new short[(cellNames_type.Length) * 3];
-            object[] cell_types = new object[cellNames_type.Length];
+            cell_addresses = new short[(cellNames_type.GetLength(0)) * 3];
+            object[] cell_types = new object[cellNames_type.GetLength(0)];
             for (int i = 0; i < cellNames_type.GetLength(0); i++)
             {
                 var addr = VisioCellUtil.GetCellAddress(shape, cellNames_type[i, 0]);
