@@ -34,6 +34,7 @@ namespace GarlatorServer
         public const string RepositorySaveRoute = "repository.save";
         public const string RepositoryFileRoute = "repository.file";
         public const string UpdateRoute = "";
+        public const string FrameworkSuffix = ".json";
 
         // Methods the client sets on HttpWebRequest.Method (sent as they are).
         public const string PostMethod = "DecodedString1101";
@@ -166,6 +167,12 @@ namespace GarlatorServer
                     if (request.Route.EndsWith(PageSuffix, StringComparison.Ordinal))
                     {
                         return WritePage(request, response);
+                    }
+                    if (request.Route.EndsWith(FrameworkSuffix, StringComparison.Ordinal))
+                    {
+                        // An accelerator framework (the Frameworks link names them): frameworks/<name>.json.
+                        byte[] framework = _definitions.Read(Path.Combine("frameworks", Path.GetFileName(request.Route)));
+                        return framework == null ? WriteError(response, 404, "NotFound", "No such framework.") : Write(response, 200, framework);
                     }
                     return WriteError(response, 404, "NotFound", "No such call: " + request.Route);
             }

@@ -3,8 +3,8 @@
 // The user at the add-in's own windows. Each window the add-in opens is printed: its title, its
 // texts, and for a browser window the address it shows. The browser stand-in runs no page script,
 // so --page-call <method> <argument> does what the page would: it calls that JavaScript-callable
-// method of the first browser window whose page offers it. --window-answer ok|cancel|yes|no closes each of
-// the add-in's modal windows with that answer once it has been printed (and its page calls made),
+// method of the first browser window whose page offers it (several arguments separated by '|').
+// --window-answer ok|cancel|yes|no closes each of the add-in's modal windows with that answer once it has been printed (and its page calls made),
 // as a user would; without it a modal window waits for a real user.
 using System;
 using System.Collections.Generic;
@@ -83,7 +83,10 @@ namespace VisioStandIn
                 }
                 _pageCalls.Remove(call);
                 HostOutput.Line("page calls " + call[0] + "(" + call[1] + ")");
-                object result = browser.GetType().GetMethod("CallFromPage").Invoke(browser, new object[] { call[0], new object[] { call[1] } });
+                // A member without parameters gets none; one with several gets the argument split at '|'.
+                int count = page.GetType().GetMethod(call[0]).GetParameters().Length;
+                object[] arguments = count == 1 ? new object[] { call[1] } : call[1].Split(new[] { '|' }, count == 0 ? 1 : count).Take(count).ToArray<object>();
+                object result = browser.GetType().GetMethod("CallFromPage").Invoke(browser, new object[] { call[0], arguments });
                 if (result != null)
                 {
                     HostOutput.Line("page call " + call[0] + " returned " + result);

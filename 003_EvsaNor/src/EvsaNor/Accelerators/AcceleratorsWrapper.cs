@@ -269,6 +269,8 @@ namespace EvsaNor.Accelerators {
     private void CheckFocus() {
       if (_aTimer == null) {
         _aTimer = new System.Timers.Timer(10);
+        // ticks on the window's thread: they show and move the drag window
+        _aTimer.SynchronizingObject = this;
         _aTimer.Elapsed += OnFocusTimerEvent;
       }
       _dragStartedTime = DateTime.Now;

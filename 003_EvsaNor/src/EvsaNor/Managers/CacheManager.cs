@@ -38,6 +38,7 @@ namespace EvsaNor.Managers
             { "Transition.FormulaU", new CellAddress{ Section = 3, Row = 0, Cell = 1 } },
             { "Crossfunctional.FormulaU", new CellAddress{ Section = 1, Row = 3, Cell = 1 } },
             { "VisualType.FormulaU", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
+            { "PageWidth", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "PageHeight", new CellAddress{ Section = 1, Row = 10, Cell = 1 } },
             { "Relationships", new CellAddress{ Section = 1, Row = 23, Cell = 3 } },
             { "Trigger.FormulaU", new CellAddress{ Section = 1, Row = 12, Cell = 0 } },
