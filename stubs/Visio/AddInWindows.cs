@@ -4,8 +4,9 @@
 // texts, and for a browser window the address it shows. The browser stand-in runs no page script,
 // so --page-call <method> <argument> does what the page would: it calls that JavaScript-callable
 // method of the first browser window whose page offers it (several arguments separated by '|').
-// --window-answer ok|cancel|yes|no closes each of the add-in's modal windows with that answer once it has been printed (and its page calls made),
-// as a user would; without it a modal window waits for a real user.
+// --window-answer ok|cancel|yes|no closes each of the add-in's modal windows with that answer once
+// it has been printed (and its page calls made), as a user would; without it a modal window waits
+// for a real user.
 using System;
 using System.Collections.Generic;
 using System.Linq;
