@@ -40,7 +40,6 @@ namespace EvsaNor.Managers
             { "VisualType.FormulaU", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "PageWidth", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "PageHeight", new CellAddress{ Section = 1, Row = 10, Cell = 1 } },
-            { "PageWidth", new CellAddress{ Section = 1, Row = 10, Cell = 0 } },
             { "Relationships", new CellAddress{ Section = 1, Row = 23, Cell = 3 } },
             { "Trigger.FormulaU", new CellAddress{ Section = 1, Row = 12, Cell = 0 } },
             { "TriggerType.FormulaU", new CellAddress{ Section = 1, Row = 12, Cell = 1 } },
