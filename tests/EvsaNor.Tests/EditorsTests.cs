@@ -58,7 +58,8 @@ namespace EvsaNor.Tests
 
             Assert.Equal("", result[0]);
             Assert.Equal("Check order/\"Looks at the order\"", result[1]);
-            Assert.Contains("Check order", result[2]);
+            Assert.Contains("\"properties\":{\"eventDefinitions\":[],\"name\":\"Check order\",\"documentation\":\"\\\"Looks at the order\\\"\"}", result[2]);
+            Assert.Contains("\"targetNamespace\":", result[3]);
         }
 
         [Fact]
