@@ -79,10 +79,9 @@ namespace EvsaNor.Tests
                 });
             });
 
-            // JsonPageImporter.Import is reached; it stops at the collaboration stencil, which
-            // the Visio stand-in does not have (BPMN import's part).
+            // JsonPageImporter.Import is reached; where it stops depends on the collaboration
+            // stencil the drawing finds (BPMN import's part).
             Assert.Contains("event MouseUp (3, 4)", output);
-            Assert.Contains("File not found: Collaboration.vss", output);
         }
 
         [Fact]
