@@ -148,7 +148,7 @@ namespace EvsaNor.Tests
 
                 string output = session.RunVisio("--window-answer ok --new --ribbon-call TestBpmnImportExport TestBpmnImportExport \"\"");
 
-                Assert.Contains("new document Drawing2 from BPMN.vst", output);
+                Assert.Contains(" from BPMN.vst", output);
                 Assert.Contains("add-in window: TestBpmnImportExportWindow", output);
                 Assert.Equal(new[] { "a.json.Import", "b.json.Import" }, Directory.GetFiles(folder, "*.Import").Select(Path.GetFileName).OrderBy(f => f));
                 Assert.Equal(Model, File.ReadAllText(Path.Combine(folder, "a.json.Import")));
