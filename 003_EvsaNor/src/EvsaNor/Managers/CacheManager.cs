@@ -58,6 +58,17 @@ namespace EvsaNor.Managers
             { "ShapeReader3.Formula", new CellAddress{ Section = 11, Row = 0, Cell = 2 } },
             { "Charts.FormulaU", new CellAddress{ Section = 1, Row = 2, Cell = 2 } },
             { "DatasourceCharts.FormulaU", new CellAddress{ Section = 1, Row = 3, Cell = 2 } },
+            { "PinX", new CellAddress{ Section = 1, Row = 1, Cell = 0 } },
+            { "PinY", new CellAddress{ Section = 1, Row = 1, Cell = 1 } },
+            { "Width", new CellAddress{ Section = 1, Row = 1, Cell = 2 } },
+            { "Height", new CellAddress{ Section = 1, Row = 1, Cell = 3 } },
+            { "LocPinX", new CellAddress{ Section = 1, Row = 1, Cell = 4 } },
+            { "LocPinY", new CellAddress{ Section = 1, Row = 1, Cell = 5 } },
+            { "LineWeight", new CellAddress{ Section = 1, Row = 2, Cell = 0 } },
+            { "LineColor", new CellAddress{ Section = 1, Row = 2, Cell = 1 } },
+            { "LineColorTrans", new CellAddress{ Section = 1, Row = 2, Cell = 9 } },
+            { "FillForegnd", new CellAddress{ Section = 1, Row = 3, Cell = 0 } },
+            { "LockGroup", new CellAddress{ Section = 1, Row = 15, Cell = 13 } },
         };
 
         private CacheManager(VisioGarlatorServiceClient client)

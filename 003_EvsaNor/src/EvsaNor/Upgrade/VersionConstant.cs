@@ -12,9 +12,10 @@ namespace EvsaNor.Upgrade
         public const string INITIAL_UPGRADE_VERSION = "4.0.0";
 
         /// <summary>
-        /// Separator of a plain dotted version; a version cell that holds one is reset to INITIAL_VERSION_FORMULA before the upgrade version is written.
+        /// Separator of a version written as the upgrade classes are named (4_3_1); a version cell that holds one is reset to
+        /// INITIAL_VERSION_FORMULA before the upgrade version is written (cells written as "&lt;first&gt;;&lt;upgrade version&gt;" keep their first part).
         /// </summary>
-        public const string VERSION_SEPARATOR = ".";
+        public const string VERSION_SEPARATOR = "_";
 
         /// <summary>
         /// Formula of a new document version cell: "<first>;<upgrade version>", split on ';' by DocumentUpgrader.
