@@ -89,6 +89,19 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
+        public void BelowVersionFourIsRefusedOnTheVisioThatCannotRunTheOldUpgrade()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = Run(session, "yes", Drawing("3.0.0", ""));             // the stand-in is Visio 15.0
+
+                Assert.Contains("This document is too old to be upgraded in this version of Visio.", output);
+                Assert.Contains("Prop.Document_VisioVersion = \"3.0.0;3.0.0\"", output);
+                Assert.DoesNotContain("Prop.SilentUpgrade", output);                      // refused before the old upgrade starts
+            }
+        }
+
+        [Fact]
         public void SilentDrawingRunsOnlyTheUpgradesAboveItsVersion()
         {
             using (AddInSession session = new AddInSession())
