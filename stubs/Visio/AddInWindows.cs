@@ -4,6 +4,8 @@
 // texts, and for a browser window the address it shows. The browser stand-in runs no page script,
 // so --page-call <method> <argument> does what the page would: it calls that JavaScript-callable
 // method of the first browser window whose page offers it (several arguments separated by '|').
+// --window-type <control> <text> and --window-press <control> type into and press the controls of that
+// Name, in their order, in the first window that has the next one (before its answer).
 // --window-answer ok|cancel|yes|no closes each of the add-in's modal windows with that answer once
 // it has been printed (and its page calls made), as a user would; without it a modal window waits
 // for a real user.
@@ -18,13 +20,15 @@ namespace VisioStandIn
     internal sealed class AddInWindows
     {
         private readonly List<string[]> _pageCalls;
+        private readonly List<UserCommand> _windowActions;
         private readonly DialogResult? _answer;
         private readonly HashSet<Form> _seen = new HashSet<Form>();
         private readonly Timer _timer = new Timer();
 
-        public AddInWindows(List<string[]> pageCalls, string answer)
+        public AddInWindows(List<string[]> pageCalls, string answer, List<UserCommand> windowActions = null)
         {
             _pageCalls = pageCalls;
+            _windowActions = windowActions ?? new List<UserCommand>();
             if (answer != null)
             {
                 _answer = (DialogResult)Enum.Parse(typeof(DialogResult), answer, true);
@@ -65,11 +69,36 @@ namespace VisioStandIn
             {
                 CallFromPage(browser);
             }
+            UseControls(form);
             if (form.Modal && _answer.HasValue && !form.IsDisposed && form.Visible)
             {
                 HostOutput.Line("add-in window '" + form.Text + "' closed: " + _answer.Value);
                 form.DialogResult = _answer.Value;
                 form.Close();
+            }
+        }
+
+        private void UseControls(Form form)
+        {
+            while (_windowActions.Count > 0 && !form.IsDisposed && form.Visible)
+            {
+                UserCommand action = _windowActions[0];
+                Control control = form.Controls.Find(action.Arguments[0], true).FirstOrDefault();
+                if (control == null)
+                {
+                    return;
+                }
+                _windowActions.RemoveAt(0);
+                if (action.Name == "--window-type")
+                {
+                    HostOutput.Line("typed into " + action.Arguments[0] + ": " + action.Arguments[1]);
+                    control.Text = action.Arguments[1];
+                }
+                else
+                {
+                    HostOutput.Line("pressed " + action.Arguments[0]);
+                    ((IButtonControl)control).PerformClick();
+                }
             }
         }
 

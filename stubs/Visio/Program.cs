@@ -58,11 +58,12 @@ namespace VisioStandIn
             {
                 UserCommand answer = commands.LastOrDefault(c => c.Name == "--window-answer");
                 List<string[]> pageCalls = commands.Where(c => c.Name == "--page-call").Select(c => c.Arguments).ToList();
-                new AddInWindows(pageCalls, answer == null ? null : answer.Arguments[0]).Start();
+                List<UserCommand> windowActions = commands.Where(c => c.Name == "--window-type" || c.Name == "--window-press").ToList();
+                new AddInWindows(pageCalls, answer == null ? null : answer.Arguments[0], windowActions).Start();
                 addIn.Load();
             }
             session.Idle();
-            foreach (UserCommand command in commands.Where(c => c.Name != "--no-addin" && c.Name != "--visio-version" && c.Name != "--window-answer" && c.Name != "--page-call"))
+            foreach (UserCommand command in commands.Where(c => c.Name != "--no-addin" && c.Name != "--visio-version" && c.Name != "--window-answer" && c.Name != "--page-call" && c.Name != "--window-type" && c.Name != "--window-press"))
             {
                 if (command.Name == "--quit")
                 {

@@ -38,6 +38,8 @@ namespace VisioStandIn
   --quit                          quit here (done anyway at the end)
   --window-answer ok|cancel|yes|no close each of the add-in's modal windows with that answer
   --page-call <method> <argument> call what a browser window's page would (e.g. LoginWithAuthToken)
+  --window-type <control> <text>  type into the add-in window's control of that Name
+  --window-press <control>        press the add-in window's button of that Name
 Options that apply to the whole run: --no-addin (do not load the add-in), --visio-version <v>
 (Application.Version, 15.0 by default), --register (write the registry entries of Visio's
 installer and exit), --help. /Automation (as COM starts Visio) and other /words are ignored. Shapes are named by
@@ -49,7 +51,7 @@ Name, NameU, NameID or ID.";
             { "--delete-page", 1 }, { "--drop", 3 }, { "--glue", 3 }, { "--text", 2 }, { "--cell", 3 }, { "--select", 1 },
             { "--deselect", 0 }, { "--click", 2 }, { "--delete", 1 }, { "--dblclick", 1 }, { "--action", 2 }, { "--marker", 1 }, { "--ribbon", 1 },
             { "--ribbon-call", 3 }, { "--button", 1 }, { "--bars", 0 }, { "--print", 0 }, { "--export", 1 }, { "--wait", 1 },
-            { "--auto-answer", 1 }, { "--window-answer", 1 }, { "--page-call", 2 }, { "--quit", 0 }, { "--no-addin", 0 }, { "--visio-version", 1 }, { "--register", 0 }, { "--help", 0 },
+            { "--auto-answer", 1 }, { "--window-answer", 1 }, { "--page-call", 2 }, { "--window-type", 2 }, { "--window-press", 1 }, { "--quit", 0 }, { "--no-addin", 0 }, { "--visio-version", 1 }, { "--register", 0 }, { "--help", 0 },
         };
 
         private readonly string _name;

@@ -117,21 +117,38 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
-        public void FeedbackAndSaveToCloudOpenTheirWindows()
+        public void FeedbackSendsTheTypedMessageWithTheDrawingAndRefusesAnEmptyOne()
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio(SignedIn + "--ribbon-call ShowFeedback feedback feedback --marker DecodedString842 --wait 1");
+                string drawing = Path.Combine(session.Profile, "d.vsdx");
+                // the form's controls by their names: GetString216 its OK button, GetString218 its message
+                string output = session.RunVisio(SignedIn + "--save \"" + drawing + "\" --ribbon-call ShowFeedback feedback feedback "
+                    + "--window-press GetString216 --window-type GetString218 hello --window-press GetString216");
 
-                Assert.Contains("add-in window: FeedbackForm", output);
+                Assert.Contains("Enter message feedback.", output);
+                Assert.Contains("Message Sent", output);
+                string report = Directory.GetDirectories(Path.Combine(session.DataFolder, "feedback")).Single();
+                Assert.EndsWith("<br />Message: hello", File.ReadAllText(Path.Combine(report, "message.txt")));
+                Assert.Equal(File.ReadAllText(drawing), File.ReadAllText(Path.Combine(report, "file2")));
+            }
+        }
+
+        [Fact]
+        public void SaveToCloudOpensTheRepositoryWindow()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string output = session.RunVisio(SignedIn + "--marker DecodedString842 --wait 1");
+
                 Assert.Contains("add-in window: RepositoryDialog 'Repository'", output);
             }
         }
     }
 
     /// <summary>
-    /// The service client's own rules, and the jobs' work behind their windows (the feedback
-    /// form's send, the repository window's save, the preferences' sign-out), in this process.
+    /// The service client's own rules, and the jobs' work behind their windows (the repository
+    /// window's save, the preferences' sign-out), in this process.
     /// </summary>
     public class AccountClientTests : IClassFixture<AccountClientTests.Client>
     {
@@ -167,16 +184,6 @@ namespace EvsaNor.Tests
             _client.Logout();
 
             Assert.Null(_client.GetUserInfo(true));
-        }
-
-        [Fact]
-        public void FeedbackArrivesWithItsMessageAndTheCurrentFile()
-        {
-            _client.SendFeedback("Message: hello", new MemoryStream(Encoding.UTF8.GetBytes("<drawing/>\n")), null, "Drawing1.vsdx");
-
-            string report = Directory.GetDirectories(Path.Combine(_client.Session.DataFolder, "feedback")).Single();
-            Assert.Equal("Message: hello", File.ReadAllText(Path.Combine(report, "message.txt")));
-            Assert.Equal("<drawing/>\n", File.ReadAllText(Path.Combine(report, "file1")));
         }
 
         [Fact]
