@@ -114,12 +114,22 @@ namespace VisioStandIn
         }
 
         /// <summary>
-        /// True where rows carry names: the sections that <see cref="Parse"/> reads as
-        /// "Section.RowName[.Column]", and the host's NamedCellSection.
+        /// True where every row carries a name: the sections that <see cref="Parse"/> reads as
+        /// "Section.RowName[.Column]", and the host's NamedCellSection. Rows of Connections have a
+        /// name only where one was given (<see cref="CanNameRows"/>).
         /// </summary>
         public static bool HasNamedRows(short section)
         {
             return section == NamedCellSection || (DefaultColumns.ContainsKey(section) && section != ConnectionsSection);
+        }
+
+        /// <summary>
+        /// True where a row can be given a name: the sections of <see cref="HasNamedRows"/> and
+        /// Connections ("Connections.name.X").
+        /// </summary>
+        public static bool CanNameRows(short section)
+        {
+            return HasNamedRows(section) || section == ConnectionsSection;
         }
 
         public static CellReference Parse(string name)
@@ -234,7 +244,7 @@ namespace VisioStandIn
                     ? sectionName + "." + columnName + (rowIndex + 1).ToString(CultureInfo.InvariantCulture)
                     : string.Empty;
             }
-            return sectionName + "." + rowName + (column == DefaultColumns[section] ? string.Empty : "." + columnName);
+            return sectionName + "." + rowName + (column == DefaultColumns[section] && section != ConnectionsSection ? string.Empty : "." + columnName);
         }
 
         private static CellReference Free(string name)

@@ -62,7 +62,7 @@ namespace VisioStandIn
 
         public void Rename(string name)
         {
-            if (!CellNames.HasNamedRows(_section.Index))
+            if (!CellNames.CanNameRows(_section.Index))
             {
                 throw new InvalidOperationException("The rows of section " + _section.Index + " have no names.");
             }

@@ -151,7 +151,7 @@ namespace VisioStandIn
 
         public short AddNamedRow(short sectionIndex, string name, short tag)
         {
-            if (!CellNames.HasNamedRows(sectionIndex))
+            if (!CellNames.CanNameRows(sectionIndex))
             {
                 throw new ArgumentException("The rows of section " + sectionIndex + " have no names.");
             }

@@ -37,7 +37,7 @@ namespace EvsaNor.Tests
             using (AddInSession session = new AddInSession())
             {
                 string drawing = Path.Combine(session.Profile, "four.vsdx");
-                string output = session.RunVisio(Login + "--new " + FourShapes + "--save \"" + drawing + "\" --marker DecodedString869-web-service-200 --marker DecodedString877-_t2");
+                string output = session.RunVisio(Login + "--new " + FourShapes + "--save \"" + drawing + "\" --marker DecodedString869-web-service-200 --marker DecodedString877-_t2 --print");
                 string answers = File.ReadAllText(Path.Combine(session.DataFolder, "services.txt"));
 
                 Assert.Contains("add-in window: LogViewerWrapper", output);
@@ -45,6 +45,29 @@ namespace EvsaNor.Tests
                 Assert.Contains("ElementId=\"_t2\" Severity=\"Error\"", answers);
                 Assert.Contains("4 shape(s) checked, 1 error(s).", answers);
                 Assert.DoesNotContain("ElementId=\"_s1\"", answers);
+                // The marker is pinned to the task's (shape 2) new connection point at its corner.
+                Assert.Contains("Connections.validation_marker.X = Width*1", output);
+                Assert.Contains("shape 5 Validation Marker master Validation Marker", output);
+                Assert.Contains("PinX = GUARD(PNTX(LOCTOPAR(PNT(Sheet.2!Connections.validation_marker.X,", output);
+                Assert.Contains("PinY = GUARD(PNTY(LOCTOPAR(PNT(Sheet.2!Connections.validation_marker.Y,", output);
+                Assert.Contains("Prop.ValidationMarker = 2 -> 2", output);
+                Assert.Contains("Prop.MarkerType = \"Error\"", output);
+            }
+        }
+
+        [Fact]
+        public void ValidatingAgainKeepsOneMarkerAndOneConnectionPoint()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                string drawing = Path.Combine(session.Profile, "again.vsdx");
+                string output = session.RunVisio(Login + "--new " + FourShapes + "--save \"" + drawing + "\" --marker DecodedString869-web-service-200 --marker DecodedString869-web-service-200 --print");
+                string page = output.Substring(output.LastIndexOf("page Page-1"));
+
+                Assert.Contains("page Page-1 (ID 0), 5 shape(s)", page);
+                Assert.Contains("Prop.ValidationMarker = 2 -> 2", page);
+                Assert.Equal(page.IndexOf("Connections.validation_marker.X = "), page.LastIndexOf("Connections.validation_marker.X = "));
+                Assert.DoesNotContain("Connections.X", page);
             }
         }
 
