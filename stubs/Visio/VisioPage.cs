@@ -1,7 +1,7 @@
 // Part of the Visio stand-in host (Visio itself is a host program and is not rebuilt).
 //
-// A drawing page (the Visio Page interface): its PageSheet, its shapes, dropping masters and shapes
-// onto it, and Export, which draws the page into an image file (PageImage).
+// A drawing page (the Visio Page interface): its PageSheet, its shapes, dropping masters, shapes and
+// selections onto it, and Export, which draws the page into an image file (PageImage).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -125,7 +125,8 @@ namespace VisioStandIn
 
         public Shape Drop(object ObjectToDrop, double xPos, double yPos)
         {
-            return DropInto(null, ObjectToDrop, xPos, yPos);
+            VisioSelection selection = ObjectToDrop as VisioSelection;
+            return selection != null ? DropSelection(selection, xPos, yPos) : DropInto(null, ObjectToDrop, xPos, yPos);
         }
 
         /// <summary>
@@ -163,7 +164,7 @@ namespace VisioStandIn
             VisioShape source = objectToDrop as VisioShape;
             if (master == null && source == null)
             {
-                throw new ArgumentException("Drop takes a Master or a Shape of the stand-in.");
+                throw new ArgumentException("Drop takes a Master, a Shape or (onto a page) a Selection of the stand-in.");
             }
             if (master != null && master.HostDocument != _document)
             {
@@ -191,6 +192,56 @@ namespace VisioStandIn
             _document.MarkModified();
             _document.HostApplication.RaiseShapeAdded(shape);
             return shape;
+        }
+
+        /// <summary>
+        /// Drops copies of the selected shapes (their cells and sub-shapes) with the middle of their
+        /// boxes at x, y, and ShapeAdded for each; where a copy's formula names another selected
+        /// shape (a connector's glue), it names that shape's copy. Returns the first copy (which one
+        /// Visio returns is not known for sure).
+        /// </summary>
+        private VisioShape DropSelection(VisioSelection selection, double x, double y)
+        {
+            List<VisioShape> sources = selection.Shapes.ToList();
+            double dx = x - (sources.Min(s => Side(s, "PinX", "Width", -1)) + sources.Max(s => Side(s, "PinX", "Width", 1))) / 2;
+            double dy = y - (sources.Min(s => Side(s, "PinY", "Height", -1)) + sources.Max(s => Side(s, "PinY", "Height", 1))) / 2;
+            Dictionary<string, string> copyNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            List<VisioShape> copies = new List<VisioShape>();
+            foreach (VisioShape source in sources)
+            {
+                VisioShape copy = ShapeCopier.Copy(source, _document, this, null, this, source.HostMaster, true);
+                copy.SetNames(source.OwnName == null ? null : UniqueName(source.OwnName, copy.ID),
+                    source.OwnNameU == null ? null : UniqueName(source.OwnNameU, copy.ID));
+                copyNames[source.NameID] = copyNames[source.Name] = copyNames[source.NameU] = copy.NameU;
+                copies.Add(copy);
+                _shapes.Add(copy);
+            }
+            string[] positions = { "PinX", "PinY", "BeginX", "BeginY", "EndX", "EndY" };
+            foreach (VisioCell cell in copies.SelectMany(c => c.Sheet.Cells).Where(c => c.IsLocal && c.StoredFormula != null).ToList())
+            {
+                if (ShapeReference.IsMatch(cell.StoredFormula))
+                {
+                    cell.FormulaForceU = ShapeReference.Replace(cell.StoredFormula,
+                        m => copyNames.ContainsKey(m.Groups["name"].Value) ? "'" + copyNames[m.Groups["name"].Value] + "'!" : m.Value);
+                }
+                else if (positions.Contains(cell.Name))
+                {
+                    cell.FormulaForceU = FormulaValue.FormatNumber(cell.get_ResultIU(null) + (cell.Name.EndsWith("X") ? dx : dy)) + " in";
+                }
+            }
+            _document.MarkModified();
+            foreach (VisioShape copy in copies)
+            {
+                _document.HostApplication.RaiseShapeAdded(copy);
+            }
+            return copies.FirstOrDefault();
+        }
+
+        // the left (sign -1) or right (+1) side of a shape's box, or its bottom or top, in inches
+        private static double Side(VisioShape shape, string pin, string size, int sign)
+        {
+            VisioCell sizeCell = shape.Sheet.Find(size, false);
+            return shape.Sheet.Get(pin).get_ResultIU(null) + sign * (sizeCell == null ? 0 : sizeCell.get_ResultIU(null) / 2);
         }
 
         internal int TakeShapeId(int wanted)

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace EvsaNor.Tests
@@ -34,6 +35,27 @@ namespace EvsaNor.Tests
 
                 Assert.Contains("visio: window Drawing1 shows page Page-2", output);
                 Assert.Contains("Prop.DecodedString898 = \"1\"", output);
+            }
+        }
+
+        [Fact]
+        public void SubProcessFromSelectionMovesTheShapesAndTheirGlueToANewPageThatTheSubProcessLinksTo()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                // the add-in's stencil (Collaboration.vss, opened from the current folder) with the sub-process master
+                File.WriteAllText(Path.Combine(session.Profile, "Collaboration.vss"),
+                    @"{ ""format"": ""VisioStandIn drawing"", ""version"": 1, ""masters"": { ""Sub-Process"": { ""cells"": { ""Width"": ""1 in"" } } } }");
+                string output = session.RunVisio("--new --drop DecodedString126 1 2 --drop DecodedString131 3 2 --drop DecodedString424 2 2 --glue 3 1 2"
+                    + " --select 1,2,3 --ribbon-call CreateSubProcessFromSelection x \"\" --print --page 2 --print");
+                string first = output.Substring(0, output.IndexOf("> --page 2"));
+
+                Assert.Contains("page Page-1 (ID 0), 1 shape(s)", first);
+                Assert.Contains("shape 4 Sub-Process master Sub-Process", first);
+                Assert.Contains("Prop.DecodedString898 = \"1\"", first);
+                Assert.Contains("page Page-2 (ID 1), 3 shape(s)", output);
+                Assert.Contains("glued begin to DecodedString126", output.Substring(first.Length));
+                Assert.Contains("glued end to DecodedString131", output.Substring(first.Length));
             }
         }
 

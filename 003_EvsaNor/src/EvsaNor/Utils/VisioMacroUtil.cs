@@ -54,7 +54,7 @@ namespace EvsaNor.Utils
         private const string CollaborationStencil = "Collaboration.vss";
 
         private const string ExpandedSubProcessMaster = "Expanded Sub-Process";
-        private const string CollapsedSubProcessMaster = "Collapsed Sub-Process";
+        private const string CollapsedSubProcessMaster = "Sub-Process";
 
         // Visio's Shape Data (custom properties) window, as CustomPropertiesManager looks it up.
         private const int CustomPropertiesWindowId = 1658;
