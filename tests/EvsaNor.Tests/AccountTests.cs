@@ -135,6 +135,26 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
+        public void PreferencesKeepTheProxyAndOptInAndSignOutEndsTheSignIn()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                // the form's controls by their names: axl proxy address, axa its user, axk opt-in, awj OK, awu sign out
+                string output = session.RunVisio(SignedIn + "--window-answer yes --marker DecodedString856 --window-type axl http://127.0.0.1:3128 "
+                    + "--window-type axa bob --window-press axk --window-press awj --marker DecodedString856 --window-press awu");
+
+                string settings = File.ReadAllText(Path.Combine(session.Profile, "EvsaNor", "user-settings.xml"));
+                Assert.Contains("key=\"proxyAddress\" value=\"http://127.0.0.1:3128\"", settings);
+                Assert.Contains("key=\"OptIn\" value=\"True\"", settings);
+                Assert.DoesNotContain("value=\"bob\"", settings);                            // the user name is stored encrypted
+                Assert.Contains("  http://127.0.0.1:3128", output);                           // read back when the form opens again
+                Assert.Contains("key=\"DecodedString1119\" value=\"DecodedString110\"", settings); // sign-out: no login cache
+                Assert.DoesNotContain("ConnectedURL", settings);                              // nor the user's service address
+                Assert.Contains("add-in window: LoginWindow", output.Substring(output.IndexOf("pressed awu")));  // signs in again
+            }
+        }
+
+        [Fact]
         public void SaveToCloudOpensTheRepositoryWindow()
         {
             using (AddInSession session = new AddInSession())
