@@ -59,5 +59,120 @@ namespace EvsaNor.Tests
                 Assert.DoesNotContain("AcceleratorsWrapper", output);
             }
         }
+
+        [Fact]
+        public void ReleasingTheDraggedFrameworkOverThePageDropsItIntoTheImport()
+        {
+            string output = InVisio(app =>
+            {
+                Document document = app.Documents.Add(string.Empty);
+                AcceleratorsWindow window = AcceleratorsWindow.GetOrCreateWindow(document);
+                window.Show(null);
+                AcceleratorsWrapper wrapper = window.GetWrapperFormPublic();
+                wrapper.StartDrag(Framework, "Order to cash");
+                return Printed(() =>
+                {
+                    // what the Windows mouse hook does: the left button was released
+                    typeof(AcceleratorsWrapper).GetMethod("HookedMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wrapper, new object[] { 0, IntPtr.Zero, IntPtr.Zero });
+                    ((VisioApplication)app).RaiseMouseUp(1, 0, 3, 4);
+                    AcceleratorsWindow.CloseWindow(document);
+                });
+            });
+
+            // JsonPageImporter.Import is reached; where it stops depends on the collaboration
+            // stencil the drawing finds (BPMN import's part): its message names the importer.
+            Assert.Contains("event MouseUp (3, 4)", output);
+            Assert.Contains("at BpmnImport.JsonPageImporter.Import", output);
+        }
+
+        [Fact]
+        public void EachDropPlacesTheFrameworkAtTheDropPointWithFreshIdsOfItsOwn()
+        {
+            JArray[] drops = InVisio(app =>
+            {
+                app.Documents.Add(string.Empty);
+                return new[] { Drop(3, 4), Drop(3, 4) };
+            });
+
+            string[] ids = drops[0].Take(3).Select(s => (string)s["ID"]).ToArray();
+            Assert.Equal(3, ids.Distinct().Count());
+            Assert.All(ids, id => Assert.StartsWith("DecodedString184", id));
+            Assert.Empty(ids.Intersect(drops[1].Take(3).Select(s => (string)s["ID"])));
+            // 3 in from the left, 4 in up a page of 11 in: 276 px right, 644 px down (92 px an inch)
+            Assert.Equal("276,667", drops[0][0]["Layout"]["Begin"]["PinX"] + "," + drops[0][0]["Layout"]["Begin"]["PinY"]);
+            Assert.Equal("Check order", (string)drops[0][1]["Properties"]["Name"]);
+            // a link's end names its element: it is mapped to the id that element was given
+            Assert.Equal(ids[1], (string)drops[0].Last);
+        }
+
+        /// <summary>
+        /// DropAccelerator.Drop of the framework: the shapes it hands to the import, then the id
+        /// GetMappedId gives a link's end "check" afterwards (the hidden-name call of a link, cut).
+        /// </summary>
+        private static JArray Drop(double x, double y)
+        {
+            Type drop = typeof(AcceleratorsWrapper).Assembly.GetType("EvsaNor.Accelerators.DropAccelerator");
+            object accelerator = Activator.CreateInstance(drop, JObject.Parse(Framework), "Order to cash", x, y);
+            JArray shapes = null;
+            Printed(() => shapes = ((dynamic)drop.GetMethod("Drop").Invoke(accelerator, null)).SHAPES);
+            shapes.Add(drop.GetMethod("GetMappedId", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(accelerator, new object[] { "check" }));
+            return shapes;
+        }
+
+        /// <summary>
+        /// What Visio printed while the action ran (the add-in's message boxes answered).
+        /// </summary>
+        private static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                action();
+                for (int i = 0; i < 10; i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
+        }
+
+        /// <summary>
+        /// Runs the work on CommentsTests' in-process Visio, whose server now answers the
+        /// Frameworks link.
+        /// </summary>
+        private static T InVisio<T>(Func<Application, T> work)
+        {
+            Type host = typeof(CommentsTests).GetNestedType("InProcessVisio", BindingFlags.NonPublic);
+            AddInSession session = (AddInSession)host.GetField("Session", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), FrameworksLink);
+            Func<Application, T> withLinks = app =>
+            {
+                VisioGarlatorServiceClient.Instance.UpdateNavigationCache();
+                try
+                {
+                    return work(app);
+                }
+                finally
+                {
+                    // an import that stops (the cut) skips AfterImportPerf: Visio's events stay off
+                    app.EventsEnabled = -1;
+                }
+            };
+            try
+            {
+                return (T)host.GetMethod("Run").MakeGenericMethod(typeof(T)).Invoke(null, new object[] { withLinks });
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
     }
 }

@@ -265,7 +265,11 @@ namespace EvsaNor.Tests
 
             private static void Loop()
             {
+                // The add-in's settings are one per process and keep the user folder of whoever read
+                // them first (AccountClientTests' client, whose sign-out forgets its address): point
+                // them at this session's server.
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Session.Profile);
+                ZenvoNia.Models.Configuration.Instance.SetUserValue("ConnectedURL", Session.Url);
                 string stencil = Path.Combine(Path.GetDirectoryName(typeof(VisioApplication).Assembly.Location), "BpmnStencil.json");
                 _application = new VisioApplication("VISIO.exe", "15.0", stencil);
                 new AddInWindows(new List<string[]> { new[] { "LoginWithAuthToken", "alice" } }, "cancel").Start();
