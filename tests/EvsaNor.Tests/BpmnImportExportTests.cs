@@ -133,6 +133,30 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
+        public void RoundTripImportsEachJsonFileOfTheFolderAndSkipsTheOneThatIsNotJson()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                // the folder the round trip's folder dialog proposes (a relative name under Mono)
+                string folder = Path.Combine(session.Profile, @"C:\Users\tester\Desktop\bpmn_model_test");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "a.json"), Model);
+                File.WriteAllText(Path.Combine(folder, "b.json"), Model);
+                File.WriteAllText(Path.Combine(folder, "c.json"), "<definitions />");
+                File.WriteAllText(Path.Combine(session.Profile, "Collaboration.vss"), StencilJson());
+                File.WriteAllText(Path.Combine(session.Profile, "BPMN.vst"), "{ \"format\": \"VisioStandIn drawing\", \"version\": 1, \"documentSheet\": { \"cells\": { \"Prop.JsonObject\": \"\" } }, \"pages\": [] }");
+
+                string output = session.RunVisio("--window-answer ok --new --ribbon-call TestBpmnImportExport TestBpmnImportExport \"\"");
+
+                Assert.Contains(" from BPMN.vst", output);
+                Assert.Contains("add-in window: TestBpmnImportExportWindow", output);
+                Assert.Equal(new[] { "a.json.Import", "b.json.Import" }, Directory.GetFiles(folder, "*.Import").Select(Path.GetFileName).OrderBy(f => f));
+                Assert.Equal(Model, File.ReadAllText(Path.Combine(folder, "a.json.Import")));
+                Assert.Empty(Directory.GetFiles(folder, "*.Export"));
+            }
+        }
+
+        [Fact]
         public void MasterIsChosenByTheShapesStencil()
         {
             string[] masters = InVisio(app => new[] { "DecodedString454", "DecodedString450", "DecodedString524", "DecodedString547", "DecodedString504" }
