@@ -72,6 +72,25 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
+        public void CommandBarsCreateFromSelectionWaitsForASelection()
+        {
+            using (AddInSession session = new AddInSession())
+            {
+                File.WriteAllText(Path.Combine(session.Profile, "Collaboration.vss"),
+                    @"{ ""format"": ""VisioStandIn drawing"", ""version"": 1, ""masters"": { ""Sub-Process"": { } } }");
+                // an add-in drawing (its version cell); DecodedString879 refreshes the bar's state
+                const string Create = " --marker DecodedString879 --button \"BPMN Modeler/Sub-Process/Create From Selection\"";
+                string output = session.RunVisio("--auto-answer no --new --drop DecodedString126 1 2 --drop DecodedString131 3 2 --cell TheDoc Prop.Document_VisioVersion 1"
+                    + Create + " --select 1,2" + Create + " --print");
+
+                Assert.Contains("button Create From Selection cannot be clicked: it is disabled", output);
+                Assert.Contains("click Create From Selection", output);
+                Assert.Contains("shape 4 Sub-Process master Sub-Process", output);
+                Assert.Contains("2 page(s)", output);
+            }
+        }
+
+        [Fact]
         public void UnlinkSubProcessWritesTheEmptyLink()
         {
             using (AddInSession session = new AddInSession())
