@@ -5,7 +5,8 @@
 // so --page-call <method> <argument> does what the page would: it calls that JavaScript-callable
 // method of the first browser window whose page offers it (several arguments separated by '|').
 // --window-type <control> <text> and --window-press <control> type into and press (click a button,
-// choose a radio button, toggle a check box) the controls of that Name, in their order, in the first window that has the next one (before its answer).
+// toggle a check box) the controls of that Name, in their order, in the first window that has the
+// next one (before its answer).
 // --window-answer ok|cancel|yes|no closes each of the add-in's modal windows with that answer once
 // it has been printed (and its page calls made), as a user would; without it a modal window waits
 // for a real user.
@@ -100,10 +101,6 @@ namespace VisioStandIn
                     if (control is IButtonControl)
                     {
                         ((IButtonControl)control).PerformClick();
-                    }
-                    else if (control is RadioButton)
-                    {
-                        ((RadioButton)control).Checked = true;
                     }
                     else
                     {
