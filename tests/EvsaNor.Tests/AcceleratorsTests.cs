@@ -14,8 +14,8 @@ namespace EvsaNor.Tests
 {
     /// <summary>
     /// Accelerators: the framework palette and the drop of a framework. The palette's buttons are
-    /// refused unlicensed; the window is reached through the marker MacroDispatcher answers
-    /// (DecodedString865, not gated) in VISIO.exe. The drop needs the left button's release seen by
+    /// refused unlicensed; the window is reached through the ribbon's ShowAccelerators callback
+    /// in VISIO.exe. The drop needs the left button's release seen by
     /// a Windows mouse hook, which the stand-in lacks: it is run from just behind the hook on the
     /// in-process Visio that CommentsTests loads (one Connect per process).
     /// </summary>
@@ -35,8 +35,8 @@ namespace EvsaNor.Tests
                 File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), FrameworksLink);
                 string framework = Framework.Replace("\r", "").Replace("\n", "");
                 string output = session.RunVisio("--page-call LoginWithAuthToken alice --page-call getFrameworks \"\" --page-call StartDrag \"" + framework.Replace("\"", "\\\"")
-                    + "|Order to cash\" --new --ribbon-call GetVisible TOGGLE_ACCELERATORS \"\" --marker DecodedString865 --wait 1 --ribbon-call GetPressed qH \"\""
-                    + " --marker DecodedString867 --ribbon-call GetPressed qH \"\"");
+                    + "|Order to cash\" --new --ribbon-call GetVisible TOGGLE_ACCELERATORS \"\" --ribbon-call ShowAccelerators TOGGLE_ACCELERATORS \"\" true --wait 1 --ribbon-call GetPressed qH \"\""
+                    + " --ribbon-call ShowAccelerators TOGGLE_ACCELERATORS \"\" false --ribbon-call GetPressed qH \"\"");
 
                 Assert.Contains("GetVisible(TOGGLE_ACCELERATORS) = False", output);
                 Assert.Contains("add-in window: AcceleratorsWrapper 'Accelerators'", output);
@@ -53,7 +53,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio("--page-call LoginWithAuthToken alice --new --marker DecodedString865");
+                string output = session.RunVisio("--page-call LoginWithAuthToken alice --new --ribbon-call ShowAccelerators TOGGLE_ACCELERATORS \"\" true");
 
                 Assert.Contains("No accelerator is available.", output);
                 Assert.DoesNotContain("AcceleratorsWrapper", output);

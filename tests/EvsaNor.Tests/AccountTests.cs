@@ -15,7 +15,7 @@ namespace EvsaNor.Tests
 {
     /// <summary>
     /// Sign-in, about, help, quick reference, upgrade, feedback and save to cloud as a user runs
-    /// them in Visio (through the marker texts MacroDispatcher answers and the ribbon's callbacks).
+    /// them in Visio (through the ribbon's callbacks).
     /// </summary>
     public class AccountTests
     {
@@ -32,7 +32,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio(SignedIn + "--marker DecodedString851");
+                string output = session.RunVisio(SignedIn + "--ribbon-call ActivateModeler ActivateModeler \"\"");
 
                 Assert.Contains("LoginWindow 'BPMN Modeler' at " + session.Url + "DecodedString1133DecodedString1060", output);
                 Assert.Contains("You have no subscription to BPMN Modeler.", output);
@@ -47,7 +47,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio(SignedIn + "--marker DecodedString853");
+                string output = session.RunVisio(SignedIn + "--ribbon-call ShowAboutDialog ShowAboutDialog \"\"");
 
                 Assert.Contains("AboutBox 'About BPMN Modeler'", output);
                 Assert.Contains("Signed in as: alice (alice@localhost) Licence: Not licensed", output);
@@ -59,7 +59,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                Assert.Contains("AboutSimulation 'About Process Simulation'", session.RunVisio("--new --marker DecodedString854"));
+                Assert.Contains("AboutSimulation 'About Process Simulation'", session.RunVisio("--new --ribbon-call ShowAboutSimulation ShowAboutSimulation \"\""));
             }
         }
 
@@ -68,7 +68,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio(SignedIn + "--marker DecodedString855");
+                string output = session.RunVisio(SignedIn + "--ribbon-call ShowBpmnQuickReference ShowBpmnQuickReference \"\"");
 
                 Assert.Contains("InlineCefBrowser 'Report an Issue - BPMN Modeler' at " + session.Url + "quick-reference.html", output);
                 Assert.Contains("<h1>quick-reference.html</h1>", new WebClient().DownloadString(session.Url + "quick-reference.html"));
@@ -82,7 +82,7 @@ namespace EvsaNor.Tests
             {
                 File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("1234", "other.html"));
 
-                string output = session.RunVisio(SignedIn + "--marker DecodedString855");
+                string output = session.RunVisio(SignedIn + "--ribbon-call ShowBpmnQuickReference ShowBpmnQuickReference \"\"");
 
                 Assert.Contains("Unable to find page URL.", output);
                 Assert.DoesNotContain("InlineCefBrowser", output);
@@ -96,7 +96,7 @@ namespace EvsaNor.Tests
             {
                 File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("DecodedString1800triso-bpmn-2-0-modeler", "help.html"));
 
-                string output = session.RunVisio(SignedIn + "--marker DecodedString857");
+                string output = session.RunVisio(SignedIn + "--ribbon-call ShowHelp ShowHelp \"\"");
 
                 Assert.Contains("InlineCefBrowser 'BPMN ModelerDecodedString2116' at " + session.Url + "help.html", output);
             }
@@ -109,7 +109,7 @@ namespace EvsaNor.Tests
             {
                 File.WriteAllText(Path.Combine(session.DataFolder, "navigation.xml"), Link("UPGRADE_MEMBERSHIP_WPP_OB", "upgrade.html"));
 
-                string output = session.RunVisio(SignedIn + "--marker DecodedString823 --ribbon-call BuyBpSimSubscription buy buy");
+                string output = session.RunVisio(SignedIn + "--ribbon-call BuySubscription BuySubscription \"\" --ribbon-call BuyBpSimSubscription buy buy");
 
                 Assert.Contains("'Upgrade membership - BPMN Modeler' at " + session.Url + "upgrade.html?sku=triso-bpmn-2-0-modeler", output);
                 Assert.Contains("InlineCefBrowser 'BPMN Modeler' at " + session.Url + "upgrade.html?sku=dt", output);
@@ -140,8 +140,8 @@ namespace EvsaNor.Tests
             using (AddInSession session = new AddInSession())
             {
                 // the form's controls by their names: axl proxy address, axa its user, axk opt-in, awj OK, awu sign out
-                string output = session.RunVisio(SignedIn + "--window-answer yes --marker DecodedString856 --window-type axl http://127.0.0.1:3128 "
-                    + "--window-type axa bob --window-press axk --window-press awj --marker DecodedString856 --window-press awu");
+                string output = session.RunVisio(SignedIn + "--window-answer yes --ribbon-call ShowUserPreferences ShowUserPreferences \"\" --window-type axl http://127.0.0.1:3128 "
+                    + "--window-type axa bob --window-press axk --window-press awj --ribbon-call ShowUserPreferences ShowUserPreferences \"\" --window-press awu");
 
                 string settings = File.ReadAllText(Path.Combine(session.Profile, "EvsaNor", "user-settings.xml"));
                 Assert.Contains("key=\"proxyAddress\" value=\"http://127.0.0.1:3128\"", settings);
@@ -159,7 +159,7 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                string output = session.RunVisio(SignedIn + "--marker DecodedString842 --wait 1");
+                string output = session.RunVisio(SignedIn + "--ribbon-call SaveToCloudRespository SaveToCloudRespository \"\" --wait 1");
 
                 Assert.Contains("add-in window: RepositoryDialog 'Repository'", output);
             }

@@ -20,9 +20,8 @@ using Xunit;
 namespace EvsaNor.Tests
 {
     /// <summary>
-    /// BPMN export and import, and the import/export round trip. The export runs from the marker
-    /// MacroDispatcher answers (DecodedString870; the ribbon queues StringDecoder.IT()); the
-    /// export and the import are cut (shape cache, hidden names called by reflection): their
+    /// BPMN export and import, and the import/export round trip. The export runs from the ribbon's
+    /// ExportToBpmn; the export and the import are cut (shape cache, hidden names called by reflection): their
     /// steps after each cut run here on the in-process Visio stand-in that CommentsTests loads
     /// (one Connect per process), through the add-in's own (internal) classes.
     /// </summary>
@@ -38,7 +37,7 @@ namespace EvsaNor.Tests
             using (AddInSession session = new AddInSession())
             {
                 string output = session.RunVisio("--page-call LoginWithAuthToken alice --new --drop " + Start + " 1 2 --drop " + Task + " 3 2 "
-                    + "--ribbon-call ExportToBpmn ExportToBpmn \"\" --marker DecodedString870");
+                    + "--ribbon-call ExportToBpmn ExportToBpmn \"\"");
 
                 Assert.Contains("marker queued #", output);
                 Assert.Contains("This document must be upgraded to version 5.0.3 before it can be exported to BPMN; its version is 0.0.", output);

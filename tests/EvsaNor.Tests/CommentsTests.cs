@@ -29,9 +29,8 @@ namespace EvsaNor.Tests
         {
             using (AddInSession session = new AddInSession())
             {
-                // the ribbon queues StringDecoder.If()/IN(); MacroDispatcher answers DecodedString843/858
                 string output = session.RunVisio("--page-call LoginWithAuthToken alice --new --drop " + Task + " 2 2 "
-                    + "--ribbon-call ShowComments ShowComments \"\" true --marker DecodedString843 --marker DecodedString858");
+                    + "--ribbon-call ShowComments ShowComments \"\" true --ribbon-call AddComment AddComment \"\" true");
 
                 Assert.Contains("marker queued #", output);
                 Assert.Equal(2, Count(output, "add-in window: GARLATORMessageBox"));

@@ -4,9 +4,10 @@ using Xunit;
 namespace EvsaNor.Tests
 {
     /// <summary>
-    /// Remote services, validation markers and telemetry. The ribbon's ExecuteService queues a marker
-    /// (StringDecoder.Rj() + tag) that MacroDispatcher does not compare with, so the services are
-    /// reached by the marker MacroDispatcher answers: DecodedString869 + "-" + the service's SKU.
+    /// Remote services, validation markers and telemetry. The ribbon's ExecuteService queues
+    /// StringDecoder.Rj() + tag, and MacroDispatcher takes the SKU after the first '-', which the
+    /// hidden prefix holds in the product only; so the services are reached from just behind that
+    /// cut: DecodedString869 + "-" + the service's SKU.
     /// </summary>
     public class ServicesTests
     {

@@ -579,21 +579,34 @@ namespace App.Text
         public static string Hm() { return "Hm"; }
         public static string Hn() { return "Hn"; }
         public static string Hy() { return "Hy"; }
-        public static string IF() { return "IF"; }
-        public static string IG() { return "IG"; }
-        public static string IL() { return "IL"; }
-        public static string IM() { return "IM"; }
-        public static string IN() { return "IN"; }
-        public static string IT() { return "IT"; }
+        // Joined: VisioRibbon.SaveToCloudRespository queues IF(); MacroDispatcher.OnMarkerEvent compares DecodedString842() (BrowserLinkAction).
+        public static string IF() { return DecodedString842(); }
+        // Joined: VisioRibbon.ShowComments (released) queues IG(); MacroDispatcher.OnMarkerEvent compares DecodedString844() (CommentsWindow.CloseCommentsWindow).
+        public static string IG() { return DecodedString844(); }
+        // Joined: VisioRibbon.ShowAboutSimulation queues IL(); MacroDispatcher.OnMarkerEvent compares DecodedString854() (ShowAboutSimulationAction).
+        public static string IL() { return DecodedString854(); }
+        // Joined: VisioRibbon.ShowUserPreferences queues IM(); MacroDispatcher.OnMarkerEvent compares DecodedString856() (ShowUserPreferencesAction).
+        public static string IM() { return DecodedString856(); }
+        // Joined: VisioRibbon.AddComment queues IN(); MacroDispatcher.OnMarkerEvent compares DecodedString858() (InitiateCreateCommentAction).
+        public static string IN() { return DecodedString858(); }
+        // Joined: VisioRibbon.ExportToBpmn queues IT(); MacroDispatcher.OnMarkerEvent compares DecodedString870() (BpmnExportAction).
+        public static string IT() { return DecodedString870(); }
         public static string IY() { return "IY"; }
-        public static string Ie() { return "Ie"; }
-        public static string If() { return "If"; }
-        public static string Ij() { return "Ij"; }
-        public static string Ik() { return "Ik"; }
-        public static string Im() { return "Im"; }
+        // Joined: VisioRibbon.DownloadFromCloudRespository queues Ie(); MacroDispatcher.OnMarkerEvent compares DecodedString841() (RepositoryDialogAction).
+        public static string Ie() { return DecodedString841(); }
+        // Joined: VisioRibbon.ShowComments (pressed) queues If(); MacroDispatcher.OnMarkerEvent compares DecodedString843() (OpenCommentsAction).
+        public static string If() { return DecodedString843(); }
+        // Joined: VisioRibbon.ActivateModeler queues Ij(); MacroDispatcher.OnMarkerEvent compares DecodedString851() (AutoLoginAction).
+        public static string Ij() { return DecodedString851(); }
+        // Joined: VisioRibbon.ShowAboutDialog queues Ik(); MacroDispatcher.OnMarkerEvent compares DecodedString853() (ShowAboutBoxAction).
+        public static string Ik() { return DecodedString853(); }
+        // Joined: VisioRibbon.ShowHelp queues Im(); MacroDispatcher.OnMarkerEvent compares DecodedString857() (ShowHelpAction).
+        public static string Im() { return DecodedString857(); }
         public static string InitEditorScript() { return "InitEditorScript"; }
-        public static string Iq() { return "Iq"; }
-        public static string Ir() { return "Ir"; }
+        // Joined: VisioRibbon.ShowAccelerators (pressed) queues Iq(); MacroDispatcher.OnMarkerEvent compares DecodedString865() (AcceleratorsWindowAction).
+        public static string Iq() { return DecodedString865(); }
+        // Joined: VisioRibbon.ShowAccelerators (released) queues Ir(); MacroDispatcher.OnMarkerEvent compares DecodedString867() (AcceleratorsWindow.CloseWindow).
+        public static string Ir() { return DecodedString867(); }
         public static string IsDirtyScript() { return "IsDirtyScript"; }
         public static string Jc() { return "Jc"; }
         public static string LaneFormulaPrefix() { return "LaneFormulaPrefix"; }
@@ -640,7 +653,8 @@ namespace App.Text
         public static string Rg() { return "Rg"; }
         public static string Rh() { return "Rh"; }
         public static string Ri() { return "Ri"; }
-        public static string Rj() { return "Rj"; }
+        // Joined: VisioRibbon.ExecuteService (+ tag) queues Rj(); MacroDispatcher.OnMarkerEvent compares DecodedString869() (VisioExecuteServiceAction, by StartsWith).
+        public static string Rj() { return DecodedString869(); }
         public static string Rw() { return "Rw"; }
         public static string Rx() { return "Rx"; }
         public static string Ry() { return "Ry"; }
@@ -660,7 +674,8 @@ namespace App.Text
         public static string dt() { return "dt"; }
         public static string gA() { return "gA"; }
         public static string hF() { return "hF"; }
-        public static string hv() { return "hv"; }
+        // Joined: VisioRibbon.BuySubscription queues hv(); MacroDispatcher.OnMarkerEvent compares DecodedString823() (UpgradeMembershipAction).
+        public static string hv() { return DecodedString823(); }
         public static string ic() { return "ic"; }
         public static string pV() { return "pV"; }
         public static string pW() { return "pW"; }
