@@ -36,6 +36,7 @@ namespace EvroLix
                                 p.Kill();
 
                         }
+                        p.Dispose();
                     }
                 } while (isUsedInSync);
             }
@@ -50,7 +51,6 @@ namespace EvroLix
                     {
                         EventLog.CreateEventSource(sSource, sLog);
                     }
-                    EventLog.WriteEntry(sSource, sEvent);
                     EventLog.WriteEntry(sSource, sEvent, EventLogEntryType.Error, 234);
                 }
                 catch (Exception) { }
