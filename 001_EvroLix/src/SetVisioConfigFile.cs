@@ -38,6 +38,7 @@ namespace EvroLix
 
                 rk = HKLM.OpenSubKey(@"Software\Classes\" + sProgId + @"\CLSID");
                 clsId = rk.GetValue("").ToString();
+                rk.Close();
 
                 rk = HKLM.OpenSubKey(@"Software\Classes\CLSID\" + clsId + @"\LocalServer32");
                 if (rk == null)
@@ -49,8 +50,10 @@ namespace EvroLix
                 rk.Close();
 
                 iPos = lsPath.ToUpper().IndexOf(sEXE.ToUpper());
+                if (iPos < 0)
+                    return null;
                 lsPath = lsPath.Substring(0, iPos + sEXE.Length);
-                return lsPath.Trim();
+                return lsPath.Trim().TrimStart('"').Trim();
             }
             catch (Exception ex)
             {

@@ -95,6 +95,15 @@ namespace EvroLix.Tests
 
                 string config = File.ReadAllText(exe + ".config");
                 Assert.Contains("<supportedRuntime version=\"4.0\" sku=\".NETFramework,Version=v4.0\" />", config);
+
+                // Visio registers its server path in quotes; the quotes are not part of the path.
+                File.Delete(exe + ".config");
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Classes\CLSID\" + clsId + @"\LocalServer32"))
+                {
+                    key.SetValue("", "\"" + exe + "\" /Automation");
+                }
+                RunMain("SetVisioConfigFile");
+                Assert.True(File.Exists(exe + ".config"));
             }
             finally
             {
