@@ -33,8 +33,8 @@ namespace App
                             var pageId = visioIds[0];
                             var shapeId = visioIds[1];
 
-                            var type = flagNode.Attributes.GetNamedItem(ZenvoNia.Dto.AbstractMacroDto.TYPE).Value;
-                            var permission = flagNode.SelectSingleNode(ZenvoNia.Dto.AbstractMacroDto.X_PATH_PERMISSION_FLAG_TEXT, nsmgr).Value;
+                            var type = flagNode.Attributes.GetNamedItem(ZenvoNia.Dto.AbstractMacroDto.TYPE)?.Value;
+                            var permission = flagNode.SelectSingleNode(ZenvoNia.Dto.AbstractMacroDto.X_PATH_PERMISSION_FLAG_TEXT, nsmgr)?.Value;
 
                             LinkTarget owner = null;
                             if (ownerFalgs.ContainsKey(bpmnElement))
