@@ -68,7 +68,7 @@ namespace App
             CefRuntime.AddCrossOriginWhitelistEntry(Configuration.Instance.GetConnectedURL(), schemeName, domainName, true);
             CefRuntime.AddCrossOriginWhitelistEntry(Configuration.Instance.GetConnectedURL().Replace(@"http", schemeName), schemeName, domainName, true);
             CefRuntime.AddCrossOriginWhitelistEntry(@"http://localhost:1234", schemeName, domainName, true);
-            CefCookieManager.Global.SetStoragePath(OutputFilePath, true);
+            CefCookieManager.Global.SetStoragePath(IOUtils.GetLocalAppDataFolder() + @"Office_cef_cookies", true);
         }
 
         public static void KillProcess()
