@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using App.Text;
 using EvsaNor.Upgrade;
@@ -905,10 +906,10 @@ namespace App.Visio.Upgrades
         protected override void Upgrade_ExpandedSubProcess(Shape shp)
         {
             double height = shp.Ext_GetCell(StringTable.GetString509())[VisUnitCodes.visInches];
-            shp.Ext_GetCell(StringTable.GetString509()).FormulaU = StringTable.GetString2004() + height + StringTable.GetString2730();
+            shp.Ext_GetCell(StringTable.GetString509()).FormulaU = StringTable.GetString2004() + height.ToString(CultureInfo.InvariantCulture) + StringTable.GetString2730();
 
             double width = shp.Ext_GetCell(StringTable.GetString508())[VisUnitCodes.visInches];
-            shp.Ext_GetCell(StringTable.GetString508()).FormulaU = StringTable.GetString2004() + width + StringTable.GetString2731();
+            shp.Ext_GetCell(StringTable.GetString508()).FormulaU = StringTable.GetString2004() + width.ToString(CultureInfo.InvariantCulture) + StringTable.GetString2731();
 
             var isAtomicRow = shp.Ext_GetCell(StringTable.GetString1561()).Row;
             shp.CellsSRC[(short)VisSectionIndices.visSectionAction, isAtomicRow, (short)VisCellIndices.visActionAction].FormulaU = StringTable.GetString2033();
