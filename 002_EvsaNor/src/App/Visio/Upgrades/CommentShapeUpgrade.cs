@@ -25,9 +25,9 @@ namespace App.Visio.Upgrades
         protected override void Upgrade_Comment(Shape commentShape)
         {
             commentShape.Ext_GetCell(StringTable.GetString615()).FormulaU = StringTable.GetString512();
-            foreach (Shape child in commentShape.Shapes)
+            for (int i = commentShape.Shapes.Count; i >= 1; i--)
             {
-                child.Delete();
+                commentShape.Shapes[i].Delete();
             }
 
             var shape = commentShape.Drop(GetStatusShape(), 0, 0);
