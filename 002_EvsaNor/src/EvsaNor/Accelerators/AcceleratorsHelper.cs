@@ -42,13 +42,15 @@ namespace EvsaNor.Accelerators
                 {
                     ProxiedHttpWebRequest httpWebRequest = VisioBpiServiceClient.Instance.CreateHttpWebRequest
                         (file);
-                    System.Net.HttpWebResponse response = httpWebRequest.GetResponse();
-                    StreamReader reader = new StreamReader(response.GetResponseStream());
-                    string seprator = ",";
-                    if (allFrameworks.ToString() == "{\"items\":[")
-                        seprator = "";
-                    allFrameworks.Append(seprator);
-                    allFrameworks.Append(reader.ReadToEnd());
+                    using (System.Net.HttpWebResponse response = httpWebRequest.GetResponse())
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                    {
+                        string seprator = ",";
+                        if (allFrameworks.ToString() == "{\"items\":[")
+                            seprator = "";
+                        allFrameworks.Append(seprator);
+                        allFrameworks.Append(reader.ReadToEnd());
+                    }
                 }
 
                 allFrameworks.Append("]}");
@@ -68,8 +70,10 @@ namespace EvsaNor.Accelerators
                     throw new NetworkException();
                 }
 
-                StreamReader reader = new StreamReader(cacheIndex);
-                return reader.ReadToEnd();
+                using (StreamReader reader = new StreamReader(cacheIndex))
+                {
+                    return reader.ReadToEnd();
+                }
             }
         }
     }
