@@ -65,6 +65,11 @@ namespace EvsaNor.Accelerators
 
             if (jsonShape.connectors != null)
             {
+                if (jsonShape.children == null)
+                {
+                    jsonShape.children = new JArray();
+                }
+
                 foreach (var connector in jsonShape.connectors)
                 {
                     // Connectors are added after the child loop, so AddShapeProps never processes
