@@ -9,8 +9,6 @@ namespace EvsaNor.Accelerators
 {
     internal partial class DropAccelerator
     {
-        private readonly Dictionary<string, string> _resourceIdMap;
-
         private string GetMappedId(string id)
         {
             if (_resourceIdMap.ContainsKey(id))
