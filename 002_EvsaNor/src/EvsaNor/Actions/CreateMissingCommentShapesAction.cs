@@ -22,7 +22,7 @@ namespace EvsaNor.Actions {
             System.Xml.XmlNamespaceManager nsmgr = new System.Xml.XmlNamespaceManager(nt);
             nsmgr.AddNamespace(ZenvoNia.Resources2.ResourcesManager.BPMN_PREFIX, ZenvoNia.Resources2.ResourcesManager.BPMN_NAMESPACE);
 
-            System.Xml.XmlNodeList notes = bpmnXmlDocument.SelectNodes("//" + ZenvoNia.Resources2.ResourcesManager.BPMN_PREFIX + ":bpmn:note", nsmgr);
+            System.Xml.XmlNodeList notes = bpmnXmlDocument.SelectNodes("//" + ZenvoNia.Resources2.ResourcesManager.BPMN_PREFIX + ":note", nsmgr);
 
             foreach (System.Xml.XmlNode noteXml in notes) {
                 //text
@@ -31,7 +31,7 @@ namespace EvsaNor.Actions {
                 //generated id
                 string generatedID = noteXml.SelectSingleNode("@" + ZenvoNia.Resources2.ResourcesManager.BPMN_PREFIX + ":" + EvsaNor.Resources2.ResourcesManager.XML_ELEMENT_GENERATED_ID, nsmgr).Value;
 
-                //searching for the existence of a visio comment shape matching the note text
+                //searching for the existence of a visio comment shape matching the note generated id
                 bool isCommentShapeFound = false;
                 string foundCommentId = ZenvoNia.Resources2.ResourcesManager.EMPTY_STRING;
 
@@ -40,7 +40,7 @@ namespace EvsaNor.Actions {
                         if (global::App.AddinHost.C().a(shape)) {
                             foundCommentId = EvsaNor.CustomProperties.CustomPropertiesManager.GetCustomProperyValue(shape, LordeTorAutoUpdater.Resources2.ResourcesManager.CUSTOM_PROPERTY_NAME_GENERATED_ID);
 
-                            if (text.Equals(foundCommentId)) {
+                            if (generatedID.Equals(foundCommentId)) {
                                 isCommentShapeFound = true;
                                 break;
                             }
