@@ -28,12 +28,12 @@ namespace EvsaNor.BpmnImportExport.Container
                 {
                     if (s.OriginalShape.Name.Replace("Start_", "").StartsWith("C"))
                     {
-                        if (Convert.ToInt16(s.OriginalShape.Name.Replace("_C", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("Participants")))
+                        if (Convert.ToInt16(s.OriginalShape.Name.Replace("Start_C", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("Participants")))
                         {
                             choreographyShapeContainer.Add(s);
                         }
                     }
-                    else if (s.OriginalShape.Name.Replace("Start_", "").StartsWith("M") && Convert.ToInt16(s.OriginalShape.Name.Replace("_M", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("TaskLabel")))
+                    else if (s.OriginalShape.Name.Replace("Start_", "").StartsWith("M") && Convert.ToInt16(s.OriginalShape.Name.Replace("Start_M", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("TaskLabel")))
                     {
                         choreographyShapeContainer.Add(s);
                     }
