@@ -111,6 +111,7 @@ namespace EvsaNor.Forms
             {
                 components.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
