@@ -221,11 +221,12 @@ namespace EvsaNor
 
         private void OnLinkToFileBtnClick(CommandBarButton ctrl, ref bool cancelDefault)
         {
-            EvsaNor.Forms.PagePicker f = new EvsaNor.Forms.PagePicker((API.VisioBpiServiceClient)client);
-
-            if (f.ShowDialog() == DialogResult.OK)
+            using (EvsaNor.Forms.PagePicker f = new EvsaNor.Forms.PagePicker((API.VisioBpiServiceClient)client))
             {
-                EvsaNor.Utils.VisioMacroUtil.LinkToAnotherFile(application.ActiveWindow.Selection[1], f.FileName, f.PageName);
+                if (f.ShowDialog() == DialogResult.OK)
+                {
+                    EvsaNor.Utils.VisioMacroUtil.LinkToAnotherFile(application.ActiveWindow.Selection[1], f.FileName, f.PageName);
+                }
             }
         }
 

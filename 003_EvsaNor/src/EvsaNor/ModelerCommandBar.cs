@@ -254,13 +254,14 @@ namespace EvsaNor
 		private void linkToAnotherFileButton_Click(CommandBarButton ctrl, ref bool cancelDefault)
 		{
 			// Needs the client to be a VisioGarlatorServiceClient, since the cast throws otherwise.
-			PagePicker pagePicker = new PagePicker((VisioGarlatorServiceClient)client);
-
-			// Only an OK result links anything. The first selected shape (Visio selections are
-			// 1-based) is linked to the chosen file and page.
-			if (pagePicker.ShowDialog() == DialogResult.OK)
+			using (PagePicker pagePicker = new PagePicker((VisioGarlatorServiceClient)client))
 			{
-				VisioMacroUtil.LinkToAnotherFile(_application.ActiveWindow.Selection[1], pagePicker.FileName, pagePicker.PageName);
+				// Only an OK result links anything. The first selected shape (Visio selections are
+				// 1-based) is linked to the chosen file and page.
+				if (pagePicker.ShowDialog() == DialogResult.OK)
+				{
+					VisioMacroUtil.LinkToAnotherFile(_application.ActiveWindow.Selection[1], pagePicker.FileName, pagePicker.PageName);
+				}
 			}
 
 		}

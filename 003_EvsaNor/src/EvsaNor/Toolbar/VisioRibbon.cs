@@ -360,10 +360,12 @@ namespace EvsaNor.Toolbar
 
         public void LinkToAnotherPage(Microsoft.Office.Core.IRibbonControl control)
         {
-            PagePicker picker = new PagePicker(_client);
-            if (picker.ShowDialog() == DialogResult.OK)
+            using (PagePicker picker = new PagePicker(_client))
             {
-                VisioMacroUtil.LinkToAnotherFile(_visioApplication.ActiveWindow.Selection[1], picker.FileName, picker.PageName);
+                if (picker.ShowDialog() == DialogResult.OK)
+                {
+                    VisioMacroUtil.LinkToAnotherFile(_visioApplication.ActiveWindow.Selection[1], picker.FileName, picker.PageName);
+                }
             }
         }
 
