@@ -30,6 +30,8 @@ namespace EvsaNor.Toolbar
 
         public void Invalidate()
         {
+            if (_commandBar == null)
+                return;
             _commandBar.Controls["Add Comment"].Enabled = VisioMacroUtil.IsPeldabexDocument(_application.ActiveDocument) && _client.Product.Licensed && AddinHost.Instance.HasCommentableShape(_application.ActiveDocument);
             _commandBar.Controls["View Comments"].Enabled = VisioMacroUtil.IsPeldabexDocument(_application.ActiveDocument) && _client.Product.Licensed;
             ((CommandBarButton)_commandBar.Controls["Add Comment"]).State = AddinHost.Instance.HasCommentMode() ? MsoButtonState.msoButtonDown : MsoButtonState.msoButtonUp;
@@ -53,6 +55,8 @@ namespace EvsaNor.Toolbar
             }
             catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+                _commandBar = null;
                 return null;
             }
         }

@@ -26,6 +26,8 @@ namespace EvsaNor.Toolbar
 
 		public void Invalidate()
 		{
+			if( m_commandBar == null )
+				return;
 			bool isPeldabexDocument = VisioMacroUtil.IsPeldabexDocument( m_application.ActiveDocument );
 			m_commandBar.Controls[Labels._CREATE].Enabled = isPeldabexDocument && m_client.Product.Licensed && VisioCommentManager.Instance.IsValidTargetDocument( m_application.ActiveDocument );
 			m_commandBar.Controls[Labels._TOGGLE_MODE].Enabled = isPeldabexDocument && m_client.Product.Licensed;
@@ -50,8 +52,10 @@ namespace EvsaNor.Toolbar
 				AddLearnMoreCommand( m_application, m_referenceHolder, m_commandBar );
 				return m_commandBar;
 			}
-			catch( Exception )
+			catch( Exception ex )
 			{
+				System.Diagnostics.Trace.TraceError( ex.ToString( ) );
+				m_commandBar = null;
 				return null;
 			}
 		}
