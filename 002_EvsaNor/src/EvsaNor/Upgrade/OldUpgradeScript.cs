@@ -71,8 +71,9 @@ namespace EvsaNor.Upgrade
                             }
                             configuration.SetUserValue(StringTable.GetString1109(), updateManager.AvailableVersion);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            GARLATORMessageBox.Show(ex, false);
                         }
                     }
                 }
