@@ -116,13 +116,13 @@ namespace EvsaNor.Utils
         {
             for (int k = 0; k < jArr1.Count; k++) //for each objec inside array 1
             {
-                if (jArr1[k]["shapeId"] != null) // if shapeId property is not null, it means it's a comparison of klasses
+                if (jArr1[k] is JObject && jArr1[k]["shapeId"] != null) // if shapeId property is not null, it means it's a comparison of klasses
                 {
                     bool found = false;
 
                     foreach (JToken newKlass in jArr2) //for each klass inside array 2
                     {
-                        if (jArr1[k]["shapeId"].ToString() == newKlass["shapeId"].ToString()) //compare shapeId
+                        if (newKlass is JObject && newKlass["shapeId"] != null && jArr1[k]["shapeId"].ToString() == newKlass["shapeId"].ToString()) //compare shapeId
                         {
                            str = DoCompare(jArr1[k].ToString(), newKlass.ToString(), str); //compare klasses once shapeId is matched
                             found = true;
