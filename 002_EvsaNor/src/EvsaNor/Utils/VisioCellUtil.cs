@@ -51,6 +51,8 @@ namespace EvsaNor.Utils
             {
                 var start = text.IndexOf(Globals.EXCLA);
                 var end = text.IndexOf(Globals.EXCLA, start + 2);
+                if (end < 0)
+                    return found;
                 var result = text.Substring(start, end - start);
                 result = result.Replace(Globals.EXCLA, "");
                 found.Add(result);
