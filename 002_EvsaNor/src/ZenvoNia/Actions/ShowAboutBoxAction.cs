@@ -20,6 +20,7 @@ namespace ZenvoNia.Actions
             Cursor.Current = Cursors.WaitCursor;
             AboutBox about = new AboutBox(Client, Client.Product);
             about.ShowDialog(this);
+            about.Dispose();
             Cursor.Current = Cursors.Default;
         }
     }
