@@ -38,6 +38,7 @@ namespace ZenvoNia.Actions
                 browser.Text = Client.Product.ProductName + " Help";
                 browser.Go();
                 browser.ShowDialog(this);
+                browser.Dispose();
             }
         }
     }
