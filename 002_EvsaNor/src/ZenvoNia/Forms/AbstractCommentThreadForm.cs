@@ -128,7 +128,10 @@ namespace ZenvoNia.Forms
 
             path.AddPolygon(pointsArray);
 
+            Region oldRegion = Region;
             Region = new Region(path);
+            path.Dispose();
+            if (oldRegion != null) oldRegion.Dispose();
 
         }
 
