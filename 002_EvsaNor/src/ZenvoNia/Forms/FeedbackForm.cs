@@ -117,10 +117,12 @@ namespace ZenvoNia.Forms
         private System.IO.Stream GetScreenShotAsStream()
         {
             System.IO.Stream stream = new System.IO.MemoryStream();
-            System.Drawing.Bitmap screenBmp = new System.Drawing.Bitmap(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            System.Drawing.Graphics bmpGraphics = System.Drawing.Graphics.FromImage(screenBmp);
-            bmpGraphics.CopyFromScreen(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Y, 0, 0, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Size, System.Drawing.CopyPixelOperation.SourceCopy);
-            screenBmp.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            using (System.Drawing.Bitmap screenBmp = new System.Drawing.Bitmap(Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            using (System.Drawing.Graphics bmpGraphics = System.Drawing.Graphics.FromImage(screenBmp))
+            {
+                bmpGraphics.CopyFromScreen(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Y, 0, 0, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Size, System.Drawing.CopyPixelOperation.SourceCopy);
+                screenBmp.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            }
             return stream;
         }
 
