@@ -27,7 +27,7 @@ namespace ZenvoNia.Models
         public static void Revoke()
         {
             IOleMessageFilter revokedFilter;
-            IOleMessageFilter currentFilter = new MessageFilter();
+            IOleMessageFilter currentFilter = null;
             int hr = CoRegisterMessageFilter(currentFilter, out revokedFilter);
         }
 
