@@ -59,7 +59,10 @@ namespace ZenvoNia.Models
                         WebResponse response = wr.GetResponse();
                         try
                         {
-                            image = Image.FromStream(response.GetResponseStream());
+                            var buffer = new MemoryStream();
+                            response.GetResponseStream().CopyTo(buffer);
+                            buffer.Position = 0;
+                            image = Image.FromStream(buffer);
                         }
                         finally
                         {
@@ -83,17 +86,17 @@ namespace ZenvoNia.Models
                 // this is presently the most likely scenario (as the user pic is delivered as a base64 encoded 'image')
                 string base64Data = imageUrl.Substring(imageUrl.IndexOf(',') + 1);
                 byte[] bData = System.Convert.FromBase64String(base64Data);
-                using (var stream = new MemoryStream(bData, 0, bData.Length))
-                {
-                    image = Image.FromStream(stream);
-                }
+                var stream = new MemoryStream(bData, 0, bData.Length);
+                image = Image.FromStream(stream);
             }
             catch (Exception)
             {
             }
             if (image != null && (image.Width != 32 || image.Height != 32))
             {
-                image = resizeImage(image, 32, 32);
+                Image original = image;
+                image = resizeImage(original, 32, 32);
+                original.Dispose();
             }
             this.image = image;
         }

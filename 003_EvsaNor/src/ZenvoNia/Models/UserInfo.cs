@@ -81,7 +81,10 @@ namespace ZenvoNia.Models
                     {
                         using (WebResponse resp = req.GetResponse())
                         {
-                            img = Image.FromStream(resp.GetResponseStream());
+                            MemoryStream buffer = new MemoryStream();
+                            resp.GetResponseStream().CopyTo(buffer);
+                            buffer.Position = 0;
+                            img = Image.FromStream(buffer);
                         }
                     }
                     catch (Exception)
@@ -104,10 +107,8 @@ namespace ZenvoNia.Models
                 // with no comma IndexOf returns -1 and the whole string is decoded.
                 string imageData = imageUrl.Substring(imageUrl.IndexOf(',') + 1);
                 byte[] imageBytes = System.Convert.FromBase64String(imageData);
-                using (MemoryStream ms = new MemoryStream(imageBytes, 0, imageBytes.Length))
-                {
-                    img = Image.FromStream(ms);
-                }
+                MemoryStream ms = new MemoryStream(imageBytes, 0, imageBytes.Length);
+                img = Image.FromStream(ms);
             }
             catch (Exception ex)
             {
@@ -116,7 +117,11 @@ namespace ZenvoNia.Models
             if (img != null)
             {
                 if (img.Width != 32 && img.Height != 32)
-                    img = resizeIfNeeded(img, 32, 32);
+                {
+                    Image original = img;
+                    img = resizeIfNeeded(original, 32, 32);
+                    original.Dispose();
+                }
             }
 
             this.image = img;
