@@ -26,6 +26,8 @@ namespace ZenvoNia
             {
                 this.changeLogUrl = null;
                 this.updateUrl = null;
+                this.downloadUrl = null;
+                this.availableVersion = null;
                 WebClient web = new WebBrowser.CookieAwareWebClient(ZenvoNia.API.CommonGARLATORServiceClient.GetCookieContainerForUrl(new Uri(Url)));
                 string fullUrl = string.Format(this.url + "?id={0}&current=ext&theVersion={1}", this.productSku, this.currentProductVersion);
                 if (this.partialUpdate)
@@ -42,7 +44,7 @@ namespace ZenvoNia
                 if (node != null)
                 {
                     string aVersion = node.InnerText;
-                    if (aVersion.CompareTo(this.currentProductVersion) == 1 || ForceUpdate)
+                    if (CompareVersions(aVersion, this.currentProductVersion) > 0 || ForceUpdate)
                     {
                         this.availableVersion = aVersion;
                         node = xmlDoc.SelectSingleNode("Response/" + this.productSku + "/Update");
@@ -72,6 +74,16 @@ namespace ZenvoNia
             {
                 return false;
             }
+        }
+
+        private static int CompareVersions(string a, string b)
+        {
+            Version va, vb;
+            if (Version.TryParse(a, out va) && Version.TryParse(b, out vb))
+            {
+                return va.CompareTo(vb);
+            }
+            return a.CompareTo(b);
         }
 
         public string ProductSKU
