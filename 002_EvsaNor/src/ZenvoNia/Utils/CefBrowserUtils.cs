@@ -85,7 +85,9 @@ namespace ZenvoNia.Utils
         {
             URL = URL.Replace("wwwroot:", "");
             URL = URL.Replace("~/", "");
-            URL = URL.Replace("Office_HTML:", Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ValriTro\Office").OpenSubKey("Settings").GetValue("InstallPath").ToString());
+            using (Microsoft.Win32.RegistryKey officeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ValriTro\Office"))
+            using (Microsoft.Win32.RegistryKey settingsKey = officeKey.OpenSubKey("Settings"))
+                URL = URL.Replace("Office_HTML:", settingsKey.GetValue("InstallPath").ToString());
             URL = URL.Replace("Customization:", "Customization");
             return URL;
         }
@@ -143,7 +145,7 @@ namespace ZenvoNia.Utils
 
         public static string AddQueryString(string url, string queryStringName, string queryStringValue)
         {
-            if (!string.IsNullOrEmpty(url) && !url.Contains(queryStringName))
+            if (!string.IsNullOrEmpty(url) && !(url.Contains('?') && url.Substring(url.IndexOf('?') + 1).Split('&').Any(p => p.Split('=')[0] == queryStringName)))
             {
                 if (url.Contains('?'))
                     url += "&" + queryStringName + "=" + queryStringValue;
