@@ -18,6 +18,9 @@ namespace ZenvoNia.Utils
         private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi,
             uint cbSizeFileInfo, uint uFlags);
 
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         public static System.Drawing.Icon GetFileIcon(string fileName, bool largeIcon)
         {
             string extension = Path.GetExtension(fileName);
@@ -35,11 +38,19 @@ namespace ZenvoNia.Utils
             }
             try
             {
-                return System.Drawing.Icon.FromHandle(shInfo.hIcon);
+                using (System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(shInfo.hIcon))
+                {
+                    return (System.Drawing.Icon) icon.Clone();
+                }
             }
             catch 
             {
                 return null;
+            }
+            finally
+            {
+                if (shInfo.hIcon != IntPtr.Zero)
+                    DestroyIcon(shInfo.hIcon);
             }
         }
 
