@@ -49,8 +49,9 @@ namespace ActiveXHosts
                 this.BuildCommentMenu(app, macroSaveGuard, garlatorMacroToolbar);
                 return this.commandBar;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
                 return null;
             }
         }
