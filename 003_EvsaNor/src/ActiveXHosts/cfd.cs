@@ -633,6 +633,10 @@ namespace ZenvoNia.WebBrowser
 		bool FullScreen { get; set; }
 		[System.Runtime.InteropServices.DispId(500)]
 		void Navigate2([System.Runtime.InteropServices.In] ref object URL, [System.Runtime.InteropServices.In] ref object flags, [System.Runtime.InteropServices.In] ref object targetFrameName, [System.Runtime.InteropServices.In] ref object postData, [System.Runtime.InteropServices.In] ref object headers);
+		[System.Runtime.InteropServices.DispId(501)]
+		int QueryStatusWB([System.Runtime.InteropServices.In] int cmdID);
+		[System.Runtime.InteropServices.DispId(502)]
+		void ExecWB([System.Runtime.InteropServices.In] int cmdID, [System.Runtime.InteropServices.In] int cmdexecopt, [System.Runtime.InteropServices.In] ref object pvaIn, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.Out] ref object pvaOut);
 		[System.Runtime.InteropServices.DispId(503)]
 		void ShowBrowserBar([System.Runtime.InteropServices.In] ref object pvaClsid, [System.Runtime.InteropServices.In] ref object pvarShow, [System.Runtime.InteropServices.In] ref object pvarSize);
 		/// <summary>
