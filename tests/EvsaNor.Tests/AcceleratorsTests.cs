@@ -155,15 +155,7 @@ namespace EvsaNor.Tests
             Func<Application, T> withLinks = app =>
             {
                 VisioGarlatorServiceClient.Instance.UpdateNavigationCache();
-                try
-                {
-                    return work(app);
-                }
-                finally
-                {
-                    // an import that stops (the cut) skips AfterImportPerf: Visio's events stay off
-                    app.EventsEnabled = -1;
-                }
+                return work(app);
             };
             try
             {

@@ -17,8 +17,15 @@ namespace BpmnHelpers
             ProgressForm progress = new ProgressForm(json, "Import");
             VisioGarlatorServiceClient.Instance.VisioApplication.DeferRecalc = 1;
             BeforeImportPerf();
-            new BpmnJsonImportPage(VisioGarlatorServiceClient.Instance.VisioApplication.ActivePage, jsonPage, doc, true, progress, null).Import();
-            AfterImportPerf();
+            try
+            {
+                new BpmnJsonImportPage(VisioGarlatorServiceClient.Instance.VisioApplication.ActivePage, jsonPage, doc, true, progress, null).Import();
+            }
+            finally
+            {
+                AfterImportPerf();
+                progress.Close();
+            }
         }
     }
 }

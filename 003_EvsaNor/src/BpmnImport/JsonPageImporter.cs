@@ -22,9 +22,12 @@ namespace BpmnImport {
 
             BeforeImportPerf();
 
-            new BpmnJsonImportPage(VisioGarlatorServiceClient.Instance.VisioApplication.ActivePage, jsonPage, collaboration, true, progressBar, null).Import();
-
-            AfterImportPerf();
+            try {
+                new BpmnJsonImportPage(VisioGarlatorServiceClient.Instance.VisioApplication.ActivePage, jsonPage, collaboration, true, progressBar, null).Import();
+            } finally {
+                AfterImportPerf();
+                progressBar.Close();
+            }
         }
 
     }
