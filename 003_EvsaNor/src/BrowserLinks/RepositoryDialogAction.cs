@@ -56,7 +56,13 @@ namespace BrowserLinks
                 new BpmnImporter().A(path, null);
                 if (!this.dialog.IsDisposed)
                 {
-                    this.dialog.Close();
+                    this.dialog.Invoke(new Action(() =>
+                    {
+                        if (!this.dialog.IsDisposed)
+                        {
+                            this.dialog.Close();
+                        }
+                    }));
                 }
             }
             catch (Exception e)
