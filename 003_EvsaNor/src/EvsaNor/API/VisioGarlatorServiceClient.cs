@@ -201,11 +201,15 @@ namespace EvsaNor.API
 
         public XmlDocument PostFileToService(ProgressMonitor progressMonitor, string postUrl, Document document)
         {
+            string tmpFileName = null;
+            string copyFileName = null;
+            FileStream fileStream = null;
             try
             {
                 VisioApplication.EventsEnabled = 0;
 
-                string tmpFileName = Path.GetTempFileName();
+                tmpFileName = Path.GetTempFileName();
+                copyFileName = tmpFileName;
                 File.Copy(document.FullName, tmpFileName, true);
                 FileInfo temp = new FileInfo(tmpFileName);
                 if (temp.IsReadOnly)
@@ -219,7 +223,7 @@ namespace EvsaNor.API
                 if (!document.FullName.EndsWith(visioExt, StringComparison.OrdinalIgnoreCase))
                 {
                     Document temporaryDocument = VisioApplication.Documents.OpenEx(tmpFileName, (short)(VisOpenSaveArgs.visOpenMacrosDisabled | VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenMinimized));
-                    tmpFileName = tmpFileName.Substring(0, tmpFileName.LastIndexOf(Path.DirectorySeparatorChar)) + visioExt;
+                    tmpFileName = Path.ChangeExtension(tmpFileName, visioExt);
                     temporaryDocument.SaveAs(tmpFileName);
                     temporaryDocument.Close();
                 }
@@ -275,7 +279,7 @@ namespace EvsaNor.API
                 requestStream.Write(boundarybytes, 0, boundarybytes.Length);
                 requestStream.Write(parameterbytes, 0, parameterbytes.Length);
 
-                FileStream fileStream = fileInfo.Open(FileMode.OpenOrCreate);
+                fileStream = fileInfo.Open(FileMode.OpenOrCreate);
 
                 RequestState rs = new RequestState();
 
@@ -286,9 +290,6 @@ namespace EvsaNor.API
                 // Begin the Asynchronous operation to upload the file.
                 proxiedHttpWebRequest.ProxiedRequest.BeginGetRequestStream(new AsyncCallback(OnUploadReadCallback), rs);
 
-                //close read stream
-                fileStream.Close();
-
                 XmlDocument xmlResponse = new XmlDocument();
                 xmlResponse.XmlResolver = null;
 
@@ -296,9 +297,14 @@ namespace EvsaNor.API
 
                 response = proxiedHttpWebRequest.GetResponse();
 
-                xmlResponse.Load(response.GetResponseStream());
-
-                response.Close();
+                try
+                {
+                    xmlResponse.Load(response.GetResponseStream());
+                }
+                finally
+                {
+                    response.Close();
+                }
 
                 return xmlResponse;
             }
@@ -309,6 +315,20 @@ namespace EvsaNor.API
             finally
             {
                 VisioApplication.EventsEnabled = -1;
+
+                //close read stream
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                }
+                if (tmpFileName != null)
+                {
+                    File.Delete(tmpFileName);
+                }
+                if (copyFileName != null)
+                {
+                    File.Delete(copyFileName);
+                }
             }
         }
 

@@ -298,8 +298,14 @@ namespace ZenvoNia.API
                 if (response != null)
                 {
                     Configuration.Instance.Trace(StringDecoder.DecodedString1111());
-                    document.Load(response.GetResponseStream());
-                    response.Close();
+                    try
+                    {
+                        document.Load(response.GetResponseStream());
+                    }
+                    finally
+                    {
+                        response.Close();
+                    }
                 }
                 return document;
             }
