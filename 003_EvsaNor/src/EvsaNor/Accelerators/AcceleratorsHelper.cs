@@ -41,25 +41,27 @@ namespace EvsaNor.Accelerators
                 foreach (string url in urlList)
                 {
                     ProxiedHttpWebRequest request = VisioGarlatorServiceClient.Instance.CreateHttpWebRequest(url);
-                    HttpWebResponse response = request.GetResponse();
-                    StreamReader reader = new StreamReader(response.GetResponseStream());
-                    String headMark =
-                        "<tr><th colspan=\"4\" class=\"middle\">Framework</th>"
-                        + "<th class=\"middle\">Visio version</th><th class=\"right\">Diagram types</th></tr>";
-                    if (result.ToString() == "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head>"
-                        + "<style>body{margin:0px;}tr{height:22px;}td{padding:2px; }"
-                        + "th{color:#fff;padding:2px;font-weight:normal;background:#afcdec; border:1px solid #ffffff;border-right:none; }"
-                        + "th.middle{border:1px solid #ffffff; border-right:none;}th.right{border:1px solid #ffffff;} "
-                        + "</style></head><body><center>"
-                        + "<table width=100% border=\"0\" cellspacing=\"0\">")
+                    using (HttpWebResponse response = request.GetResponse())
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                     {
-                        headMark = "<tr><th colspan=\"6\"><h1 style=\"margin:0;padding:0;width:641px;\">"
-                            + "Click a framework link to create a new Visio diagram</h1></th></tr>"
-                            + "<tr><th colspan=\"4\" class=\"middle\">Framework</th>"
+                        String headMark =
+                            "<tr><th colspan=\"4\" class=\"middle\">Framework</th>"
                             + "<th class=\"middle\">Visio version</th><th class=\"right\">Diagram types</th></tr>";
+                        if (result.ToString() == "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head>"
+                            + "<style>body{margin:0px;}tr{height:22px;}td{padding:2px; }"
+                            + "th{color:#fff;padding:2px;font-weight:normal;background:#afcdec; border:1px solid #ffffff;border-right:none; }"
+                            + "th.middle{border:1px solid #ffffff; border-right:none;}th.right{border:1px solid #ffffff;} "
+                            + "</style></head><body><center>"
+                            + "<table width=100% border=\"0\" cellspacing=\"0\">")
+                        {
+                            headMark = "<tr><th colspan=\"6\"><h1 style=\"margin:0;padding:0;width:641px;\">"
+                                + "Click a framework link to create a new Visio diagram</h1></th></tr>"
+                                + "<tr><th colspan=\"4\" class=\"middle\">Framework</th>"
+                                + "<th class=\"middle\">Visio version</th><th class=\"right\">Diagram types</th></tr>";
+                        }
+                        result.Append(headMark);
+                        result.Append(reader.ReadToEnd());
                     }
-                    result.Append(headMark);
-                    result.Append(reader.ReadToEnd());
                 }
                 result.Append("</table></center></body> </html>");
                 using (var stream = IOUtils.GenerateStreamFromString(result.ToString()))
@@ -76,8 +78,10 @@ namespace EvsaNor.Accelerators
                 {
                     throw new NoAcceleratorAvailable();
                 }
-                var reader = new StreamReader(stream);
-                return reader.ReadToEnd();
+                using (var reader = new StreamReader(stream))
+                {
+                    return reader.ReadToEnd();
+                }
             }
         }
     }
