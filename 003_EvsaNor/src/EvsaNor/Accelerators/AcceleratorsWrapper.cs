@@ -96,7 +96,7 @@ namespace EvsaNor.Accelerators {
                   result.Add(framework);
                   // Do not select metadata and rollup
                   string metadata = shape.Ext_GetCellValue(Resources.PropName_Metadata);
-                  if (string.IsNullOrWhiteSpace(metadata)) {
+                  if (string.IsNullOrWhiteSpace(metadata) && page.ID == _visioApp.ActivePage.ID) {
                     my_selection.@Select(shape, (short)VisSelectArgs.visSelect);
                   }
                 }
@@ -252,6 +252,7 @@ namespace EvsaNor.Accelerators {
       if (_aTimer != null) {
         _aTimer.Stop();
         _aTimer.Close();
+        _aTimer = null;
       }
       
       if (DragWindow != null) {
