@@ -76,7 +76,7 @@ namespace EvsaNor.Accelerators
                                     isMerging = true;
                                     newItem.SHAPE.MATCH_IDENTIFIER = GetMatchValue(rule.TYPE.IDENTIFIER);
 
-                                    if (rule.GROUP != null && string.Equals(rule.GROUP.IDENTIFIER, "ROLE", StringComparison.OrdinalIgnoreCase))
+                                    if (rule.GROUP is JObject && string.Equals((string)rule.GROUP.IDENTIFIER, "ROLE", StringComparison.OrdinalIgnoreCase))
                                     {
                                         newItem.SHAPE.GROUP = "ROLE";
                                     }
@@ -88,7 +88,8 @@ namespace EvsaNor.Accelerators
                         {
                             dynamic newRule = new JObject();
                             newRule.KIND = "MATCH_RULES";
-                            newRule.TYPE = GetMatchValue(_receivedJson.NODE.SHAPE.WIDGET[0].TYPE.IDENTIFIER);
+                            dynamic newWidget = (_receivedJson.NODE.SHAPE.WIDGET.GetType() == typeof(JArray)) ? _receivedJson.NODE.SHAPE.WIDGET[0] : _receivedJson.NODE.SHAPE.WIDGET;
+                            newRule.TYPE = GetMatchValue(newWidget.TYPE.IDENTIFIER);
                             newRule.MASTERNAME = _receivedJson.NODE.SHAPE.MASTERNAME;
                             newRule.GROUP = "DEFAULT";
 
