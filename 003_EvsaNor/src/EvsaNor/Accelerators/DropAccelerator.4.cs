@@ -57,6 +57,11 @@ namespace EvsaNor.Accelerators
 
             if (jsonShape.Children != null)
             {
+                if (jsonShape.Container == null)
+                {
+                    jsonShape.Container = new JArray();
+                }
+
                 foreach (var child in jsonShape.Children)
                 {
                     jsonShape.Container.Add(GetProperLinkJson(child));
