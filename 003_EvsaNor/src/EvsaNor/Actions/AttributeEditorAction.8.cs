@@ -167,7 +167,7 @@ namespace EvsaNor.Actions
             {
                 _shape.Ext_GetCell(MxGraphModelConfig.ELEMENT_HAS_ATTACHMENT).FormulaU = ShapeConfig.SHAPE_HAS_ATTACHMENT_TRUE;
             }
-            else if(count.ToString() == "1" || count == 0)
+            else if(count == 0)
             {
                 if(hasAttachment == ShapeConfig.SHAPE_HAS_ATTACHMENT_TRUE)
                 {
