@@ -85,10 +85,10 @@ namespace EvsaNor.Actions
         {
             if (shape.Document.DocumentSheet.CellExistsU[EXT_SHAPE_RESULT_COL + GetDocumentPropertyName(), 0] == 0)
             {
-                shape.Document.DocumentSheet.AddRow((short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, (short)VisRowTags.visTagDefault);
+                short row = shape.Document.DocumentSheet.AddRow((short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, (short)VisRowTags.visTagDefault);
 
-                shape.Document.DocumentSheet.CellsSRC[(short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, (short)VisCellIndices.visCustPropsValue].RowNameU = GetDocumentPropertyName();
-                shape.Document.DocumentSheet.CellsSRC[(short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, (short)VisCellIndices.visCustPropsInvis].FormulaU = DefineStructureDialog.JsrListName;
+                shape.Document.DocumentSheet.CellsSRC[(short)VisSectionIndices.visSectionProp, row, (short)VisCellIndices.visCustPropsValue].RowNameU = GetDocumentPropertyName();
+                shape.Document.DocumentSheet.CellsSRC[(short)VisSectionIndices.visSectionProp, row, (short)VisCellIndices.visCustPropsInvis].FormulaU = DefineStructureDialog.JsrListName;
             }
 
             shape.Document.DocumentSheet.CellsU[EXT_SHAPE_RESULT_COL + GetDocumentPropertyName()].FormulaU = DefineStructureDialog.formula_escape + string.Join(DefineStructureDialog.json_jsr_delimiter, values.ToArray()) + DefineStructureDialog.formula_escape;

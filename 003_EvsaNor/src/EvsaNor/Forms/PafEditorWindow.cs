@@ -138,8 +138,8 @@ namespace EvsaNor.Forms
             // Save the data to the document
             if (visioDocument.DocumentSheet.CellExists[Utils.VisioBpmnUtils.UserSectionNameConstant, (short)VisSectionIndices.visSectionUser] == 0)
             {
-                visioDocument.DocumentSheet.AddRow((int)VisSectionIndices.visSectionUser, (short)VisRowIndices.visRowLast, 0);
-                visioDocument.DocumentSheet.CellsSRC[(int)VisSectionIndices.visSectionUser, (short)VisRowIndices.visRowLast, 0].RowName = WINDOW_RESOURCE_ELEMENT;
+                short row = visioDocument.DocumentSheet.AddRow((int)VisSectionIndices.visSectionUser, (short)VisRowIndices.visRowLast, 0);
+                visioDocument.DocumentSheet.CellsSRC[(int)VisSectionIndices.visSectionUser, row, 0].RowName = WINDOW_RESOURCE_ELEMENT;
             }
 
             visioDocument.DocumentSheet.CellsU[Utils.VisioBpmnUtils.UserSectionNameConstant].FormulaU = "\"" + EvsaNor.Utils.VisioMacroUtil.EncodeTo64(wrapper.GetXml()) + "\"";
