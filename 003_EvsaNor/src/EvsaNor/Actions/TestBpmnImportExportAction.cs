@@ -28,62 +28,67 @@ namespace EvsaNor.Actions
         {
 
             ((VisioGarlatorServiceClient)Client).VisioApplication.ShowChanges = false;
-            VisioGarlatorServiceClient client = ((VisioGarlatorServiceClient)this.Client);
-
-            FolderBrowserDialog dir = new FolderBrowserDialog();
-            dir.SelectedPath = @"C:\Users\tester\Desktop\bpmn_model_test";
-            if (dir.ShowDialog() == DialogResult.OK)
+            try
             {
-                var subFiles = GetSubFiles(dir.SelectedPath);
-                TestBpmnImportExportWindow win = new TestBpmnImportExportWindow();
-                win.Show();
-                win.FormClosed += win_FormClosed;
+                VisioGarlatorServiceClient client = ((VisioGarlatorServiceClient)this.Client);
 
-                foreach (var subFile in subFiles)
+                FolderBrowserDialog dir = new FolderBrowserDialog();
+                dir.SelectedPath = @"C:\Users\tester\Desktop\bpmn_model_test";
+                if (dir.ShowDialog() == DialogResult.OK)
                 {
-                    if (subFile.Substring(subFile.Length - 5) != @".json")
-                        continue;
-                    string[] logs = new string[6];
-                    logs[1] = subFile;
-                    Microsoft.Office.Interop.Visio.Document vdoc = null;
-                    try
-                    {
-                        vdoc = ImportJson(subFile);
-                        logs[2] = "T";
-                    }
-                    catch (Exception ex)
-                    {
-                        logs[2] = "F";
-                        logs[5] = ex.Message + "\n" + ex.StackTrace;
-                    }
+                    var subFiles = GetSubFiles(dir.SelectedPath);
+                    TestBpmnImportExportWindow win = new TestBpmnImportExportWindow();
+                    win.Show();
+                    win.FormClosed += win_FormClosed;
 
-                    try
+                    foreach (var subFile in subFiles)
                     {
-                        if (logs[2] == "T")
+                        if (subFile.Substring(subFile.Length - 5) != @".json")
+                            continue;
+                        string[] logs = new string[6];
+                        logs[1] = subFile;
+                        Microsoft.Office.Interop.Visio.Document vdoc = null;
+                        try
                         {
-                            Export(subFile, vdoc);
-                            logs[3] = "T";
+                            vdoc = ImportJson(subFile);
+                            logs[2] = "T";
                         }
-                    }
-                    catch (Exception ex)
-                    {
-                        logs[3] = "F";
-                        logs[5] = ex.Message + "\n" + ex.StackTrace;
-                    }
-                    if (logs[2] != "F" && logs[3] != "F")
-                    {
-                        string cmpRst = CompareSourceExport(subFile);
-                        if (cmpRst != string.Empty)
+                        catch (Exception ex)
                         {
-                            logs[4] = "F";
-                            logs[5] = cmpRst;
+                            logs[2] = "F";
+                            logs[5] = ex.Message + "\n" + ex.StackTrace;
                         }
+
+                        try
+                        {
+                            if (logs[2] == "T")
+                            {
+                                Export(subFile, vdoc);
+                                logs[3] = "T";
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            logs[3] = "F";
+                            logs[5] = ex.Message + "\n" + ex.StackTrace;
+                        }
+                        if (logs[2] != "F" && logs[3] != "F")
+                        {
+                            string cmpRst = CompareSourceExport(subFile);
+                            if (cmpRst != string.Empty)
+                            {
+                                logs[4] = "F";
+                                logs[5] = cmpRst;
+                            }
+                        }
+                        win.LogTest(logs);
                     }
-                    win.LogTest(logs);
                 }
             }
-
-            ((VisioGarlatorServiceClient)this.Client).VisioApplication.ShowChanges = true;
+            finally
+            {
+                ((VisioGarlatorServiceClient)this.Client).VisioApplication.ShowChanges = true;
+            }
                
         }
 
