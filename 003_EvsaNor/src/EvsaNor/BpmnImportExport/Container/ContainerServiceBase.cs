@@ -29,10 +29,10 @@ namespace EvsaNor.BpmnImportExport.Container
                 {
                     if (childShape.OriginalShape.Name.Replace("Participant-", "").StartsWith("Label"))
                     {
-                        if (Convert.ToInt16(childShape.OriginalShape.Name.Replace("Label-", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("User.numParticipants")))
+                        if (Convert.ToInt16(childShape.OriginalShape.Name.Replace("Participant-", "").Replace("Label-", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("User.numParticipants")))
                             childList.Add(childShape);
                     }
-                    else if (childShape.OriginalShape.Name.Replace("Participant-", "").StartsWith("Text") && Convert.ToInt16(childShape.OriginalShape.Name.Replace("Text-", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("User.numMessages")))
+                    else if (childShape.OriginalShape.Name.Replace("Participant-", "").StartsWith("Text") && Convert.ToInt16(childShape.OriginalShape.Name.Replace("Participant-", "").Replace("Text-", "")) <= Convert.ToInt16(visioShape.OriginalShape.Ext_GetCellFormulaU("User.numMessages")))
                     {
                         childList.Add(childShape);
                     }
