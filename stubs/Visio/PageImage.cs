@@ -89,7 +89,7 @@ namespace VisioStandIn
             {
                 return fallback;
             }
-            return cell.get_ResultIU(null);
+            return cell.ResultIU;
         }
 
         private static float ToDots(double inches)

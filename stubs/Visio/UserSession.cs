@@ -297,7 +297,7 @@ namespace VisioStandIn
         private static bool IsTrue(VisioShape shape, string cellName)
         {
             VisioCell cell = shape.Sheet.Find(cellName, false);
-            return cell != null && cell.get_ResultIU(null) != 0;
+            return cell != null && cell.ResultIU != 0;
         }
 
         private void RequireAddIn()

@@ -132,9 +132,9 @@ namespace VisioStandIn
             return (int)(fRound != 0 ? Math.Round(value, MidpointRounding.AwayFromZero) : Math.Truncate(value));
         }
 
-        public double get_ResultIU(object UnitsNameOrCode)
+        public double ResultIU
         {
-            return FormulaValue.Parse(_formula).Number;
+            get { return FormulaValue.Parse(_formula).Number; }
         }
 
         public string get_ResultStr(object UnitsNameOrCode)

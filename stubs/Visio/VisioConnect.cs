@@ -56,8 +56,8 @@ namespace VisioStandIn
             string prefix = _fromPart == BeginPart ? "Begin" : "End";
             VisioCell pinX = _toSheet.Sheet.Find("PinX", false);
             VisioCell pinY = _toSheet.Sheet.Find("PinY", false);
-            _fromSheet.Sheet.Get(prefix + "X").FormulaForceU = FormulaValue.FormatNumber(pinX == null ? 0 : pinX.get_ResultIU(null)) + " in";
-            _fromSheet.Sheet.Get(prefix + "Y").FormulaForceU = FormulaValue.FormatNumber(pinY == null ? 0 : pinY.get_ResultIU(null)) + " in";
+            _fromSheet.Sheet.Get(prefix + "X").FormulaForceU = FormulaValue.FormatNumber(pinX == null ? 0 : pinX.ResultIU) + " in";
+            _fromSheet.Sheet.Get(prefix + "Y").FormulaForceU = FormulaValue.FormatNumber(pinY == null ? 0 : pinY.ResultIU) + " in";
         }
     }
 }

@@ -180,7 +180,7 @@ namespace VisioStandIn
             if (shape.Kind == SheetKind.Shape1D)
             {
                 VisioCell width = template.Sheet.Find("Width", false);
-                double half = (width == null || width.get_ResultIU(null) == 0 ? 1 : width.get_ResultIU(null)) / 2;
+                double half = (width == null || width.ResultIU == 0 ? 1 : width.ResultIU) / 2;
                 SetLength(shape, "BeginX", x - half);
                 SetLength(shape, "BeginY", y);
                 SetLength(shape, "EndX", x + half);
@@ -226,7 +226,7 @@ namespace VisioStandIn
                 }
                 else if (positions.Contains(cell.Name))
                 {
-                    cell.FormulaForceU = FormulaValue.FormatNumber(cell.get_ResultIU(null) + (cell.Name.EndsWith("X") ? dx : dy)) + " in";
+                    cell.FormulaForceU = FormulaValue.FormatNumber(cell.ResultIU + (cell.Name.EndsWith("X") ? dx : dy)) + " in";
                 }
             }
             _document.MarkModified();
@@ -241,7 +241,7 @@ namespace VisioStandIn
         private static double Side(VisioShape shape, string pin, string size, int sign)
         {
             VisioCell sizeCell = shape.Sheet.Find(size, false);
-            return shape.Sheet.Get(pin).get_ResultIU(null) + sign * (sizeCell == null ? 0 : sizeCell.get_ResultIU(null) / 2);
+            return shape.Sheet.Get(pin).ResultIU + sign * (sizeCell == null ? 0 : sizeCell.ResultIU / 2);
         }
 
         internal int TakeShapeId(int wanted)
@@ -323,8 +323,8 @@ namespace VisioStandIn
             {
                 return false;
             }
-            return Math.Abs(x - pinX.get_ResultIU(null)) <= width.get_ResultIU(null) / 2
-                && Math.Abs(y - pinY.get_ResultIU(null)) <= height.get_ResultIU(null) / 2;
+            return Math.Abs(x - pinX.ResultIU) <= width.ResultIU / 2
+                && Math.Abs(y - pinY.ResultIU) <= height.ResultIU / 2;
         }
 
         private static void SetLength(VisioShape shape, string cellName, double inches)

@@ -122,7 +122,7 @@ namespace EvsaNor.Tests
                 List<string> shapes = new List<string>();
                 foreach (Shape shape in app.ActivePage.Shapes)
                 {
-                    shapes.Add((shape.Master == null ? "-" : shape.Master.NameU) + "@" + shape.get_CellsU("PinX").get_ResultIU(VisUnitCodes.visInches) + "," + shape.get_CellsU("PinY").get_ResultIU(VisUnitCodes.visInches));
+                    shapes.Add((shape.Master == null ? "-" : shape.Master.NameU) + "@" + shape.get_CellsU("PinX").ResultIU + "," + shape.get_CellsU("PinY").ResultIU);
                 }
                 return new[] { app.ActivePage.Name, cut == null ? "" : (cut.InnerException ?? cut).Message, string.Join(";", shapes) };
             });

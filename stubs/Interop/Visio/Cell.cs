@@ -33,7 +33,7 @@ namespace Microsoft.Office.Interop.Visio
 
         int get_ResultInt(object UnitsNameOrCode, short fRound);
 
-        double get_ResultIU(object UnitsNameOrCode);
+        double ResultIU { get; }
 
         string get_ResultStr(object UnitsNameOrCode);
 

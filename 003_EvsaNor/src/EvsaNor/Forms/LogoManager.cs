@@ -71,7 +71,7 @@ namespace EvsaNor.Forms
 
         private static void AddLogo(Page page, string productName)
         {
-            double pageWidth = page.PageSheet.get_CellsU(VisioMacroUtil.PAGE_WIDTH_CODE).get_ResultIU(null);
+            double pageWidth = page.PageSheet.get_CellsU(VisioMacroUtil.PAGE_WIDTH_CODE).ResultIU;
             Shape logo = page.DrawRectangle(pageWidth - LogoMargin - LogoWidth, LogoMargin, pageWidth - LogoMargin, LogoMargin + LogoHeight);
             logo.Text = productName + " - unlicensed";
             CustomPropertiesManager.AddCustomProperty(logo, LogoProperty, productName);

@@ -33,7 +33,7 @@ namespace EvsaNor.BpmnImportExport.Export
         {
             _jsonDiagram = jsonDiagram;
             _containerService = containerService;
-            _maxHeight = page.PageSheet.get_CellsU("PageHeight").get_ResultIU(VisUnitCodes.visInches);
+            _maxHeight = page.PageSheet.get_CellsU("PageHeight").ResultIU;
             _pageWrapper = new VisioPageExportWrapper(page.Name, containerService);
             _page = page;
         }
