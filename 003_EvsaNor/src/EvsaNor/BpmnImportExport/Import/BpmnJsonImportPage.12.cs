@@ -14,7 +14,7 @@ namespace EvsaNor.BpmnImportExport.Import
         void SetMaxHeight(dynamic shape = null)
         {
             // get max from thisPage
-            if (JsonPage.BPMNExtensions.BPSimData.MaxHeight != null)
+            if (shape == null && JsonPage.BPMNExtensions.BPSimData.MaxHeight != null)
             {
                 _maxHeight = Convert.ToDouble(JsonPage.BPMNExtensions.BPSimData.MaxHeight.Value);
                 return;
