@@ -14,7 +14,7 @@ namespace EvsaNor.BpmnImportExport.Import
                 if (bpmnShape.diC == null || bpmnShape.diC.bounds == null)
                     return;
 
-                var groupLabel = bpmnShape.diC.bounds.label;
+                var groupLabel = (string)bpmnShape.diC.bounds.label;
                 if (_jsonDiagram != null && _jsonDiagram.diC != null && _jsonDiagram.diC.plane != null)
                 {
                     var diElements = DynamicJson.ToEnumerable(_jsonDiagram.diC.plane);
