@@ -18,7 +18,7 @@ namespace EvsaNor.BpmnImportExport.Import
             {
                 var refType = (string)bpmnShape.RefMsv.RefType;
                 if (!string.IsNullOrWhiteSpace(refType ))
-                    HyperLinks[newShape] = bpmnShape.RefMsv.RefType.FileType;
+                    HyperLinks[newShape] = refType;
             }
         }
     }
