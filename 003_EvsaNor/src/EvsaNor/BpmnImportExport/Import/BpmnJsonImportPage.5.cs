@@ -45,7 +45,7 @@ namespace EvsaNor.BpmnImportExport.Import
                         connectedDataItem = typeof(BpmnJsonHelper).InvokeMember(StringDecoder.DecodedString238(), BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, null, null, new object[] { JsonPage, dataItem[StringDecoder.DecodedString215()][StringDecoder.DecodedString226()] });
                         if (connectedDataItem != null && connectedDataItem[StringDecoder.DecodedString210()] != null && new string[] { StringDecoder.DecodedString504(), StringDecoder.DecodedString269(), StringDecoder.DecodedString429() }.Contains((string)connectedDataItem[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()]))
                         {
-                            isNewVisioVersion = double.Parse(VisioPage.Application.Version) >= 14;
+                            isNewVisioVersion = double.Parse(VisioPage.Application.Version, System.Globalization.CultureInfo.InvariantCulture) >= 14;
                             if (isNewVisioVersion && connectedDataItem[StringDecoder.DecodedString210()][StringDecoder.DecodedString209()] == StringDecoder.DecodedString504())
                             {
                                 newShape.Ext_GetCell(StringDecoder.DecodedString170()).FormulaU =

@@ -17,7 +17,7 @@ namespace EvsaNor.BpmnImportExport.Import
         private void SetParentChildRelation(Shape newShape, dynamic bpmnShape, dynamic parentShape)
         {
             
-            if (double.Parse(VisioPage.Application.Version) > 14)
+            if (double.Parse(VisioPage.Application.Version, System.Globalization.CultureInfo.InvariantCulture) > 14)
             {
 
                 if (parentShape != null)

@@ -123,7 +123,7 @@ namespace EvsaNor.BpmnImportExport.Import
                 VisioShapePosition visioPageSize = BpmnJsonHelper.BpmnPageCalculations(JsonPage);
 
                 // if Visio 14 or higher use SnapExtensions
-                if (Double.Parse(VisioPage.Application.Version) >= 14 &&
+                if (Double.Parse(VisioPage.Application.Version, System.Globalization.CultureInfo.InvariantCulture) >= 14 &&
                     !_autoLinePositioning)
                     VisioPage.PageSheet["SnapExtensions"].FormulaU = "34";
                 VisioPage.PageSheet.Ext_GetCell("PageWidth").set_ResultForce(VisUnitCodes.visInches,
