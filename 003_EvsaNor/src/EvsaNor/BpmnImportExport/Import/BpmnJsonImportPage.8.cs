@@ -50,7 +50,7 @@ namespace EvsaNor.BpmnImportExport.Import
                     Double y1 = 0;
                     Double tmpX = 0;
                     Double tmpY = 0;
-                    for (short i = 0; i < Convert.ToInt16(bpmnShape.diwaypoint.Count) && i <= 13; i++)
+                    for (short i = 0; i < Convert.ToInt16(bpmnShape.diwaypoint.Count); i++)
                     {
                         var nwrowNum = Convert.ToInt16(i + 1);
                         if (nwrowNum > 2)
