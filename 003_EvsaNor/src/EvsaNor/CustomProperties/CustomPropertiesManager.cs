@@ -166,9 +166,9 @@ namespace EvsaNor.CustomProperties
 
         public static void AddCustomProperty(Microsoft.Office.Interop.Visio.Shape logoShape, string name, string value)
         {
-            logoShape.AddRow((short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, 0);
-            logoShape.CellsSRC[(short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, 0].RowNameU = name;
-            logoShape.CellsSRC[(short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, 0].FormulaU = "\"" + value + "\"";
+            short row = logoShape.AddRow((short)VisSectionIndices.visSectionProp, (short)VisRowIndices.visRowLast, 0);
+            logoShape.CellsSRC[(short)VisSectionIndices.visSectionProp, row, 0].RowNameU = name;
+            logoShape.CellsSRC[(short)VisSectionIndices.visSectionProp, row, 0].FormulaU = "\"" + value + "\"";
         }
 
         public static string GetCustomProperyValue(Microsoft.Office.Interop.Visio.Shape shape, string propertyName)
