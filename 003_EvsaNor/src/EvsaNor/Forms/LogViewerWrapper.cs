@@ -112,6 +112,7 @@ namespace EvsaNor.Forms
             {
                 components.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
