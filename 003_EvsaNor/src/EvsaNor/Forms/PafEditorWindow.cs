@@ -96,8 +96,9 @@ namespace EvsaNor.Forms
             {
                 dict[document.ID].Save();
                 dict[document.ID].window.Visible = false;
+                int windowHandle = dict[document.ID].window.WindowHandle32;
                 dict[document.ID].window.Close();
-                CloseWindow(dict[document.ID].window.WindowHandle32);
+                CloseWindow(windowHandle);
                 dict[document.ID].application.BeforeWindowClosed -= dict[document.ID].WindowClosed;
                 dict.Remove(document.ID);
             }
