@@ -547,6 +547,10 @@ namespace EvsaNor.Forms
             ZenvoNia.WebBrowser.ProxyManager.Instance.SecurelyStoreCredentials();
 
             SaveStencilPreferences(false);
+            if (stencilSetGroupBox.Enabled && customStencilRadioButton.Checked && customStencilFileTextBox.Text.Equals(""))
+            {
+                return;
+            }
             this.serviceClient.Product.PersistPreferences();
             Close();
         }
