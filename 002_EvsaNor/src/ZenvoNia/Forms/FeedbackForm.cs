@@ -100,6 +100,7 @@ namespace ZenvoNia.Forms
                     message += "Hidden Message: " + this._HiddenMessage;
                 }
                 this._Client.SendFeedback(message.Replace("\r\n", "<br />"), foundFileStream, screenShotStream, this._Client.Product.getCurrentFileName());
+                if (foundFileStream != null) foundFileStream.Close();
                 GARLATORMessageBox.Show("Message Sent");
                 this.Close();
             }

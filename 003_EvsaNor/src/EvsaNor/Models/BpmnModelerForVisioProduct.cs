@@ -100,7 +100,7 @@ namespace EvsaNor.Models
                 {
                     fileInfo.IsReadOnly = false;
                 }
-                return new FileStream(filePath, FileMode.Open);
+                return new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
             }
             return null;
         }
@@ -148,7 +148,8 @@ namespace EvsaNor.Models
             {    //a document that was created and never saved cannot be saved in place, so save a copy to a temporary folder
                 var providerId = $@"{Path.GetTempPath().Trim('\\')}\{Path.GetRandomFileName()}\";
                 Directory.CreateDirectory(providerId);
-                var newType = _visioApplication.Version.StartsWith("15") ? ".vsd" : ".vdx";
+                int majorVersion;
+                var newType = int.TryParse(_visioApplication.Version.Split('.')[0], out majorVersion) && majorVersion < 15 ? ".vdx" : ".vsd";
                 _visioApplication.ActiveDocument.SaveAs(providerId + _visioApplication.ActiveDocument.Name + newType);
             }
             finally
