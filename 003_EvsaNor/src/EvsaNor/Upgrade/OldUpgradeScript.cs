@@ -79,12 +79,15 @@ namespace EvsaNor.Upgrade
                             tempLocalFile += "out_files.zip";
                             CookieAwareWebClient webClient = new CookieAwareWebClient(CommonGARLATORServiceClient.GetCookieContainerForUrl(new Uri(config.GetConnectedURL())));
                             webClient.DownloadFile(update.DownloadUrl, tempLocalFile);
-                            ZipFile zf = new ZipFile(tempLocalFile);
-                            ExtractAllUnder(zf, IOUtils.GetLocalAppDataFolder());
+                            using (ZipFile zf = new ZipFile(tempLocalFile))
+                            {
+                                ExtractAllUnder(zf, IOUtils.GetLocalAppDataFolder());
+                            }
                             config.SetUserValue("Upgrade", update.AvailableVersion);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            GARLATORMessageBox.Show(ex, false);
                         }
                     }
                 }
@@ -201,7 +204,7 @@ namespace EvsaNor.Upgrade
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = "LordeTorUpdate.exe";
             startInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            startInfo.Arguments = "\"" + arguments + "\" \"" + folderPath + "\" GARLATOROldUpdate 5440 VISIOADDIN";
+            startInfo.Arguments = arguments + "\"" + folderPath + "\" GARLATOROldUpdate 5440 VISIOADDIN";
             startInfo.WorkingDirectory = IOUtils.GetLocalAppDataFolder();
             Process process = new Process();
             process.StartInfo = startInfo;
