@@ -34,8 +34,8 @@ namespace EvsaNor.Upgrade
         {
             this.NewStencils = newStencils;
             string methodName = "Upgrade_" + masterName.Replace("_-_Dynamic_Connector", "")
-                .Replace("_", "")
-                .Replace("Embedded_", "");
+                .Replace("Embedded_", "")
+                .Replace("_", "");
             MethodInfo dynMethod = typeof(UpgradeToVersionBase).GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Instance);
 
             if (dynMethod == null)
