@@ -24,8 +24,8 @@ namespace EvsaNor.Upgrade.Versions
         protected override void Upgrade_Comment(Shape shape)
         {
             shape.Ext_GetCell("LockGroup").FormulaU = "0";
-            foreach (Shape childShape in shape.Shapes)
-                childShape.Delete();
+            for (int i = shape.Shapes.Count; i >= 1; i--)
+                shape.Shapes[i].Delete();
 
             {
                 var newCommentIconShape = shape.Drop(NewCommentIconShapes, 0, 0);
