@@ -24,7 +24,7 @@ namespace EvsaNor.Upgrade.Versions
                 && shape.Ext_IfCellExist("Prop.ChoreographyActivity_BottomParticipantNumber"))
             {
                 double height = shape.Ext_GetCell("Height")[VisUnitCodes.visInches];
-                shape.Ext_GetCell("Height").FormulaU = "BOUND("+height.ToString() + "IN,0,FALSE,((Prop.ChoreographyActivity_TopParticipantNumber+Prop.ChoreographyActivity_BottomParticipantNumber)*0.25+0.5),50IN)";
+                shape.Ext_GetCell("Height").FormulaU = "BOUND("+height.ToString(System.Globalization.CultureInfo.InvariantCulture) + "IN,0,FALSE,((Prop.ChoreographyActivity_TopParticipantNumber+Prop.ChoreographyActivity_BottomParticipantNumber)*0.25+0.5),50IN)";
             }
         }
     }
