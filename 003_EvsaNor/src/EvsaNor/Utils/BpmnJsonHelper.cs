@@ -38,6 +38,8 @@ namespace EvsaNor.Utils
                 WorkJson["childShapes"] = new JArray();
             if (WorkJson["Pages"] != null)
                 WorkJson["Pages"] = new JArray();
+            if (WorkJson[StringDecoder.DecodedString219()] != null)
+                WorkJson[StringDecoder.DecodedString219()] = new JArray();
 
             var encodedJson = "\"" + VisioMacroUtil.EncodeTo64(JsonConvert.SerializeObject(WorkJson)) + "\"";
 
