@@ -156,6 +156,12 @@ namespace EvsaNor.Tests
         }
 
         [Fact]
+        public void RoundTripComparisonReportsAChangedValueInAnArrayOfPlainValues()
+        {
+            Assert.Contains("Main:b Changed:c", JsonCompare.DoCompare("{ \"tags\": [ \"a\", \"b\" ] }", "{ \"tags\": [ \"a\", \"c\" ] }"));
+        }
+
+        [Fact]
         public void MasterIsChosenByTheShapesStencil()
         {
             string[] masters = InVisio(app => new[] { "DecodedString454", "DecodedString450", "DecodedString524", "DecodedString547", "DecodedString504" }

@@ -114,12 +114,12 @@ namespace EvsaNor.Utils
         {
             for (int i = 0; i < jmain.Count; i++)
             {
-                if (jmain[i]["resourceId"] != null)
+                if (jmain[i] is JObject && jmain[i]["resourceId"] != null)
                 {
                     bool found = false;
                     foreach (var item in jchanged)
                     {
-                        if (jmain[i]["resourceId"].ToString() == item["resourceId"].ToString())
+                        if (item is JObject && item["resourceId"] != null && jmain[i]["resourceId"].ToString() == item["resourceId"].ToString())
                         {
                             diff = doCompare(jmain[i].ToString(), item.ToString(), diff);
                             found = true;
