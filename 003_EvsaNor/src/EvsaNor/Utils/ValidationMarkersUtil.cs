@@ -50,11 +50,11 @@ namespace EvsaNor.Utils
                             {
                                 gentry.severity = severity;
                             }
-                            else if ("Warning".Equals(severity))
+                            else if ("Warning".Equals(severity) && !"Error".Equals(gentry.severity))
                             {
                                 gentry.severity = severity;
                             }
-                            else
+                            else if (gentry.severity == null)
                             {
                                 gentry.severity = severity;
                             }
