@@ -72,8 +72,14 @@ namespace ZenvoNia.API
                     WebResponse er = ex.Response;
                     // A body that is not XML makes Load throw, and the catch below turns that into
                     // a "Web Error" exception.
-                    errorXML.Load(er.GetResponseStream());
-                    er.Close();
+                    try
+                    {
+                        errorXML.Load(er.GetResponseStream());
+                    }
+                    finally
+                    {
+                        er.Close();
+                    }
 
                     // Any other root name leaves bpiException null, so the generic fallback
                     // applies.
