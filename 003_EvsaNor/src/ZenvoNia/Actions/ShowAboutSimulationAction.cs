@@ -16,8 +16,8 @@ namespace ZenvoNia.Actions
         {
             #pragma warning disable 0618
             Cursor.Current = Cursors.WaitCursor;
-            AboutSimulation aboutDialog = new AboutSimulation();
-            aboutDialog.ShowDialog(this);
+            using (AboutSimulation aboutDialog = new AboutSimulation())
+                aboutDialog.ShowDialog(this);
             // ShowDialog blocks until the dialog closes, so the default cursor comes back only
             // after the user dismisses it.
             Cursor.Current = Cursors.Default;
