@@ -28,6 +28,7 @@ namespace BrowserLinks
                 browser.Text = "Report an Issue - " + Client.Product.ProductName;
                 browser.Go();
                 browser.ShowDialog(this);
+                browser.Dispose();
             }
             else
             {

@@ -40,6 +40,7 @@ namespace ZenvoNia.Actions
                 cef.Go();
                 // Blocks until the user closes the help window.
                 cef.ShowDialog(this);
+                cef.Dispose();
             }
         }
     }
