@@ -285,6 +285,8 @@ namespace ZenvoNia.Controls
         private void SaveAs(string saveFile)
         {
             ZenvoNia.Models.Configuration.Instance.Trace("Downloading file from " + saveFile);
+            webClient.DownloadProgressChanged -= new DownloadProgressChangedEventHandler(Client_ProgressChanged);
+            webClient.DownloadFileCompleted -= new AsyncCompletedEventHandler(WebClient_DownloadFinished);
             webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(Client_ProgressChanged);
             webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(WebClient_DownloadFinished);            
             this.saveTo = saveFile;
@@ -315,8 +317,10 @@ namespace ZenvoNia.Controls
             pbarProgress.Style = ProgressBarStyle.Blocks;
             pbarProgress.MarqueeAnimationSpeed = 0;
             pbarProgress.Value = 100;
+            if (e.Error != null && !e.Cancelled)
+                GARLATORMessageBox.Show(e.Error.Message, false);
             // open the file
-            if (this.saveTo != null && this.tryToOpen && !e.Cancelled
+            if (this.saveTo != null && this.tryToOpen && !e.Cancelled && e.Error == null
             && this.dialog.Downloads.Length == 1 && this.fileName.EndsWith(".emx"))
             {
                 // Auto-open needs all of these: a target path, an open request, no cancellation,
