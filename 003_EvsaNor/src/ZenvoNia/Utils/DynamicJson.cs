@@ -75,6 +75,10 @@ namespace ZenvoNia.Utils
                 next = path.Substring(path.IndexOf(".") + 1);
                 if (container[current] == null)
                 {
+                    if (action == PropertyAction.Get)
+                    {
+                        return null;
+                    }
                     container[current] = new JObject();
                 }
 
