@@ -39,11 +39,19 @@ namespace ZenvoNia.Utils
             {
                 // When the shell found no icon, hIcon stays zero and Icon.FromHandle throws, so
                 // the caller gets null.
-                return Icon.FromHandle(shfi.hIcon);
+                using (Icon icon = Icon.FromHandle(shfi.hIcon))
+                {
+                    return (Icon)icon.Clone();
+                }
             }
             catch
             {
                 return null;
+            }
+            finally
+            {
+                if (shfi.hIcon != IntPtr.Zero)
+                    DestroyIcon(shfi.hIcon);
             }
         }
 
@@ -82,6 +90,9 @@ namespace ZenvoNia.Utils
 
         [DllImport("shell32.dll")]
         private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         #endregion
     }
 
