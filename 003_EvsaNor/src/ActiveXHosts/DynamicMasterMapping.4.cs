@@ -1,6 +1,0 @@
-namespace ActiveXHosts
-{
-    internal partial class DynamicMasterMapping
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace EvsaNor.Accelerators
-{
-    internal partial class DropAccelerator
-    {
-    }
-}
