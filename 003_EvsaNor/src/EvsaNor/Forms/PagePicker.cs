@@ -69,25 +69,34 @@ namespace EvsaNor.Forms
 
             comboPageName.Items.Clear();
 
-            // Open the drawing hidden to read its page names.
-            Document doc = (Document)_client.VisioApplication.Documents.OpenEx(fileName,
-                (short)VisOpenSaveArgs.visOpenHidden);
-
-            foreach (Page p in doc.Pages)
+            Document doc = null;
+            try
             {
-                if (VisioMacroUtil.IsLinkableSubProcessPage(p))
+                // Open the drawing hidden to read its page names.
+                doc = (Document)_client.VisioApplication.Documents.OpenEx(fileName,
+                    (short)VisOpenSaveArgs.visOpenHidden);
+
+                foreach (Page p in doc.Pages)
                 {
-                    comboPageName.Items.Add(p.Name);
+                    if (VisioMacroUtil.IsLinkableSubProcessPage(p))
+                    {
+                        comboPageName.Items.Add(p.Name);
+                    }
                 }
             }
-
-            doc.Close();
+            finally
+            {
+                if (doc != null)
+                {
+                    doc.Close();
+                }
+                _client.VisioApplication.EventsEnabled = saveEventsEnabled;
+            }
 
             if (comboPageName.Items.Count > 0)
             {
                 comboPageName.SelectedIndex = 0;
             }
-            _client.VisioApplication.EventsEnabled = saveEventsEnabled;
         }
 
         private void comboPageName_SelectedIndexChanged(object sender, EventArgs e)

@@ -1333,11 +1333,12 @@ namespace EvsaNor.Upgrade.Versions
             shape.Ext_GetCell("Actions.SecondTypeNone.Invisible").FormulaU = "User.SubProcessType<>1";
             shape.Ext_GetCell("Actions.toggleTransaction.Invisible").FormulaU = "User.SubProcessType<>1";
 
-            // Trigger the action so that the mutually exclusive cells are updated
+            // Trigger the action so that the mutually exclusive cells are updated; None last, as each
+            // one sets the second type and the last one stays
             shape.Ext_GetCell("Actions.toggleAdhoc").Trigger();
-            shape.Ext_GetCell("Actions.SecondTypeNone").Trigger();
             shape.Ext_GetCell("Actions.toggleTransaction").Trigger();
             shape.Ext_GetCell("Actions.toggleSubProcessActivity").Trigger();
+            shape.Ext_GetCell("Actions.SecondTypeNone").Trigger();
 
 
             foreach (IVisio.Shape child in shape.Shapes)
